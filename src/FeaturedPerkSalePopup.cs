@@ -1,0 +1,119 @@
+using UnityEngine;
+using System;
+
+public class FeaturedPerkSalePopup : MonoBehaviour 
+{
+	[SerializeField] private UILabel limitedTimedSaleLabel;
+
+	private void Awake()
+	{
+		// The banner hides itself on the next spin.
+		NotificationCenter.DefaultCenter.AddObserver (this, "OnSpinStarted");
+
+	}
+
+	private void OnSpinStarted()
+	{
+		gameObject.SetActive (false);
+	}
+
+	private void Start ()
+	{
+		// Hidden below player level 6, inside game-event levels, or when no sale is running.
+		if(DefaultHandler<SalesHandler>.Instance.GetCurrentSale() == null || App.Player.level < 6 || LevelManager.CurrentLevel.isGameEvent)
+		{
+			NGUITools.SetActive(this.gameObject, false);
+		}
+		else
+		{
+			Sale latestSale = DefaultHandler<SalesHandler>.Instance.GetCurrentSale();
+			// Only timed sales are shown.
+			if (latestSale == null || latestSale.IsTimedSale == false)
+			{
+				NGUITools.SetActive(this.gameObject, false);
+				return;
+			}
+
+			string logoKey = string.Empty;
+			string descString = string.Empty;
+
+			switch (latestSale.saleType)
+			{
+				case SaleType.TimedSale1_Jackpot:
+				{
+					logoKey = "featured_perk_jackpot";
+					descString = "Chasing the Jackpot? Get the 5x Jackpot Perk!";
+				}
+				break;
+				case SaleType.TimedSale2_Tournament:
+				{
+					logoKey = "featured_perk_tournament";
+					descString = "Ready to enter a Tournament? Make sure you get 50% off Tournament Entry Perk!";
+				}
+				break;
+				case SaleType.TimedSale3_DoubleUp:
+				{
+					logoKey = "featured_perk_doubleup";
+					descString = "Need another Double Up Chance? Get it and DOUBLE your winnings!";
+				}
+				break;
+				case SaleType.TimedSale4_Respin:
+				{
+					logoKey = "featured_perk_respin";
+					descString = "Want to win MORE on Free Spins? Get the Respin Perk!";
+				}
+				break;
+				case SaleType.TimedSale5_UnlockMachines:
+				{
+					logoKey = "featured_perk_unlockmachine";
+					descString = "Want to see what the NEW machines are like? Get the Unlock Machines Perk!";
+				}
+				break;
+				case SaleType.TimedSale6_VipFastTrack:
+				{
+					logoKey = "featured_perk_vipfasttrack";
+					descString = "Close to the next VIP level? Get the VIP Fast track Perk and get there faster!";
+				}
+				break;
+				case SaleType.TimedSale7_2xChanceToWinJackpot:
+				{
+					logoKey = "featured_perk_2xchancetowinjackpot";
+					descString = "Chasing the Jackpot? Get the Perk for a 2X change of winning!";
+				}
+				break;
+				case SaleType.TimedSale8_2xXP:
+				{
+					logoKey = "featured_perk_2xxp";
+					descString = "Trying to level up? Get the 2x XP points Perk to level up fast!";
+				}
+				break;
+			    // These sale types and any unlisted ones have no banner and hide it.
+			    case SaleType.TimedSale9_2xQueensFavorWinning:
+			    case SaleType.TimedSale10_2xTournamentWinning:
+			    default:
+				{
+					NGUITools.SetActive(gameObject, false);
+					return;
+				}
+			}
+
+			// The English text is the fallback when the key is missing.
+			limitedTimedSaleLabel.text = Localization.Localize(logoKey, descString);
+		}
+	}
+}
+
+public enum SaleType
+{
+	Default = 0, 
+	TimedSale1_Jackpot = 1,
+	TimedSale2_Tournament = 2,
+	TimedSale3_DoubleUp = 3,
+	TimedSale4_Respin = 4,
+	TimedSale5_UnlockMachines = 5,
+	TimedSale6_VipFastTrack	= 6,
+	TimedSale7_2xChanceToWinJackpot = 7,
+	TimedSale8_2xXP	= 8,
+	TimedSale9_2xQueensFavorWinning = 9,
+	TimedSale10_2xTournamentWinning = 10,
+}

@@ -1,0 +1,57 @@
+using UnityEngine;
+
+public class HuntButton : MonoBehaviour
+{
+	
+	public event System.EventHandler ButtonSelected;
+	
+	[SerializeField]
+	private GameObject BadImg;
+	
+	[SerializeField]
+	private GameObject BackImg;
+	
+	[SerializeField]
+	private GameObject Prize;
+	
+	[SerializeField]
+	private UILabel	CreditsAmount;
+	
+	/// <summary>
+	/// Each reveal only turns its object on; nothing here hides a previous reveal.
+	/// </summary>
+	public void revealBadImg()
+	{
+		BadImg.SetActive(true);
+	}
+	public void revealBackImg()
+	{
+		BackImg.SetActive(true);
+	}
+	
+	public void revealCreditsAmount(decimal amount)
+	{
+		Prize.SetActive(true);
+		CreditsAmount.text = amount.ToString(Game.numberFormatInt);
+	}
+	
+	/// <summary>
+	/// Lower-case onClick is the message name NGUI sends to clicked objects.
+	/// </summary>
+	void onClick()
+	{
+		RaiseButtonSelected();
+	}
+	
+	private void RaiseButtonSelected()
+	{
+		// Copying the handler to a local keeps the null check and call on the same delegate.
+		System.EventHandler handler = ButtonSelected;
+	
+		if(handler != null)
+		{
+			handler(this, System.EventArgs.Empty);
+		}
+	}
+
+}
