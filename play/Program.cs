@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The host: does Unity's part for the game's scripts. It loads MainMenu, then reads commands from standard input.
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		Application.logMessageReceived += (text, stack, type) => Console.Error.WriteLine("[" + type + "] " + text);
+		Host.Start(Environment.GetEnvironmentVariable("PLAYERPREFS") ?? Path.Combine(Path.GetTempPath(), "slots-playerprefs.json"));
+		Console.WriteLine(Host.Execute("show"));
+		string line;
+		while (!Host.Quit && (line = Console.ReadLine()) != null)
+		{
+			if (line.Trim().Length == 0)
+				continue;
+			Console.WriteLine("> " + line.Trim());
+			Console.WriteLine(Host.Execute(line));
+		}
+		PlayerPrefs.Save();
+		return 0;
+	}
+}

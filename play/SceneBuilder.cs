@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Builds a scene's objects as the scene file would: all of them are made first, with the values the scene sets,
+/// blank placeholders fill the rest, and only then do the roots come alive (Awake, OnEnable).
+/// </summary>
+public sealed class SceneBuilder
+{
+	readonly List<GameObject> roots = new List<GameObject>();
+	readonly List<GameObject> made = new List<GameObject>();
+	readonly HashSet<GameObject> hidden = new HashSet<GameObject>();
+
+	/// <summary>The object at the path (made along with its parents when missing), holding a component of each type.</summary>
+	public GameObject Add(string path, params Type[] types)
+	{
+		GameObject go = null;
+		foreach (string part in path.Split('/'))
+		{
+			Transform found = go == null ? roots.Find(r => r.name == part)?.transform : go.transform.Find(part);
+			if (found == null)
+			{
+				GameObject next = new GameObject(part);
+				if (go == null)
+				{
+					next.SetActive(false);
+					roots.Add(next);
+				}
+				else
+					next.transform.SetParent(go.transform, false);
+				made.Add(next);
+				found = next.transform;
+			}
+			go = found.gameObject;
+		}
+		foreach (Type type in types)
+			go.AddComponent(type);
+		return go;
+	}
+
+	public T Add<T>(string path) where T : Component
+	{
+		return Add(path, typeof(T)).GetComponent<T>();
+	}
+
+	/// <summary>The object starts inactive, as the scene leaves it.</summary>
+	public void Hide(string path)
+	{
+		hidden.Add(Add(path));
+	}
+
+	public void Done()
+	{
+		foreach (GameObject go in made)
+			Cloner.FillPlaceholders(go);
+		foreach (GameObject go in made)
+		{
+			if (hidden.Contains(go) && !roots.Contains(go))
+				go.SetActive(false);
+		}
+		foreach (GameObject root in roots)
+		{
+			if (!hidden.Contains(root))
+				root.SetActive(true);
+		}
+	}
+}

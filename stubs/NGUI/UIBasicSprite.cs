@@ -1,0 +1,4 @@
+// Stand-in for NGUI's UIBasicSprite.
+public class UIBasicSprite : UIWidget
+{
+}

@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UIButtonColor.
+using UnityEngine;
+
+public class UIButtonColor : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UIRect.
+using UnityEngine;
+
+public class UIRect : MonoBehaviour
+{
+}

@@ -1,0 +1,20 @@
+// Stand-in for NGUI's UIWidget.
+using UnityEngine;
+
+public class UIWidget : UIRect
+{
+	public Color color = Color.white;
+	public int depth;
+	public int width = 100;
+	public int height = 100;
+
+	public float alpha
+	{
+		get { return color.a; }
+		set { color.a = value; }
+	}
+
+	public void MakePixelPerfect()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UIWidgetContainer.
+using UnityEngine;
+
+public class UIWidgetContainer : MonoBehaviour
+{
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using Xunit;
+
+public class HostTests : GameTest
+{
+	[Fact]
+	public void TheGameStartsInTheLobbyAndAnswersUnknownCommands()
+	{
+		StartGame();
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal("time 1.00", Host.Execute("wait 1"));
+		string shown = Host.Execute("show");
+		Assert.Contains("Carousel", shown);
+		Assert.Contains("Machine4", shown);
+		Assert.StartsWith("unknown command 'dance'", Host.Execute("dance"));
+		Assert.Equal("bye", Host.Execute("quit"));
+		Assert.True(Host.Quit);
+	}
+
+	[Fact]
+	public void CarouselItemsSortAndTiltByTheirDistanceFromTheCentre()
+	{
+		StartGame();
+		Host.Execute("wait 0.1");
+		// Radius 2, focus 1, authored depth 10: the centre item rises to 12, one 0.5 away keeps 10, one 1 away drops to 8.
+		Assert.Equal(12, At("Lobby/Carousel/Machine2/Icon").GetComponent<UIWidget>().depth);
+		Assert.Equal(10, At("Lobby/Carousel/Machine1/Icon").GetComponent<UIWidget>().depth);
+		Assert.Equal(8, At("Lobby/Carousel/Machine4/Icon").GetComponent<UIWidget>().depth);
+		// Tilt 30 at one radius: an item 1 to the left yaws by -15 degrees.
+		Assert.Equal(345f, At("Lobby/Carousel/Machine0/Icon").transform.localRotation.eulerAngles.y, 2);
+		Assert.Equal(0f, At("Lobby/Carousel/Machine2/Icon").transform.localRotation.eulerAngles.y, 2);
+	}
+}
