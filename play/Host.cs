@@ -14,6 +14,14 @@ public static class Host
 
 	static bool quit;
 
+	/// <summary>Ends the game once: every object hears OnApplicationQuit.</summary>
+	public static void Stop()
+	{
+		if (!quit)
+			Engine.Quit();
+		quit = true;
+	}
+
 	/// <summary>Starts the game afresh with the player's preferences in the given file, in the MainMenu scene.</summary>
 	public static void Start(string prefsFile)
 	{
@@ -51,7 +59,7 @@ public static class Host
 					return "usage: load <scene>";
 				return Engine.LoadLevel(words[1], false) ? "loaded " + words[1] : "no scene " + words[1];
 			case "quit":
-				quit = true;
+				Stop();
 				return "bye";
 			default:
 				return "unknown command '" + command + "'; commands: wait <seconds>, click <path>, send <path> <method> [argument], show [<path>], load <scene>, quit";

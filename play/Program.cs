@@ -20,6 +20,7 @@ public static class Program
 			Console.WriteLine("> " + line.Trim());
 			Console.WriteLine(Host.Execute(line));
 		}
+		Host.Stop();
 		PlayerPrefs.Save();
 		return 0;
 	}

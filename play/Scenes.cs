@@ -20,6 +20,7 @@ public static class Scenes
 
 	static void MainMenu(SceneBuilder scene)
 	{
+		scene.Add<App>(AppComponent.GAME_OBJECT_NAME);
 		scene.Add<UICarousel>("Lobby/Carousel");
 		for (int i = 0; i < 5; i++)
 		{

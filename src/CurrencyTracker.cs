@@ -43,6 +43,7 @@ public class CurrencyTracker : Tracker
 		// A change in economy version discards the totals gathered under the previous version.
 		if(lastEconomyVersion != ECONOMY_VERSION) {
 			tracking.Clear ();
+			dataStoring.SaveData(tracking, fileName);
 			saveEconomyVersion();
 		}
 	}

@@ -61,7 +61,7 @@ namespace UnityEngine
 		{
 			frame++;
 			Time.deltaTime = FrameTime;
-			Time.time += FrameTime;
+			Time.time = (float)(frame * (double)FrameTime);
 			List<Behaviour> live = Behaviours();
 			foreach (Behaviour b in live)
 			{
@@ -133,7 +133,7 @@ namespace UnityEngine
 		{
 			if (!additive)
 			{
-				foreach (GameObject go in roots.ToList())
+				foreach (GameObject go in roots.Where(r => !r.keepOnLoad).ToList())
 					go.DestroyNow();
 				Application.loadedLevelName = name;
 			}
@@ -150,6 +150,16 @@ namespace UnityEngine
 					Send(c, "OnLevelWasLoaded", levelIndexes[name], true);
 			}
 			return true;
+		}
+
+		/// <summary>The game is closing: every object hears OnApplicationQuit.</summary>
+		public static void Quit()
+		{
+			foreach (GameObject go in SceneObjects(true).ToList())
+			{
+				foreach (Component c in go.components.ToArray())
+					Send(c, "OnApplicationQuit", null, false);
+			}
 		}
 
 		// ---- the objects of the loaded scenes ----

@@ -9,6 +9,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool isAsset;
+		internal bool keepOnLoad;
 		bool active = true;
 		public int layer;
 		public string tag = "Untagged";

@@ -71,6 +71,14 @@ namespace UnityEngine
 			obj.DestroyNow();
 		}
 
+		/// <summary>The object's root stays when another scene loads.</summary>
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+			if (go != null)
+				go.transform.root.gameObject.keepOnLoad = true;
+		}
+
 		internal Object Copy()
 		{
 			Object copy = (Object)MemberwiseClone();

@@ -18,6 +18,15 @@ public abstract class GameTest : IDisposable
 		Engine.Reset();
 		PlayerPrefs.FilePath = prefs;
 		UnityEngine.Random.seed = 1;
+		GameServer.Reset();
+		ChartboostPlugin.Current = null;
+		ChartboostPlugin.Interstitials.Clear();
+		AppLovinWrapper.CallbackObject = null;
+		com.threelm.unity.store.UpdatePrompt.InitCount = 0;
+		P31MetroStore.DeviceProperties.DeviceModel = "unknown .NET";
+		AdsWrapper.ShowingVideoAd = AdsWrapper.ShowingIAPWindow = false;
+		App.ServerSettings.Clear();
+		AdsWrapper.Update();
 		Application.logMessageReceived += Record;
 	}
 
@@ -32,10 +41,11 @@ public abstract class GameTest : IDisposable
 		File.Delete(prefs);
 	}
 
-	/// <summary>Starts the game as the host does.</summary>
+	/// <summary>Starts the game as the host does, and runs its first frame.</summary>
 	protected void StartGame()
 	{
 		Host.Start(prefs);
+		Engine.Frame();
 	}
 
 	protected static void Set(object target, string field, object value)

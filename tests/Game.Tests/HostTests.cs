@@ -8,7 +8,7 @@ public class HostTests : GameTest
 	{
 		StartGame();
 		Assert.Equal("MainMenu", Application.loadedLevelName);
-		Assert.Equal("time 1.00", Host.Execute("wait 1"));
+		Assert.Equal("time 1.02", Host.Execute("wait 1"));
 		string shown = Host.Execute("show");
 		Assert.Contains("Carousel", shown);
 		Assert.Contains("Machine4", shown);
