@@ -47,7 +47,9 @@ public static class Host
 			case "click":
 				if (words.Length < 2)
 					return "usage: click <path>";
-				return Engine.Tap(Engine.FindPath(words[1], true)) ? "clicked " + words[1] : "nothing to click at " + words[1];
+				if (Engine.Tap(Engine.FindPath(words[1], true)))
+					return "clicked " + words[1];
+				return Engine.PressGuiButton(words[1]) ? "pressed button " + words[1] : "nothing to click at " + words[1];
 			case "send":
 				if (words.Length < 3)
 					return "usage: send <path> <method> [argument]";
@@ -93,6 +95,8 @@ public static class Host
 				return "no active object at " + path;
 			Describe(go, 0, text);
 		}
+		if (path == null && Engine.Gui.Count > 0)
+			text.Append("\ngui: " + string.Join(", ", Engine.Gui));
 		return text.ToString().TrimStart('\n');
 	}
 

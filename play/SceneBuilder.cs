@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// Builds a scene's objects as the scene file would: all of them are made first, with the values the scene sets,
@@ -11,6 +13,7 @@ public sealed class SceneBuilder
 	readonly List<GameObject> roots = new List<GameObject>();
 	readonly List<GameObject> made = new List<GameObject>();
 	readonly HashSet<GameObject> hidden = new HashSet<GameObject>();
+	readonly List<KeyValuePair<Component, string>> empty = new List<KeyValuePair<Component, string>>();
 
 	/// <summary>The object at the path (made along with its parents when missing), holding a component of each type.</summary>
 	public GameObject Add(string path, params Type[] types)
@@ -50,10 +53,23 @@ public sealed class SceneBuilder
 		hidden.Add(Add(path));
 	}
 
+	/// <summary>The scene leaves this reference empty: no placeholder stands in for it.</summary>
+	public void None(Component component, string field)
+	{
+		empty.Add(new KeyValuePair<Component, string>(component, field));
+	}
+
 	public void Done()
 	{
 		foreach (GameObject go in made)
 			Cloner.FillPlaceholders(go);
+		foreach (KeyValuePair<Component, string> reference in empty)
+		{
+			FieldInfo f = reference.Key.GetType().GetField(reference.Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			Object placeholder = (Object)f.GetValue(reference.Key);
+			Object.DestroyImmediate(placeholder as GameObject ?? ((Component)placeholder).gameObject);
+			f.SetValue(reference.Key, null);
+		}
 		foreach (GameObject go in made)
 		{
 			if (hidden.Contains(go) && !roots.Contains(go))

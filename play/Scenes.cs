@@ -12,7 +12,10 @@ public static class Scenes
 				MainMenu(scene);
 				break;
 			default:
-				return false;
+				if (!name.StartsWith("Game_") || LevelManager.getLevelDefinition(name.Substring(5)) == null)
+					return false;
+				Machine(scene);
+				break;
 		}
 		scene.Done();
 		return true;
@@ -21,6 +24,8 @@ public static class Scenes
 	static void MainMenu(SceneBuilder scene)
 	{
 		scene.Add<App>(AppComponent.GAME_OBJECT_NAME);
+		GameRoot(scene);
+		scene.Add<DebugConfirmPopup>("DebugConfirmPopup");
 		scene.Add<UICarousel>("Lobby/Carousel");
 		for (int i = 0; i < 5; i++)
 		{
@@ -28,5 +33,22 @@ public static class Scenes
 			scene.Add<UICarouselItemRendering>(item).transform.localPosition = new Vector3(i * 0.5f - 1f, 0f, 0f);
 			scene.Add(item + "/Icon", typeof(UISprite), typeof(UICarouselItemTiltAngle)).GetComponent<UISprite>().depth = 10;
 		}
+	}
+
+	/// <summary>The Game object of every scene; it uses the default jackpot levels.</summary>
+	static void GameRoot(SceneBuilder scene)
+	{
+		scene.None(scene.Add<Game>("Game"), "jackpotLevelConfig");
+	}
+
+	/// <summary>A machine's scene, Game_levelName.</summary>
+	static void Machine(SceneBuilder scene)
+	{
+		GameRoot(scene);
+		TournamentManager tournament = scene.Add<TournamentManager>("Tournament");
+		tournament.tournamentHUD = scene.Add("Tournament/HUD", typeof(TournamentHUD));
+		tournament.tournamentWin = scene.Add<TournamentWin>("Tournament/Win");
+		scene.Hide("Tournament/HUD");
+		scene.Hide("Tournament/Win");
 	}
 }

@@ -6,6 +6,8 @@ using UnityEngine;
 public class ApplicationConfig
 {
 	public string gamePathName;
+	public string game;
+	public string umbrellaGame;
 	public string serverUrl;
 	public decimal startingCredits;
 	public Dictionary<string, string> keys = new Dictionary<string, string>();

@@ -4,4 +4,5 @@ public static class Events
 	public const string PERIODIC_CREDITS = "Periodic Credits";
 	public const string PURCHASE_CREDITS = "Purchase Credits";
 	public const string OUT_OF_CREDITS = "Out Of Credits";
+	public const string TOURNAMENT_WIN = "Tournament Win";
 }

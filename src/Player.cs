@@ -14,6 +14,7 @@ public class Player
 	public decimal experience;
 	public string playerBucket = "";
 	public float TotalPurchase;
+	public float LastPurchasePrice;
 
 	public static Player Load(decimal startingCredits)
 	{

@@ -250,14 +250,18 @@ namespace UnityEngine
 		public GUIStyleState normal = new GUIStyleState();
 	}
 
-	/// <summary>Immediate-mode GUI: nothing is drawn and no button is ever pressed.</summary>
+	/// <summary>Immediate-mode GUI: nothing is drawn; what OnGUI lays out is kept for the host, which may press a button by its text.</summary>
 	public class GUI
 	{
 		public static Color color = Color.white;
 		public static GUISkin skin;
+		internal static List<string> drawn = new List<string>();
+		internal static List<string> lastDrawn = new List<string>();
+		internal static string pressed;
 
 		public static void Box(Rect position, string text)
 		{
+			drawn.Add("box \"" + text + "\"");
 		}
 	}
 
@@ -279,13 +283,19 @@ namespace UnityEngine
 		{
 		}
 
+		/// <summary>True once after the host pressed a button with this text.</summary>
 		public static bool Button(string text, params GUILayoutOption[] options)
 		{
-			return false;
+			GUI.drawn.Add("button " + text);
+			if (GUI.pressed != text)
+				return false;
+			GUI.pressed = null;
+			return true;
 		}
 
 		public static void Label(string text, params GUILayoutOption[] options)
 		{
+			GUI.drawn.Add("label \"" + text + "\"");
 		}
 
 		public static GUILayoutOption Height(float height)

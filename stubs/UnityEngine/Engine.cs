@@ -43,6 +43,8 @@ namespace UnityEngine
 			doomed.Clear();
 			levelsToLoad.Clear();
 			Resources.Unload();
+			GUI.lastDrawn.Clear();
+			GUI.pressed = null;
 			Time.time = 0f;
 			Time.deltaTime = 0f;
 			frame = 0;
@@ -88,6 +90,13 @@ namespace UnityEngine
 				if (Runs(b) && b.started)
 					Send(b, "LateUpdate", null, false);
 			}
+			GUI.drawn = new List<string>();
+			foreach (Behaviour b in Behaviours())
+			{
+				if (Runs(b))
+					Send(b, "OnGUI", null, false);
+			}
+			GUI.lastDrawn = GUI.drawn;
 			ResumeCoroutines(true);
 			EndOfFrame();
 		}
@@ -223,6 +232,21 @@ namespace UnityEngine
 				if (go.activeInHierarchy)
 					Send(c, "OnClick", null, false);
 			}
+			return true;
+		}
+
+		/// <summary>What the scripts' OnGUI laid out in the last frame.</summary>
+		public static IList<string> Gui
+		{
+			get { return GUI.lastDrawn.AsReadOnly(); }
+		}
+
+		/// <summary>Presses the IMGUI button with that text in the next frame; false when the last frame drew none.</summary>
+		public static bool PressGuiButton(string text)
+		{
+			if (!GUI.lastDrawn.Contains("button " + text))
+				return false;
+			GUI.pressed = text;
 			return true;
 		}
 

@@ -27,6 +27,7 @@ public abstract class GameTest : IDisposable
 		AdsWrapper.ShowingVideoAd = AdsWrapper.ShowingIAPWindow = false;
 		App.ServerSettings.Clear();
 		AdsWrapper.Update();
+		typeof(SlotsApp).GetField("data", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		Application.logMessageReceived += Record;
 	}
 
@@ -35,7 +36,7 @@ public abstract class GameTest : IDisposable
 		log.Add(type + ": " + text);
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		Application.logMessageReceived -= Record;
 		File.Delete(prefs);

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>The player's credits and experience, shown on the score bar; experience past the level's need levels up.</summary>
+public class PlayerScore : MonoSingleton<PlayerScore>
+{
+	public UILabel creditsLabel;
+	public UILabel levelLabel;
+
+	void Start()
+	{
+		Refresh();
+	}
+
+	void Refresh()
+	{
+		creditsLabel.text = App.Player.credits.ToString(Game.numberFormatInt);
+		levelLabel.text = App.Player.level.ToString();
+	}
+
+	public void AddCredits(decimal amount)
+	{
+		App.Player.AddCredits(amount);
+		Refresh();
+	}
+
+	public void AddExp(decimal amount)
+	{
+		App.Player.experience += amount;
+		CheckForLevelUp();
+		Refresh();
+	}
+
+	public void CheckForLevelUp()
+	{
+		while (Economy.xpNeeded > 0 && App.Player.experience >= Economy.xpNeeded)
+		{
+			App.Player.experience -= Economy.xpNeeded;
+			App.Player.level++;
+			NotificationCenter.DefaultCenter.PostNotification(this, "OnLevelUp");
+		}
+	}
+
+	public void ResetToDefaultLevel()
+	{
+		App.Player.level = 1;
+		App.Player.experience = 0;
+		App.Player.SaveState();
+		Refresh();
+	}
+}
