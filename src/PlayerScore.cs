@@ -23,6 +23,11 @@ public class PlayerScore : MonoSingleton<PlayerScore>
 		Refresh();
 	}
 
+	public void RemoveCredits(decimal amount)
+	{
+		AddCredits(-amount);
+	}
+
 	public void AddExp(decimal amount)
 	{
 		App.Player.experience += amount;

@@ -57,6 +57,41 @@ public class SlotMachine
 	public int[][] paylines;
 	public Dictionary<string, decimal[]> pays;
 
+	/// <summary>A spin's win at or above this many times its price is a big win.</summary>
+	const int BigWinTimesPrice = 10;
+	/// <summary>The free spins that three or more free-spin symbols grant.</summary>
+	const int FreeSpinsGranted = 10;
+	const int FeatureSymbolsNeeded = 3;
+
+	/// <summary>The price of a spin is the bet per line times this (the machine's lines).</summary>
+	public decimal betBaseMult;
+	public decimal spinBetLevel;
+	public int spinLineLevel;
+	public decimal currentPlayPrice;
+	public SpinType spinType = SpinType.NORMAL;
+	public decimal creditWinningsMult = 1;
+	public decimal finalCreditPayout;
+	public bool bigWin;
+	public decimal[] lineCreditValues;
+	public List<int> fullWinningLines = new List<int>();
+	public bool[,] slotWinningSymbols;
+	public bool[,] scatterWinningSymbols;
+	public bool[,] symbolsLocked;
+	public bool[] reelsLocked;
+	public int[] reelNudgeSteps;
+	public bool nudging;
+	public bool waysPay;
+	public List<bool[,]> waysWinningSymbols = new List<bool[,]>();
+	public int numFreespinSymbols;
+	public int numMinigameSymbols;
+	public bool freespinFeatureTriggered;
+	public bool minigameFeatureTriggered;
+	public int freespinRetryCount;
+	public decimal minigameCreditValue;
+	public decimal minigameHitCreditValue;
+	readonly bool hasMiniGame;
+	readonly List<SpinType> tokens = new List<SpinType>();
+
 	/// <summary>Each reel's strip index shown in the top row.</summary>
 	protected int[] stops;
 
@@ -69,7 +104,123 @@ public class SlotMachine
 		reelStrips = level.reelStrips;
 		paylines = level.paylines;
 		pays = level.pays;
+		hasMiniGame = !string.IsNullOrEmpty(level.miniGame);
 		stops = new int[numberOfReels];
+		betBaseMult = numberOfLines;
+		spinLineLevel = numberOfLines;
+		lineCreditValues = new decimal[numberOfLines];
+		slotWinningSymbols = new bool[numberOfReels, numberOfRows];
+		scatterWinningSymbols = new bool[numberOfReels, numberOfRows];
+		symbolsLocked = new bool[numberOfReels, numberOfRows];
+		reelsLocked = new bool[numberOfReels];
+		reelNudgeSteps = new int[numberOfReels];
+	}
+
+	/// <summary>The kind of the next spin: the first token waiting, else a normal spin.</summary>
+	public SpinType NextToken()
+	{
+		return tokens.Count > 0 ? tokens[0] : SpinType.NORMAL;
+	}
+
+	public int GetTokenCount(SpinType type)
+	{
+		return tokens.FindAll(t => t == type).Count;
+	}
+
+	public void AddTokens(SpinType type, int count)
+	{
+		for (int i = 0; i < count; i++)
+			tokens.Add(type);
+	}
+
+	public void RemoveTokens(SpinType type)
+	{
+		tokens.RemoveAll(t => t == type);
+	}
+
+	/// <summary>The lines played, from one up to all of the machine's lines.</summary>
+	public void SetLineLevel(int lines)
+	{
+		spinLineLevel = Mathf.Clamp(lines, 1, numberOfLines);
+	}
+
+	/// <summary>A mini game's pick, in multiples of the spin's price.</summary>
+	public decimal calcMinigameWinnings(decimal value)
+	{
+		return value * currentPlayPrice;
+	}
+
+	/// <summary>Plays the next spin at the bet: takes its token, draws a stop on every unlocked reel and evaluates what shows.</summary>
+	public virtual void Spin(decimal bet)
+	{
+		spinType = NextToken();
+		if (tokens.Count > 0)
+			tokens.RemoveAt(0);
+		spinBetLevel = bet;
+		currentPlayPrice = PlayPriceForBetLevel(bet);
+		minigameCreditValue = 0;
+		minigameHitCreditValue = 0;
+		for (int reel = 0; reel < numberOfReels; reel++)
+		{
+			if (!reelsLocked[reel])
+				stops[reel] = Random.Range(0, reelStrips[reel].Length);
+		}
+		Evaluate();
+	}
+
+	/// <summary>The wins of the symbols showing: lines, feature symbols, the payout and the tokens they grant.</summary>
+	protected virtual void Evaluate()
+	{
+		System.Array.Clear(slotWinningSymbols, 0, slotWinningSymbols.Length);
+		System.Array.Clear(scatterWinningSymbols, 0, scatterWinningSymbols.Length);
+		fullWinningLines.Clear();
+		decimal lineBet = currentPlayPrice / spinLineLevel;
+		decimal total = 0;
+		for (int line = 0; line < numberOfLines; line++)
+		{
+			int count = 0;
+			lineCreditValues[line] = line < spinLineLevel ? LineWin(stops, line, out count) * lineBet : 0;
+			if (lineCreditValues[line] == 0)
+				continue;
+			total += lineCreditValues[line];
+			for (int reel = 0; reel < count; reel++)
+				slotWinningSymbols[reel, paylines[line][reel]] = true;
+			if (count == numberOfReels)
+				fullWinningLines.Add(line);
+		}
+		numFreespinSymbols = MarkFeature(SYMBOL_FREESPIN);
+		numMinigameSymbols = MarkFeature(SYMBOL_MINIGAME);
+		MarkFeature(SYMBOL_SCATTER);
+		MarkFeature(SYMBOL_JACKPOT);
+		freespinFeatureTriggered = numFreespinSymbols >= FeatureSymbolsNeeded;
+		minigameFeatureTriggered = hasMiniGame && numMinigameSymbols >= FeatureSymbolsNeeded;
+		if (freespinFeatureTriggered)
+			AddTokens(SpinType.FREESPIN, FreeSpinsGranted);
+		finalCreditPayout = total * creditWinningsMult;
+		bigWin = finalCreditPayout >= currentPlayPrice * BigWinTimesPrice;
+	}
+
+	/// <summary>How many of the symbol show; with enough of them, they are marked as a feature win.</summary>
+	int MarkFeature(string symbol)
+	{
+		int count = 0;
+		for (int reel = 0; reel < numberOfReels; reel++)
+		{
+			for (int row = 0; row < numberOfRows; row++)
+			{
+				if (GetSymbol(reel, row) == symbol)
+					count++;
+			}
+		}
+		for (int reel = 0; reel < numberOfReels && count >= FeatureSymbolsNeeded; reel++)
+		{
+			for (int row = 0; row < numberOfRows; row++)
+			{
+				if (GetSymbol(reel, row) == symbol)
+					scatterWinningSymbols[reel, row] = true;
+			}
+		}
+		return count;
 	}
 
 	/// <summary>The symbol the reel shows in the row (0 being the top row).</summary>
@@ -95,17 +246,17 @@ public class SlotMachine
 		return !IsWild(symbol) && pays.ContainsKey(symbol);
 	}
 
-	/// <summary>The price of one spin on all lines: the bet per line times the lines, or the bet itself with percentage bets.</summary>
+	/// <summary>The price of one spin on the lines played: the bet per line times the lines, or the bet itself with percentage bets.</summary>
 	public decimal PlayPriceForBetLevel(decimal bet)
 	{
-		return Economy.usingPercentageBets ? bet : bet * numberOfLines;
+		return Economy.usingPercentageBets ? bet : bet * spinLineLevel;
 	}
 
 	/// <summary>
 	/// The pay of the line for the stops, in line bets: the longest run from the first reel of one line symbol,
-	/// wilds standing in for it, or the run of leading wilds when that pays more.
+	/// wilds standing in for it, or the run of leading wilds when that pays more; and how many reels the paid run covers.
 	/// </summary>
-	protected decimal LinePay(int[] reelStops, int line)
+	protected decimal LineWin(int[] reelStops, int line, out int paidCount)
 	{
 		string symbol = null;
 		int count = 0;
@@ -129,7 +280,9 @@ public class SlotMachine
 			count++;
 		}
 		decimal pay = symbol == null ? 0 : Pay(symbol, count);
-		return System.Math.Max(pay, Pay(SYMBOL_WILD, wilds));
+		decimal wildPay = Pay(SYMBOL_WILD, wilds);
+		paidCount = wildPay > pay ? wilds : pay > 0 ? count : 0;
+		return System.Math.Max(pay, wildPay);
 	}
 
 	decimal Pay(string symbol, int count)
@@ -149,10 +302,10 @@ public class SlotMachine
 		int[] spinStops = new int[numberOfReels];
 		for (int reel = 0; reel < numberOfReels; reel++)
 			spinStops[reel] = Random.Range(0, reelStrips[reel].Length);
-		decimal lineBet = PlayPriceForBetLevel(Game.tournamentBuyin) / numberOfLines;
+		decimal lineBet = Economy.usingPercentageBets ? Game.tournamentBuyin / numberOfLines : Game.tournamentBuyin;
 		decimal total = 0;
 		for (int line = 0; line < numberOfLines; line++)
-			total += LinePay(spinStops, line) * lineBet;
+			total += LineWin(spinStops, line, out int count) * lineBet;
 		return total;
 	}
 }

@@ -1,6 +1,10 @@
 using System.Collections.Generic;
+using UnityEngine;
 
-/// <summary>Runs the current machine: its autospin state and the bonus spins waiting to be played.</summary>
+/// <summary>
+/// Runs the current machine: the bet, the spin from the button press to the payout, autospin and the
+/// spins granted for free.
+/// </summary>
 public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 {
 	public enum State
@@ -8,13 +12,21 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		AUTOSPIN
 	}
 
+	/// <summary>The pause between the end of a spin and the next autospin.</summary>
+	const float AutospinDelay = 1f;
+
 	readonly HashSet<State> states = new HashSet<State>();
 	SlotMachine slotMachine;
+	bool spinning;
+	int overlays;
 
-	/// <summary>The bonus spins granted and not played yet.</summary>
-	public int pendingBonusSpins { get; private set; }
+	public int betLevelSelection;
+	public bool betSelectionLocked;
+	public bool activateBonusSpinsOnNextMachine;
+	public bool debugShowAllSymbols;
+	public GameEvent currentGameEvent;
 
-	/// <summary>The bet the pending bonus spins are played at.</summary>
+	/// <summary>The bet the bonus spins are played at.</summary>
 	public decimal bonusSpinBet { get; private set; }
 
 	/// <summary>The machine of the current level, made when first asked for.</summary>
@@ -23,7 +35,7 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		get
 		{
 			if (slotMachine == null)
-				slotMachine = CreateMachine(LevelManager.CurrentLevel);
+				LoadMachine(LevelManager.CurrentLevel);
 			return slotMachine;
 		}
 	}
@@ -43,6 +55,7 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 	public void LoadMachine(LevelDefinition level)
 	{
 		slotMachine = CreateMachine(level);
+		SelectBet(Mathf.Min(betLevelSelection, Economy.getBetCount() - 1));
 	}
 
 	public bool HasState(State state)
@@ -50,25 +63,135 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		return states.Contains(state);
 	}
 
+	/// <summary>Autospin on or off; turned on while idle, it spins at once.</summary>
 	public void PlayerToggleAutospinButton(bool on)
 	{
-		if (on)
-			states.Add(State.AUTOSPIN);
-		else
+		if (!on)
+		{
 			states.Remove(State.AUTOSPIN);
+			CancelInvoke("PlayerPressSpinButton");
+			return;
+		}
+		states.Add(State.AUTOSPIN);
+		if (!spinning && Game.currentScene == Game.GameScenes.game)
+			PlayerPressSpinButton();
 	}
 
 	/// <summary>Grants that many more bonus spins, all played at the bet.</summary>
 	public void ActivateBonusSpins(int count, decimal bet)
 	{
-		pendingBonusSpins += count;
+		machine.AddTokens(SlotMachine.SpinType.BONUS, count);
 		bonusSpinBet = bet;
 	}
 
-	/// <summary>Stops autospin and drops the pending bonus spins.</summary>
+	/// <summary>Stops autospin and drops the bonus spins still waiting.</summary>
 	public void CancelAutoAndPending()
 	{
-		states.Remove(State.AUTOSPIN);
-		pendingBonusSpins = 0;
+		PlayerToggleAutospinButton(false);
+		machine.RemoveTokens(SlotMachine.SpinType.BONUS);
+	}
+
+	void SelectBet(int level)
+	{
+		betLevelSelection = level;
+		machine.spinBetLevel = Economy.getBet(level);
+		machine.currentPlayPrice = machine.PlayPriceForBetLevel(machine.spinBetLevel);
+	}
+
+	/// <summary>The first bet of at least twice the current one; from the highest bet, back to the lowest.</summary>
+	public void DoubleBetLevel()
+	{
+		if (betSelectionLocked)
+			return;
+		decimal target = Economy.getBet(betLevelSelection) * 2;
+		int level = betLevelSelection;
+		while (level < Economy.getBetCount() - 1 && Economy.getBet(level) < target)
+			level++;
+		SelectBet(level == betLevelSelection ? 0 : level);
+	}
+
+	public void SetMaxBetLevel()
+	{
+		if (!betSelectionLocked)
+			SelectBet(Economy.getBetCount() - 1);
+	}
+
+	/// <summary>The highest bet the credits pay for (the lowest when none is affordable). The flag takes no part.</summary>
+	public void SetHighestAffordableBet(bool flag)
+	{
+		if (betSelectionLocked)
+			return;
+		int level = 0;
+		for (int i = 1; i < Economy.getBetCount(); i++)
+		{
+			if (machine.PlayPriceForBetLevel(Economy.getBet(i)) <= App.Player.credits)
+				level = i;
+		}
+		SelectBet(level);
+	}
+
+	/// <summary>
+	/// Starts the next spin: a normal one takes its price from the credits (or shows the out-of-credits flow
+	/// when they are short); free, re- and bonus spins cost nothing.
+	/// </summary>
+	public void PlayerPressSpinButton()
+	{
+		if (spinning)
+			return;
+		SlotMachine.SpinType next = machine.NextToken();
+		decimal bet = next == SlotMachine.SpinType.NORMAL ? Economy.getBet(betLevelSelection)
+			: next == SlotMachine.SpinType.BONUS ? bonusSpinBet : machine.spinBetLevel;
+		if (next == SlotMachine.SpinType.NORMAL)
+		{
+			decimal price = machine.PlayPriceForBetLevel(bet);
+			if (App.Player.credits < price)
+			{
+				PlayerToggleAutospinButton(false);
+				NotificationCenter.DefaultCenter.PostNotification(this, "ShowOutOfCredits");
+				return;
+			}
+			ChangeCredits(-price);
+		}
+		spinning = true;
+		machine.Spin(bet);
+		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_SpinStarted");
+	}
+
+	public void ReelsStopped()
+	{
+		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_Postspin");
+	}
+
+	/// <summary>Pays the spin's win, gives a normal spin's experience, and goes on with autospin.</summary>
+	public void PostspinFinished()
+	{
+		if (!spinning)
+			return;
+		spinning = false;
+		ChangeCredits(machine.finalCreditPayout);
+		if (machine.spinType == SlotMachine.SpinType.NORMAL && PlayerScore.Instance != null)
+			PlayerScore.Instance.AddExp(machine.currentPlayPrice);
+		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_SpinEnded");
+		if (HasState(State.AUTOSPIN))
+			Invoke("PlayerPressSpinButton", AutospinDelay);
+	}
+
+	static void ChangeCredits(decimal amount)
+	{
+		if (PlayerScore.Instance != null)
+			PlayerScore.Instance.AddCredits(amount);
+		else
+			App.Player.AddCredits(amount);
+	}
+
+	/// <summary>An overlay that keeps the player's taps off the machine while a result shows.</summary>
+	public void AddOverlay()
+	{
+		overlays++;
+	}
+
+	public void RemoveOverlay()
+	{
+		overlays = System.Math.Max(0, overlays - 1);
 	}
 }

@@ -144,7 +144,7 @@ public class GameTests : GameTest
 		StartGame();
 		GlobalGameNames.currentGame = GlobalGameNames.GameNames.CLASSIC;
 		Game.InitBonusSpins();
-		Assert.Equal(5, SlotsEngine.Instance.pendingBonusSpins);
+		Assert.Equal(5, SlotsEngine.Instance.machine.GetTokenCount(SlotMachine.SpinType.BONUS));
 		Assert.Equal(Economy.getBet(0) / SlotsEngine.Instance.machinePrice, SlotsEngine.Instance.bonusSpinBet);
 	}
 
