@@ -59,6 +59,12 @@ public sealed class SceneBuilder
 		empty.Add(new KeyValuePair<Component, string>(component, field));
 	}
 
+	/// <summary>Sets a field of the component, at any access level, as the scene file does.</summary>
+	public void Set(Component component, string field, object value)
+	{
+		component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
+	}
+
 	public void Done()
 	{
 		foreach (GameObject go in made)

@@ -33,6 +33,33 @@ public static class Scenes
 			scene.Add<UICarouselItemRendering>(item).transform.localPosition = new Vector3(i * 0.5f - 1f, 0f, 0f);
 			scene.Add(item + "/Icon", typeof(UISprite), typeof(UICarouselItemTiltAngle)).GetComponent<UISprite>().depth = 10;
 		}
+		scene.Add<LimitedTimePerksManager>("LimitedTimePerks");
+		Sales(scene);
+	}
+
+	/// <summary>The sale windows (one per style, and the VIP reminder), their manager, and the trigger that shows the current sale.</summary>
+	static void Sales(SceneBuilder scene)
+	{
+		SaleWindow[] windows = new SaleWindow[5];
+		for (int i = 0; i < windows.Length; i++)
+			windows[i] = AddSaleWindow<SaleWindow>(scene, "SaleWindows/Sale" + i);
+		SaleWindowManager manager = scene.Add<SaleWindowManager>("SaleWindowManager");
+		manager.saleWindows = windows;
+		manager.vipReminderWindow = AddSaleWindow<ReminderVipSaleWindow>(scene, "SaleWindows/VipReminder");
+		manager.background = scene.Add("SaleWindowManager/Background");
+		scene.Hide("SaleWindowManager/Background");
+		scene.Add<SalesTrigger>("SalesTrigger");
+	}
+
+	/// <summary>A hidden sale window whose buy button dispatches the window's purchase event.</summary>
+	static T AddSaleWindow<T>(SceneBuilder scene, string path) where T : SaleWindow
+	{
+		T window = scene.Add<T>(path);
+		OnClickDispatchEvent buy = scene.Add<OnClickDispatchEvent>(path + "/Buy");
+		scene.Set(buy, "eventName", SaleWindow.PurchaseSaleEvent);
+		scene.Set(window, "purchaseButtonOne", buy.gameObject);
+		scene.Hide(path);
+		return window;
 	}
 
 	/// <summary>The Game object of every scene; it uses the default jackpot levels.</summary>
@@ -50,5 +77,6 @@ public static class Scenes
 		tournament.tournamentWin = scene.Add<TournamentWin>("Tournament/Win");
 		scene.Hide("Tournament/HUD");
 		scene.Hide("Tournament/Win");
+		scene.Add<FeaturedPerkSalePopup>("FeaturedPerkSale");
 	}
 }

@@ -37,6 +37,11 @@ public class App : MonoBehaviour
 		get { return tracker ?? (tracker = new TrackerHub()); }
 	}
 
+	public static StoreConfig StoreConfig
+	{
+		get { return Config.store; }
+	}
+
 	public static ApiRequester ApiRequester
 	{
 		get { return apiRequester ?? (apiRequester = new ApiRequester()); }

@@ -11,6 +11,7 @@ public class ApplicationConfig
 	public string serverUrl;
 	public decimal startingCredits;
 	public Dictionary<string, string> keys = new Dictionary<string, string>();
+	public StoreConfig store = new StoreConfig();
 
 	public static ApplicationConfig Load()
 	{

@@ -1,8 +1,10 @@
 using UnityEngine;
 
-/// <summary>A handler singleton made on first use, which runs its AwakeLogic once.</summary>
+/// <summary>A handler singleton made on first use, which runs its AwakeLogic once and stays across scenes.</summary>
 public class DefaultHandler<T> : MonoBehaviour where T : DefaultHandler<T>
 {
+	public const string CREDITS = "credits";
+
 	protected static T _Instance;
 
 	public static T Instance
@@ -14,6 +16,7 @@ public class DefaultHandler<T> : MonoBehaviour where T : DefaultHandler<T>
 				_Instance = (T)FindObjectOfType(typeof(T));
 				if (_Instance == null)
 					_Instance = new GameObject(typeof(T).Name).AddComponent<T>();
+				DontDestroyOnLoad(_Instance.gameObject);
 				_Instance.AwakeLogic();
 			}
 			return _Instance;
@@ -22,5 +25,12 @@ public class DefaultHandler<T> : MonoBehaviour where T : DefaultHandler<T>
 
 	protected virtual void AwakeLogic()
 	{
+	}
+
+	/// <summary>Gives the player the consumable: credits go onto the score bar and are saved.</summary>
+	protected void RewardPlayer(Consumable consumable, decimal amount)
+	{
+		Monolith.Instance.playerScore.AddCredits(amount);
+		App.Player.SaveState();
 	}
 }

@@ -15,6 +15,7 @@ public class Player
 	public string playerBucket = "";
 	public float TotalPurchase;
 	public float LastPurchasePrice;
+	public DateTime last_purchase;
 
 	public static Player Load(decimal startingCredits)
 	{

@@ -143,7 +143,7 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 		}
 		// A Special Delivery window doubles the credits, but only when the purchased price equals
 		// the price of the sale on display.
-		if (currentSale != null && currentSale.pricePoint == sale.pricePoint && currentSale.saleWindowType == SaleWindowType.SpecialDeliverySale)
+		if (purchaseIntentSale != null && purchaseIntentSale.pricePoint == sale.pricePoint && purchaseIntentSale.saleWindowType == SaleWindowType.SpecialDeliverySale)
 		{
 			sale.amount *= 2;
 		}
@@ -395,7 +395,7 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 			string[] salesIds = App.StoreConfig.GetSalesIds();
 			for (int i = 0; i < salesIds.Length; i++)
 			{
-				if (salesIds[i].Contains(suffix))
+				if (salesIds[i].EndsWith(suffix))
 				{
 					return salesIds[i];
 				}

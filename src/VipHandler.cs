@@ -1,13 +1,15 @@
+using System;
 using System.Collections.Generic;
 using System.Text.Json;
 using UnityEngine;
 
-/// <summary>The player's VIP level, by the total of their purchases against the VIP data file.</summary>
+/// <summary>The player's VIP level, by the total of their purchases against the VIP data file, and the level's purchase bonus.</summary>
 public class VipHandler : DefaultHandler<VipHandler>
 {
 	class VipLevel
 	{
 		public float minPurchase;
+		public float purchasePercent;
 	}
 
 	List<VipLevel> levels;
@@ -26,5 +28,24 @@ public class VipHandler : DefaultHandler<VipHandler>
 				level = i;
 		}
 		return level;
+	}
+
+	/// <summary>The purchase bonus of a VIP level as a fraction (0.25 for 25%); -1 stands for the player's level.</summary>
+	public float GetPurchasePercentByLevel(int level)
+	{
+		return levels[level < 0 ? GetVIPLevel() : level].purchasePercent;
+	}
+
+	/// <summary>The extra credits the player's VIP level adds to a purchase of that many credits.</summary>
+	public decimal GetAdditionalAmountByAmount(decimal amount)
+	{
+		return GetAdditionalAmountByAmount(amount, false);
+	}
+
+	/// <summary>The same extra, rounded to whole credits when asked.</summary>
+	public decimal GetAdditionalAmountByAmount(decimal amount, bool round)
+	{
+		decimal extra = amount * (decimal)GetPurchasePercentByLevel(-1);
+		return round ? Math.Round(extra) : extra;
 	}
 }

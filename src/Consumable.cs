@@ -1,0 +1,5 @@
+/// <summary>What the store sells.</summary>
+public enum Consumable
+{
+	credits,
+}
