@@ -37,7 +37,10 @@ public static class Scenes
 		Sales(scene);
 	}
 
-	/// <summary>The sale windows (one per style, and the VIP reminder), their manager, and the trigger that shows the current sale.</summary>
+	/// <summary>
+	/// The sale windows (one per style, and the VIP reminder), their manager, and the trigger that shows the current sale.
+	/// The windows come first, so that on unloading they close while their manager is still there.
+	/// </summary>
 	static void Sales(SceneBuilder scene)
 	{
 		SaleWindow[] windows = new SaleWindow[5];

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>A handler singleton made on first use, which runs its AwakeLogic once and stays across scenes.</summary>
+/// <summary>A handler singleton made on first use, which runs its AwakeLogic once; one it makes stays across scenes.</summary>
 public class DefaultHandler<T> : MonoBehaviour where T : DefaultHandler<T>
 {
 	public const string CREDITS = "credits";
@@ -15,8 +15,10 @@ public class DefaultHandler<T> : MonoBehaviour where T : DefaultHandler<T>
 			{
 				_Instance = (T)FindObjectOfType(typeof(T));
 				if (_Instance == null)
+				{
 					_Instance = new GameObject(typeof(T).Name).AddComponent<T>();
-				DontDestroyOnLoad(_Instance.gameObject);
+					DontDestroyOnLoad(_Instance.gameObject);
+				}
 				_Instance.AwakeLogic();
 			}
 			return _Instance;

@@ -992,7 +992,7 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 		}
 		// With nothing stored, returns a sale that expired two days ago so that a new one is
 		// created.
-		return new Sale() { expirationTime = DateTime.UtcNow.AddDays(-2) };
+		return new Sale() { expirationTime = DateTimeCheat.UtcNow.AddDays(-2) };
 	}
 	
 	public void SaveCurrentSale()
