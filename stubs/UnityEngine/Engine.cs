@@ -61,6 +61,7 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
+			DestroyDoomed();
 			frame++;
 			Time.deltaTime = FrameTime;
 			Time.time = (float)(frame * (double)FrameTime);
@@ -111,7 +112,7 @@ namespace UnityEngine
 			return SceneObjects(false).SelectMany(g => g.components).OfType<Behaviour>().ToList();
 		}
 
-		static void EndOfFrame()
+		static void DestroyDoomed()
 		{
 			foreach (Object d in doomed.ToList())
 			{
@@ -119,6 +120,11 @@ namespace UnityEngine
 				if (d)
 					d.DestroyNow();
 			}
+		}
+
+		static void EndOfFrame()
+		{
+			DestroyDoomed();
 			while (levelsToLoad.Count > 0)
 			{
 				KeyValuePair<string, bool> level = levelsToLoad[0];
