@@ -35,6 +35,9 @@ public static class Scenes
 		}
 		scene.Add<LimitedTimePerksManager>("LimitedTimePerks");
 		Sales(scene);
+		scene.Add<MachineStateManager>("MachineStateManager");
+		scene.Set(scene.Add<ConnectionlessPopupButton>("Lobby/BonusButton"), "windowType", ConnectionlessWindowType.BonusCollect);
+		scene.Set(scene.Add<ConnectionlessPopupButton>("Lobby/DailyGoalsButton"), "windowType", ConnectionlessWindowType.DailyGoals);
 	}
 
 	/// <summary>
@@ -65,10 +68,17 @@ public static class Scenes
 		return window;
 	}
 
-	/// <summary>The Game object of every scene; it uses the default jackpot levels.</summary>
+	/// <summary>
+	/// The Game object of every scene, which uses the default jackpot levels, with the machines and the sounds; the
+	/// daily goals' UI; the credits view in the HUD, where the goals' toast shows.
+	/// </summary>
 	static void GameRoot(SceneBuilder scene)
 	{
 		scene.None(scene.Add<Game>("Game"), "jackpotLevelConfig");
+		scene.Add("Game", typeof(LevelManager), typeof(SlotsSounds));
+		scene.Add<DailyGoalsUIManager>("DailyGoals");
+		scene.Add("HUD", typeof(Camera));
+		scene.Add<CurrencyStatView>("HUD/Credits").gameObject.tag = "PlayerCreditsStatView";
 	}
 
 	/// <summary>A machine's scene, Game_levelName.</summary>

@@ -1,10 +1,19 @@
 using System.Collections.Generic;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using UnityEngine;
 
 /// <summary>The app's settings, read from the config data file.</summary>
 public class ApplicationConfig
 {
+	/// <summary>What the lobby's bonus button offers: the login bonus popup or the bonus wheel.</summary>
+	[JsonConverter(typeof(JsonStringEnumConverter))]
+	public enum BonusCollectType
+	{
+		Login,
+		BonusWheel
+	}
+
 	public string gamePathName;
 	public string game;
 	public string umbrellaGame;
@@ -12,6 +21,18 @@ public class ApplicationConfig
 	public decimal startingCredits;
 	public Dictionary<string, string> keys = new Dictionary<string, string>();
 	public StoreConfig store = new StoreConfig();
+	/// <summary>The features the game has.</summary>
+	public List<string> features = new List<string>();
+	public BonusCollectType bonusCollectType;
+	/// <summary>The login bonus, in credits, and the hours between two collects.</summary>
+	public int bonusAmount;
+	public double bonusPeriodHours;
+	/// <summary>The link to the game that the invitations carry, and their texts.</summary>
+	public string recommenderUrl;
+	public string twitterViralText;
+	public string smsViralText;
+	public string emailSubjectViralText;
+	public string emailBodyViralText;
 
 	public static ApplicationConfig Load()
 	{

@@ -31,7 +31,7 @@ public class ConnectionlessPopupButton : MonoBehaviour
 			DoPopup<SettingsWindow>();
 			break;
 		case ConnectionlessWindowType.DailyGoals:
-			DoPopup<DailyGoalsPopup>();
+			DoPopup<DailyGoalsWindow>();
 			break;
 		case ConnectionlessWindowType.DoubleUp:
 			DoPopup<DoubleUpManager>();

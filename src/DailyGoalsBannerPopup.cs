@@ -273,8 +273,8 @@ public class DailyGoalsBannerPopup : MonoBehaviour
 
 	private void SortPendingLists()
 	{
-		justCompletedTiers.OrderBy((DailyGoalTierManager.DailyGoalTier z) => z);
-		justCompletedGoals.OrderByDescending((DailyGoalsUIManager.GoalInfoPair x) => x.goal.tier);
+		justCompletedTiers = new System.Collections.Generic.Queue<DailyGoalTierManager.DailyGoalTier>(justCompletedTiers.OrderBy((DailyGoalTierManager.DailyGoalTier z) => z));
+		justCompletedGoals = new System.Collections.Generic.Queue<DailyGoalsUIManager.GoalInfoPair>(justCompletedGoals.OrderByDescending((DailyGoalsUIManager.GoalInfoPair x) => x.goal.tier));
 		foreach (DailyGoalTierManager.DailyGoalTier justCompletedTier in justCompletedTiers)
 		{
 			// Tier values are assumed to be 0-based. Completing tier t drops pending goals with
@@ -330,7 +330,7 @@ public class DailyGoalsBannerPopup : MonoBehaviour
 		completeTierDescLabel.text = string.Format(Localization.Localize("goal_tier_completed_upper", "{0} TIER COMPLETED"), Localization.Localize(DailyGoalTierManager.GetTierLocalizationKey(tier), tier.ToString().ToUpper()));
 		// Shows the full tier reward, then after 1.2 s DelayCollectReward ticks it down to 0 while
 		// the coins are collected.
-		completeTierRewardLabel.SetText(MonoSingletonSelfGenerating<DailyGoalsManager>.Instance.TotalReward((int)tier), "##,##");
+		completeTierRewardLabel.SetText(MonoSingletonSelfGenerating<DailyGoalsManager>.Instance.TotalReward(0, (int)tier), "##,##");
 		Invoke("DelayCollectReward", 1.2f);
 	}
 
@@ -343,7 +343,7 @@ public class DailyGoalsBannerPopup : MonoBehaviour
 		{
 			rewardCoinParticles.Play();
 		}
-		MonoSingletonSelfGenerating<DailyGoalsManager>.Instance.collectReward((int)giveRewardTier, 0);
+		MonoSingletonSelfGenerating<DailyGoalsManager>.Instance.collectReward(0, (int)giveRewardTier);
 		DelayDisableRewardGroup();
 	}
 
@@ -460,7 +460,7 @@ public class DailyGoalsBannerPopup : MonoBehaviour
 	{
 		// Stops the pending tween, collect and close calls before the full goals window opens.
 		CancelInvoke();
-		ConnectionlessPopupManager.EnableWindow<DailyGoalsPopup>(119, w: true);
+		ConnectionlessPopupManager.EnableWindow<DailyGoalsWindow>(119, doQueue: true);
 		ForceCloseBanner();
 	}
 }

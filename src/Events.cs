@@ -5,4 +5,6 @@ public static class Events
 	public const string PURCHASE_CREDITS = "Purchase Credits";
 	public const string OUT_OF_CREDITS = "Out Of Credits";
 	public const string TOURNAMENT_WIN = "Tournament Win";
+	public const string BONUS_COLLECTED = "Bonus Collected";
+	public const string BUY_BUTTON = "Buy Button";
 }

@@ -5,4 +5,16 @@ public class FeatureLocker
 	{
 		get { return App.Player.TotalPurchase > 0f; }
 	}
+
+	/// <summary>Whether the game has the feature (the config lists it).</summary>
+	public static bool FeatureExists(string feature)
+	{
+		return App.Config.features.Contains(feature);
+	}
+
+	/// <summary>A feature unlocks at the given player level.</summary>
+	public static bool IsFeatureUnlocked(string feature, int level)
+	{
+		return App.Player.level >= level;
+	}
 }

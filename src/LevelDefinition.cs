@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>A machine's data: its lobby entry, its look and its reels, lines and pays.</summary>
@@ -38,4 +39,18 @@ public class LevelDefinition : Object
 	public int[][] paylines;
 	/// <summary>A line symbol's pay per line bet for 3, 4 and 5 of a kind.</summary>
 	public Dictionary<string, decimal[]> pays;
+
+	/// <summary>Whether the player can play the machine now: it is released, not expired, and unlocked at their level.</summary>
+	public bool IsAvailableRightNow
+	{
+		get
+		{
+			System.DateTime now = DateTimeCheat.UtcNow, date;
+			if (System.DateTime.TryParse(releaseDate, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out date) && now < date)
+				return false;
+			if (System.DateTime.TryParse(expirationDate, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out date) && now >= date)
+				return false;
+			return App.Player.level >= unlockLevel;
+		}
+	}
 }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 /// Daily collect popup. It sums the login bonus, bonus wheel, more games, taps and VIP extras into
 /// one total and credits it on collect.
 /// </summary>
+[RequireComponent(typeof(StatViewReplicator))]
 public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 {
 

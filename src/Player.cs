@@ -16,6 +16,10 @@ public class Player
 	public float TotalPurchase;
 	public float LastPurchasePrice;
 	public DateTime last_purchase;
+	public string Email;
+	/// <summary>When the player last collected the login bonus, and how much it was.</summary>
+	public DateTime last_daily_credits;
+	public int last_daily_amount;
 
 	public static Player Load(decimal startingCredits)
 	{

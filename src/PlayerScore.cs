@@ -23,6 +23,12 @@ public class PlayerScore : MonoSingleton<PlayerScore>
 		Refresh();
 	}
 
+	/// <summary>The same; the delay and the flags take no part.</summary>
+	public void AddCredits(decimal amount, float delay, bool flag1, bool flag2)
+	{
+		AddCredits(amount);
+	}
+
 	public void RemoveCredits(decimal amount)
 	{
 		AddCredits(-amount);

@@ -3,13 +3,14 @@ using System.Collections.Generic;
 using System.Text.Json;
 using UnityEngine;
 
-/// <summary>The player's VIP level, by the total of their purchases against the VIP data file, and the level's purchase bonus.</summary>
+/// <summary>The player's VIP level, by the total of their purchases against the VIP data file, and the level's purchase and login bonuses.</summary>
 public class VipHandler : DefaultHandler<VipHandler>
 {
 	class VipLevel
 	{
 		public float minPurchase;
 		public float purchasePercent;
+		public float loginBonusPercent;
 	}
 
 	List<VipLevel> levels;
@@ -34,6 +35,12 @@ public class VipHandler : DefaultHandler<VipHandler>
 	public float GetPurchasePercentByLevel(int level)
 	{
 		return levels[level < 0 ? GetVIPLevel() : level].purchasePercent;
+	}
+
+	/// <summary>The extra the player's VIP level adds to the login bonus, as a fraction (0.1 for 10%).</summary>
+	public float GetLoginBonusPercentByLevel()
+	{
+		return levels[GetVIPLevel()].loginBonusPercent;
 	}
 
 	/// <summary>The extra credits the player's VIP level adds to a purchase of that many credits.</summary>

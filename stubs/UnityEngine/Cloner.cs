@@ -125,12 +125,25 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Gives every serialized Component or GameObject field of the object's scripts that is still null a new
-		/// child named after the field, holding a component of that type (and so on down, a few levels). Of the
-		/// stand-ins' own components, only the art they draw with is filled (a sprite's atlas), not their links.
+		/// child named after the field, holding a component of that type (and so on down, a few levels). A field of
+		/// one of the game's types that an object above holds points at that one instead, as a window's parts point
+		/// back at the window. Of the stand-ins' own components, only the art they draw with is filled (a sprite's
+		/// atlas), not their links.
 		/// </summary>
 		public static void FillPlaceholders(GameObject go)
 		{
 			Fill(go, 0);
+		}
+
+		static Component Above(GameObject go, Type type)
+		{
+			for (Transform t = go.transform.parent; t != null; t = t.parent)
+			{
+				Component found = t.gameObject.GetComponent(type);
+				if (found != null)
+					return found;
+			}
+			return null;
 		}
 
 		static void Fill(GameObject go, int depth)
@@ -148,6 +161,12 @@ namespace UnityEngine
 						continue;
 					if (!isObject || !ReferenceEquals(f.GetValue(c), null))
 						continue;
+					Component above = type.Assembly == engine || type == typeof(GameObject) ? null : Above(go, type);
+					if (above != null)
+					{
+						f.SetValue(c, above);
+						continue;
+					}
 					GameObject child = new GameObject(f.Name, false);
 					child.transform.SetParent(go.transform, false);
 					Component held = type == typeof(GameObject) ? null : type == typeof(Transform) ? child.transform : child.AddComponent(type);

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>The daily treasure window.</summary>
+public class DailyTreasureWindow : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>The double-up card game window.</summary>
+public class DoubleUpManager : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>The secret gift window.</summary>
+public class SecretGiftWindow : MonoBehaviour
+{
+}

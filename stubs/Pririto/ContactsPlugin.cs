@@ -1,0 +1,24 @@
+// Stand-in for the maker's pririto.plugins.ContactsPlugin: no contacts picker opens; each request is kept.
+using System.Collections.Generic;
+
+namespace pririto.plugins
+{
+	public static class ContactsPlugin
+	{
+		public class Selection
+		{
+			public bool multiple;
+			public string title;
+			public string smsText;
+			public string emailSubject;
+			public string emailBody;
+		}
+
+		public static readonly List<Selection> Requests = new List<Selection>();
+
+		public static void SelectContacts(bool multiple, int minimum, int maximum, string title, string subtitle, string smsText, string emailSubject, string emailBody)
+		{
+			Requests.Add(new Selection { multiple = multiple, title = title, smsText = smsText, emailSubject = emailSubject, emailBody = emailBody });
+		}
+	}
+}
