@@ -26,15 +26,61 @@ public static class Scenes
 		scene.Add<App>(AppComponent.GAME_OBJECT_NAME);
 		GameRoot(scene);
 		scene.Add<DebugConfirmPopup>("DebugConfirmPopup");
+		LevelManager levels = scene.Add<LevelManager>("LevelManager");
+		GameObject transition = scene.Add("TransitionUI", typeof(TransitionUILoader), typeof(TransitionUI), typeof(SlotsSoundsLoader), typeof(SlotsSounds));
+		transition.GetComponent<TransitionUI>().logoTweenTo = scene.Add("TransitionUI/LogoTarget").transform;
+		transition.GetComponent<TransitionUI>().logoTweenTo.localPosition = new Vector3(0f, 0.8f, 0f);
+
+		Camera camera = scene.Add<Camera>("Lobby/Camera");
+		GameObject lobby = scene.Add("Lobby", typeof(MachineStateManager), typeof(LoadRemoteAsset), typeof(CameraManager), typeof(MachineTransitionTweenManager));
+		lobby.GetComponent<MachineStateManager>().viewingCamera = lobby.GetComponent<CameraManager>().CurrentlyActiveCamera = camera;
+		lobby.GetComponent<CameraManager>().CurrentlyActiveGameObject = camera.gameObject;
+		scene.None(lobby.GetComponent<MachineStateManager>(), "ClickedDisplay");
 		scene.Add<UICarousel>("Lobby/Carousel");
-		for (int i = 0; i < 5; i++)
-		{
-			string item = "Lobby/Carousel/Machine" + i;
-			scene.Add<UICarouselItemRendering>(item).transform.localPosition = new Vector3(i * 0.5f - 1f, 0f, 0f);
-			scene.Add(item + "/Icon", typeof(UISprite), typeof(UICarouselItemTiltAngle)).GetComponent<UISprite>().depth = 10;
-		}
+		GameObject machines = scene.Add("Lobby/Carousel/Machines", typeof(CarouselRecycler), typeof(MachineCamHolder));
+		machines.GetComponent<MachineCamHolder>().cameraThatDrawsItems = camera;
+		scene.Add<TestCarouselCentering>("Lobby/CarouselCentering").recycler = machines.GetComponent<CarouselRecycler>();
+		scene.Set(lobby.GetComponent<MachineStateManager>(), "machineDisplayParent", machines);
+		scene.Set(lobby.GetComponent<MachineStateManager>(), "machineDisplayPrefab", MachineDisplayPrefab(scene, levels));
+
+		scene.Add("UI", typeof(GameControlUI), typeof(LoadTimer));
 		scene.Add<LimitedTimePerksManager>("LimitedTimePerks");
 		Sales(scene);
+	}
+
+	/// <summary>The prefab of a machine's display in the lobby: its sprite, logo, price, total won, badges and lock.</summary>
+	static MachineDisplayRoot MachineDisplayPrefab(SceneBuilder scene, LevelManager levels)
+	{
+		scene.Hide("Prefabs");
+		const string path = "Prefabs/MachineDisplayRoot";
+		MachineDisplayRoot root = scene.Add(path, typeof(MachineDisplayRoot), typeof(MachineButton), typeof(BoxCollider), typeof(MachineOutOfViewAlpha),
+			typeof(UICarouselItemRendering), typeof(MachineTransitionTweenPushAway)).GetComponent<MachineDisplayRoot>();
+		UIAtlas atlas = scene.Add<UIAtlas>("Prefabs/Atlas");
+		foreach (LevelDefinition level in levels.levels)
+			atlas.spriteNames.Add(level.levelName);
+		UISprite sprite = scene.Add(path + "/Sprite", typeof(UISprite), typeof(MachineSprite), typeof(UICarouselItemTiltAngle)).GetComponent<UISprite>();
+		sprite.atlas = atlas;
+		sprite.depth = 10;
+		MachineTransitionTweenToPosition logo = scene.Add(path + "/Logo", typeof(MachineTexture), typeof(MachineTransitionTweenToPosition)).GetComponent<MachineTransitionTweenToPosition>();
+		logo.updateConditions.Add(UpdateCondition.OnClickedUnlocked);
+		scene.Set(logo, "AdditionalTweensToPlay", new UITweener[0]);
+		scene.Add<MachinePrice>(path + "/Price");
+		scene.Add<MachineTotalWinnings>(path + "/Won");
+		scene.Add(path + "/New", typeof(UISprite), typeof(MachineNew)).GetComponent<UISprite>().spriteName = "new";
+		scene.Add<MachineVIPEarlyUnlock>(path + "/VIP");
+		scene.Add<MachineNewTemporaryUnlock>(path + "/Temporary");
+		GameObject locked = scene.Add(path + "/Lock", typeof(UISprite), typeof(ToggleBasedOnMachineLocked));
+		locked.GetComponent<UISprite>().spriteName = "lock";
+		locked.GetComponent<ToggleBasedOnMachineLocked>().inverse = false;
+		GameObject unlocked = scene.Add(path + "/Unlocked", typeof(TweenScale), typeof(MachineTweenPlayer), typeof(MachinePlaySound));
+		unlocked.GetComponent<TweenScale>().enabled = false;
+		scene.Set(unlocked.GetComponent<MachineTweenPlayer>(), "tween", unlocked.GetComponent<TweenScale>());
+		scene.Set(unlocked.GetComponent<MachinePlaySound>(), "clip", new AudioClip { name = "machine_unlocked" });
+		MachineDisplay[] displays = root.GetComponentsInChildren<MachineDisplay>(true);
+		foreach (MachineDisplay display in displays)
+			display.displayRoot = root;
+		scene.Set(root, "childDisplayComponents", displays);
+		return root;
 	}
 
 	/// <summary>

@@ -5,4 +5,7 @@ public static class Events
 	public const string PURCHASE_CREDITS = "Purchase Credits";
 	public const string OUT_OF_CREDITS = "Out Of Credits";
 	public const string TOURNAMENT_WIN = "Tournament Win";
+	public const string TOURNAMENT_SPEND = "Tournament Spend";
+	public const string MAX_BET_FTUX = "Max Bet FTUX";
+	public const string LOCATION_MINIGAME = "Location Minigame";
 }

@@ -208,7 +208,7 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 		if (initMenuWhen == StartOrAwake.Awake)
 		{
 			InitMachineLeveling();
-			
+			InitMenu();
 
 			slotsEngine = SlotsEngine.Instance;
 		}
@@ -241,7 +241,7 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 			carouselRecycler = carouselInstance;
 	}
 	void InitMenu() {
-		if (Game.currentScene == Game.GameScenes.lobby)
+		if (Game.currentScene == Game.GameScenes.mainMenu)
 		{
 			LoadTimer.Instance.StartTimer("Creating Menu Items (Carousel/Grid)");
 			if (MachineStateManager.Instance) //We HAVE our new system set up
@@ -281,11 +281,12 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 		if (initMenuWhen == StartOrAwake.Start)
 		{
 			InitMachineLeveling();
+			InitMenu();
 
 			slotsEngine = SlotsEngine.Instance;
 		}
 
-		if(Game.currentScene == Game.GameScenes.lobby)
+		if(Game.currentScene == Game.GameScenes.mainMenu)
 		{
 			NewsFlash.DataReady();
 		}
@@ -812,6 +813,10 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 		InitializeJackPot();
 	}
 	
+	public void UpdatePlayerStats(Notification notification) {
+		OnDataReady(notification);
+	}
+
 	void CheckLowCredits() {
 		// All three must hold: the next spin is normal, the last payout was below the play price,
 		// and credits are at or under the threshold. Anything else hides the prompt.

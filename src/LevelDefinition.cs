@@ -28,6 +28,7 @@ public class LevelDefinition : Object
 	public float winBoxWidthScale = 1f;
 	public float winBoxHeightScale = 1f;
 	public bool useSpecialSymbolFX;
+	public MachineSoundSet soundSet;
 
 	public int reels = 5;
 	public int rows = 3;

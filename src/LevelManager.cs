@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using UnityEngine;
@@ -8,6 +12,9 @@ using UnityEngine;
 /// </summary>
 public class LevelManager : MonoSingleton<LevelManager>
 {
+	/// <summary>How long a machine counts as new after its release.</summary>
+	const double NewForDays = 14;
+
 	static LevelDefinition[] allLevels;
 	static LevelDefinition currentLevel;
 
@@ -23,7 +30,10 @@ public class LevelManager : MonoSingleton<LevelManager>
 				options.Converters.Add(new JsonStringEnumConverter());
 				allLevels = JsonSerializer.Deserialize<LevelDefinition[]>(Resources.Load<TextAsset>("levels").text, options);
 				foreach (LevelDefinition level in allLevels)
+				{
 					level.name = level.levelName;
+					level.gameLogo = new Texture { name = level.levelName + "_logo" };
+				}
 			}
 			return allLevels;
 		}
@@ -43,6 +53,52 @@ public class LevelManager : MonoSingleton<LevelManager>
 	public LevelDefinition[] levels
 	{
 		get { return AllLevels; }
+	}
+
+	/// <summary>The machines by name, in their order.</summary>
+	public Dictionary<string, LevelDefinition> EasyMachines
+	{
+		get { return AllLevels.ToDictionary(level => level.levelName); }
+	}
+
+	/// <summary>The bundle version of each download-only machine, by name.</summary>
+	public Dictionary<string, int> MachinesToDownload
+	{
+		get { return AllLevels.Where(level => level.downloadOnly).ToDictionary(level => level.levelName, level => level.bundleVersion); }
+	}
+
+	/// <summary>Released within the last two weeks.</summary>
+	public static bool isMachineNew(LevelDefinition level)
+	{
+		return level.releaseDate != "" && DaysSince(level.releaseDate) >= 0 && DaysSince(level.releaseDate) < NewForDays;
+	}
+
+	public static bool isMachineNew(string levelName)
+	{
+		return isMachineNew(getLevelDefinition(levelName));
+	}
+
+	/// <summary>Its release date is still to come.</summary>
+	public static bool isMachineComingsoon(LevelDefinition level)
+	{
+		return level.releaseDate != "" && DaysSince(level.releaseDate) < 0;
+	}
+
+	public static bool isMachineComingsoon(string levelName)
+	{
+		return isMachineComingsoon(getLevelDefinition(levelName));
+	}
+
+	/// <summary>A limited-time machine whose expiration date has come.</summary>
+	public static bool isMachineExpired(LevelDefinition level)
+	{
+		return level.isLimitedTime && level.expirationDate != "" && DaysSince(level.expirationDate) >= 0;
+	}
+
+	/// <summary>The days from the date (UTC) to now, on the game's clock; negative before it.</summary>
+	static double DaysSince(string date)
+	{
+		return (DateTimeCheat.UtcNow - DateTime.Parse(date, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal)).TotalDays;
 	}
 
 	public static LevelDefinition getLevelDefinition(string levelName)

@@ -51,19 +51,18 @@ public class MachineDisplayRoot : MonoBehaviour
 
 	public void UpdateMachineDisplays(MachineStatePayload machineInfo, UpdateCondition condition)
 	{
+		this.MachineState = machineInfo;
+		this.MachineDisplayName = machineInfo.machineDisplayName;
+
 		for (int i = 0; i < this.ChildDisplayComponents.Length; i++)
 		{
 			MachineDisplay display = this.ChildDisplayComponents[i];
 			if (null != display)
 			{
-				// Children see the new payload before MachineState is replaced. Null entries are
-				// skipped.
+				// Null entries are skipped.
 				display.UpdateDisplay(machineInfo, condition);
 			}
 		}
-
-		this.MachineState = machineInfo;
-		this.MachineDisplayName = machineInfo.machineDisplayName;
 	}
 
 	/// <summary>

@@ -259,6 +259,6 @@ public class MachineNewTemporaryUnlock : MachineDisplay
 
 	public static bool isNewTemporaryUnlocked(string machineName)
 	{
-		return false;
+		return machineNameToTemporaryTestTime.ContainsKey(machineName) && !isTemporaryTimeExpired(machineName);
 	}
 }

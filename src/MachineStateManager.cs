@@ -62,6 +62,7 @@ public class MachineStateManager : MonoSingleton<MachineStateManager>
             // Waits a frame between creating the button and giving it its first state.
             yield return new WaitForEndOfFrame();
             newMachineDisplay.UpdateMachineDisplays(statePair.Value, UpdateCondition.OnFirstCreated);
+            newMachineDisplay.UpdateMachineDisplays(UpdateCondition.FullUpdate);
 
             // More than one button can share a machine name, so buttons are kept in a list per
             // name. The first entry is the one used for centring and clicks.
@@ -454,6 +455,10 @@ public class MachineStateManager : MonoSingleton<MachineStateManager>
         // ClickedDisplay has to be set here, because MachineTransitionTweenManager and
         // SelectedLevel read it.
         clickedDisplay.UpdateMachineDisplays(UpdateCondition.OnClickedUnlocked);
+        foreach (MachineDisplayRoot otherDisplay in machineButtons.Values.SelectMany(roots => roots).Where(root => root != clickedDisplay))
+        {
+            otherDisplay.UpdateMachineDisplays(UpdateCondition.OnOtherClicked);
+        }
 
         NotificationCenter.DefaultCenter.PostNotification(null, "OnLevelLoadingSoon");
     }
@@ -609,10 +614,14 @@ public class MachineStateManager : MonoSingleton<MachineStateManager>
         // then called a second time.
         MonoSingleton<MachineStateManager>.Instance.HandleUnlockedMachineClicked(levelName, button);
 
-        PlayerScore.Instance.RemoveCredits(price);
+        if (!isFree)
+        {
+            PlayerScore.Instance.RemoveCredits(price);
+        }
         App.Tracker.track(Events.TOURNAMENT_SPEND + " " + System.Math.Truncate(price), "Amount", price);
 
         Game.tournamentMode = true;
+        Game.tournamentBuyin = price;
         Game.wasPlayingTournamentMode = Game.tournamentMode;
         LaunchLevel(levelName);
 

@@ -29,7 +29,7 @@ public class MachineTotalWinnings : MachineDisplay
 					// Try the new way!
 					App.Player.Properties.AddWinningToMachine(levelDef.levelName, defaultWinnings);
 				}
-				else if (App.Player.Properties.MachineTotals.ContainsKey(levelDef.levelName))
+				if (App.Player.Properties.MachineTotals.ContainsKey(levelDef.levelName))
 				{
 					defaultWinnings = App.Player.Properties.MachineTotals[levelDef.levelName];
 				}

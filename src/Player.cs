@@ -1,5 +1,6 @@
 using System;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using UnityEngine;
 
 /// <summary>The player's state, kept in PlayerPrefs between runs.</summary>
@@ -16,6 +17,10 @@ public class Player
 	public float TotalPurchase;
 	public float LastPurchasePrice;
 	public DateTime last_purchase;
+	public PlayerProperties Properties = new PlayerProperties();
+	/// <summary>The player was made in this run.</summary>
+	[JsonIgnore]
+	public bool isNew;
 
 	public static Player Load(decimal startingCredits)
 	{
@@ -25,6 +30,7 @@ public class Player
 		Player player = new Player();
 		player.id = Guid.NewGuid().ToString("N");
 		player.credits = startingCredits;
+		player.isNew = true;
 		player.SaveState();
 		return player;
 	}

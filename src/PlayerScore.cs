@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>The player's credits and experience, shown on the score bar; experience past the level's need levels up.</summary>
@@ -26,6 +27,24 @@ public class PlayerScore : MonoSingleton<PlayerScore>
 	public void RemoveCredits(decimal amount)
 	{
 		AddCredits(-amount);
+	}
+
+	/// <summary>The count-up of the added credits and its effects are not shown; the credits are added at once.</summary>
+	public void AddCredits(decimal amount, float countUpSeconds, bool silent, bool showEffects)
+	{
+		AddCredits(amount);
+	}
+
+	public void SetExp(decimal experience)
+	{
+		App.Player.experience = experience;
+	}
+
+	/// <summary>Shows the player's level and credits as they are now.</summary>
+	public IEnumerator UpdateExperienceUI()
+	{
+		Refresh();
+		yield break;
 	}
 
 	public void AddExp(decimal amount)

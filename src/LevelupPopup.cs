@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>The level-up window.</summary>
+public class LevelupPopup : MonoBehaviour
+{
+}

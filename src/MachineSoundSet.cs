@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>A machine's own sounds.</summary>
+public class MachineSoundSet : MonoBehaviour
+{
+	public AudioClip freeSpinsMusic;
+}

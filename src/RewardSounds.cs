@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+/// <summary>The sounds of rewards.</summary>
+[Serializable]
+public class RewardSounds
+{
+	public AudioClip stairwayStartSound;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>The message a win shows over the reels.</summary>
+public class WinMessage : MonoBehaviour
+{
+}
