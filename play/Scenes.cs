@@ -27,7 +27,7 @@ public static class Scenes
 		GameRoot(scene);
 		scene.Add<DebugConfirmPopup>("DebugConfirmPopup");
 		LevelManager levels = scene.Add<LevelManager>("LevelManager");
-		GameObject transition = scene.Add("TransitionUI", typeof(TransitionUILoader), typeof(TransitionUI), typeof(SlotsSoundsLoader), typeof(SlotsSounds));
+		GameObject transition = scene.Add("TransitionUI", typeof(TransitionUILoader), typeof(TransitionUI), typeof(SlotsSoundsLoader));
 		transition.GetComponent<TransitionUI>().logoTweenTo = scene.Add("TransitionUI/LogoTarget").transform;
 		transition.GetComponent<TransitionUI>().logoTweenTo.localPosition = new Vector3(0f, 0.8f, 0f);
 
