@@ -21,8 +21,6 @@ public class ApplicationConfig
 	public decimal startingCredits;
 	public Dictionary<string, string> keys = new Dictionary<string, string>();
 	public StoreConfig store = new StoreConfig();
-	/// <summary>The features the game has.</summary>
-	public List<string> features = new List<string>();
 	public BonusCollectType bonusCollectType;
 	/// <summary>The login bonus, in credits, and the hours between two collects.</summary>
 	public int bonusAmount;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>A window there is one of: Instance is the popup manager's window of that type, loaded on first use.</summary>
+/// <summary>A window of the popup manager that is reached as a singleton: Instance loads it the first time.</summary>
 public class ConnectionlessPopupSingleton<T> : MonoBehaviour where T : MonoBehaviour
 {
 	public static T Instance

@@ -7,4 +7,7 @@ public static class Events
 	public const string TOURNAMENT_WIN = "Tournament Win";
 	public const string BONUS_COLLECTED = "Bonus Collected";
 	public const string BUY_BUTTON = "Buy Button";
+	public const string TOURNAMENT_SPEND = "Tournament Spend";
+	public const string MAX_BET_FTUX = "Max Bet FTUX";
+	public const string LOCATION_MINIGAME = "Location Minigame";
 }

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-/// <summary>The game's sounds, played through the sound manager.</summary>
+/// <summary>The game's sounds: the music, the reward and win sounds, and playing a clip.</summary>
 public class SlotsSounds : MonoSingleton<SlotsSounds>
 {
 	[Serializable]
@@ -10,11 +10,13 @@ public class SlotsSounds : MonoSingleton<SlotsSounds>
 		public AudioClip collectWinSound;
 	}
 
+	public MusicPlayer music = new MusicPlayer();
+	public RewardSounds rewards = new RewardSounds();
 	public WinSounds wins = new WinSounds();
 
-	/// <summary>Plays the clip; the group takes no part.</summary>
+	/// <summary>Plays the clip once as an effect of the group (the game plays no looping effects through here).</summary>
 	public void PlaySound(AudioClip clip, string group, bool loop)
 	{
-		SoundManager.PlaySFX(clip, loop);
+		SoundManager.PlayCappedSFX(clip, group, 1f, 1f);
 	}
 }
