@@ -1,11 +1,10 @@
 // Interim: the members of FacebookPlugin (FacebookPlugin.cs, the social issue) that the daily goals call, until that file builds; this file
-// goes then. As there before the Facebook SDK has started, no task is available and PerformTask does nothing.
+// goes then. As there before the Facebook SDK has started, no task is available, the last one done counts as the log-in, and PerformTask
+// does nothing.
 public class FacebookPlugin
 {
 	public const string TASK_NONE = "task_none";
 	public const string TASK_LOGIN = "task_login";
-
-	static string _LastCompleted = TASK_LOGIN;
 
 	public static string AvailableTask
 	{
@@ -14,8 +13,7 @@ public class FacebookPlugin
 
 	public static string LastCompletedTask
 	{
-		get { return _LastCompleted; }
-		set { _LastCompleted = value; }
+		get { return TASK_LOGIN; }
 	}
 
 	public static void PerformTask()
