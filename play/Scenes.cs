@@ -81,5 +81,32 @@ public static class Scenes
 		scene.Hide("Tournament/HUD");
 		scene.Hide("Tournament/Win");
 		scene.Add<FeaturedPerkSalePopup>("FeaturedPerkSale");
+		Reels(scene);
+	}
+
+	/// <summary>
+	/// The reels: their manager under its camera, the win boxes, lines and win cycler, and the prefabs they copy,
+	/// kept in an inactive holder as prefab assets are.
+	/// </summary>
+	static void Reels(SceneBuilder scene)
+	{
+		scene.Add<Camera>("Reels");
+		ReelsManager reels = scene.Add("Reels/ReelsManager", typeof(ReelsManager), typeof(AudioSource)).GetComponent<ReelsManager>();
+		scene.Set(reels, "reelDisplayPrefab", scene.Add<Reel>("Prefabs/Reel"));
+		scene.Set(reels, "reelDisplayPrefab_FruitReelSet", scene.Add<Reel>("Prefabs/FruitReel"));
+		scene.Set(reels, "expandingWildHandlerPrefab", scene.Add<ExpandingWildHandler>("Prefabs/ExpandingWildHandler"));
+		scene.Set(reels, "expandingRowHanderPrefab", scene.Add<ExpandingRowHandler>("Prefabs/ExpandingRowHandler"));
+		scene.Set(reels, "meltyReelEffecHandlerPrefab", scene.Add<MeltyReelEffectHandler>("Prefabs/MeltyReelEffectHandler"));
+		reels.reelSymbolPrefab = scene.Add<ReelSymbol>("Prefabs/ReelSymbol");
+		reels.spinLoopsSounds = new AudioClip[0];
+		reels.spinDirectionsNormal = new[] { new ReelsManager.SpinDirectionPattern(), new ReelsManager.SpinDirectionPattern { pattern = new[] { -1, -1, -1, -1, -1 } } };
+		reels.spinDirectionsFreespin = new[] { new ReelsManager.SpinDirectionPattern() };
+		WinBoxHighlighter box = scene.Add<WinBoxHighlighter>("Prefabs/WinBox");
+		scene.Set(box, "synchronizeUVs", new TextureScrollUV[0]);
+		scene.Add<WinBoxes>("Reels/WinBoxes").winBoxPrefab = box;
+		scene.Add<LinesManager>("Reels/Lines");
+		scene.Add<SymbolPositionManager>("Reels/SymbolPositions");
+		scene.Add<ReelWinCycler>("Reels/WinCycler");
+		scene.Hide("Prefabs");
 	}
 }

@@ -671,7 +671,7 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 					}
 					else if (slotsEngine.machine.GetSymbol(reel, pos) == SlotMachine.SYMBOL_SCATTER)
 					{
-						jpCoords.Add(new SymbolCoordinates(reel, pos));
+						scCoords.Add(new SymbolCoordinates(reel, pos));
 					}
 					else if (slotsEngine.machine.GetSymbol(reel, pos) == SlotMachine.SYMBOL_JACKPOT)
 					{

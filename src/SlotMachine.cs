@@ -36,12 +36,6 @@ public class SlotMachine
 		BONUS
 	}
 
-	public static class ReelToken
-	{
-		/// <summary>No special spin is pending: the next spin is a normal one.</summary>
-		public const SpinType NONE = SpinType.NORMAL;
-	}
-
 	public const string SYMBOL_WILD = "wild";
 	public const string SYMBOL_SCATTER = "scatter";
 	public const string SYMBOL_FREESPIN = "freespin";
@@ -73,6 +67,7 @@ public class SlotMachine
 	public decimal finalCreditPayout;
 	public bool bigWin;
 	public decimal[] lineCreditValues;
+	int[] lineWinLengths;
 	public List<int> fullWinningLines = new List<int>();
 	public bool[,] slotWinningSymbols;
 	public bool[,] scatterWinningSymbols;
@@ -109,6 +104,7 @@ public class SlotMachine
 		betBaseMult = numberOfLines;
 		spinLineLevel = numberOfLines;
 		lineCreditValues = new decimal[numberOfLines];
+		lineWinLengths = new int[numberOfLines];
 		slotWinningSymbols = new bool[numberOfReels, numberOfRows];
 		scatterWinningSymbols = new bool[numberOfReels, numberOfRows];
 		symbolsLocked = new bool[numberOfReels, numberOfRows];
@@ -180,6 +176,7 @@ public class SlotMachine
 		{
 			int count = 0;
 			lineCreditValues[line] = line < spinLineLevel ? LineWin(stops, line, out count) * lineBet : 0;
+			lineWinLengths[line] = count;
 			if (lineCreditValues[line] == 0)
 				continue;
 			total += lineCreditValues[line];
@@ -227,6 +224,19 @@ public class SlotMachine
 	public string GetSymbol(int reel, int row)
 	{
 		return SymbolAt(stops, reel, row);
+	}
+
+	/// <summary>How many reels from the first one the line's win of the last spin covers.</summary>
+	public int LineWinLength(int line)
+	{
+		return lineWinLengths[line];
+	}
+
+	/// <summary>The symbol of the strip at the row from the reel's stop, rows above the top counted from -1.</summary>
+	public string GetSymbolAround(int reel, int row)
+	{
+		int length = reelStrips[reel].Length;
+		return reelStrips[reel][((stops[reel] + row) % length + length) % length];
 	}
 
 	protected string SymbolAt(int[] reelStops, int reel, int row)

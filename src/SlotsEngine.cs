@@ -48,7 +48,34 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 
 	static SlotMachine CreateMachine(LevelDefinition level)
 	{
-		return new SlotMachine(level);
+		switch (level.machineType)
+		{
+			case SlotMachine.MachineType.BirthdayParty:
+				return new BirthdaySlotMachine(level);
+			case SlotMachine.MachineType.Casino:
+				return new CasinoSlotMachine(level);
+			case SlotMachine.MachineType.Chicken:
+				return new ChickenSlotMachine(level);
+			case SlotMachine.MachineType.FortunateWheel:
+				return new FortunateWheelSlotMachine(level);
+			case SlotMachine.MachineType.GoldenDragon:
+				return new GoldenDragonSlotMachine(level);
+			case SlotMachine.MachineType.MysteryStacks2:
+				return new MysteryStacks2SlotMachine(level);
+			case SlotMachine.MachineType.Pits:
+				return new PitsSlotMachine(level);
+			case SlotMachine.MachineType.Starburst:
+				return new StarburstSlotMachine(level);
+			case SlotMachine.MachineType.TheFruit:
+				return new TheFruitSlotMachine(level);
+			case SlotMachine.MachineType.Werewolf:
+			case SlotMachine.MachineType.Werewolf2:
+				return new WerewolfSlotMachine(level);
+			case SlotMachine.MachineType.WomanDeluxe:
+				return new WomanDeluxeSlotMachine(level);
+			default:
+				return new SlotMachine(level);
+		}
 	}
 
 	/// <summary>Plays the level's machine from now on.</summary>

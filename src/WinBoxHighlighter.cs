@@ -258,7 +258,7 @@ public class WinBoxHighlighter : MonoBehaviour
 		if (rwp != null) {
 
 			// if auto spinning, on a special spin, or with a pending reel token
-			if (ButtonAutoSpin.Instance.autoSpinActive || MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.spinType != SlotMachine.SpinType.NORMAL || MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.NextToken() != SlotMachine.ReelToken.NONE) {
+			if (ButtonAutoSpin.Instance.autoSpinActive || MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.spinType != SlotMachine.SpinType.NORMAL || MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.NextToken() != SlotMachine.SpinType.NORMAL) {
 				SetValue(rwp.symbolText);
 				ShowLabel();
 			}
