@@ -14,7 +14,7 @@ public static class Scenes
 			default:
 				if (!name.StartsWith("Game_") || LevelManager.getLevelDefinition(name.Substring(5)) == null)
 					return false;
-				Machine(scene);
+				Machine(scene, name.Substring(5));
 				break;
 		}
 		scene.Done();
@@ -117,9 +117,10 @@ public static class Scenes
 		scene.None(scene.Add<Game>("Game"), "jackpotLevelConfig");
 	}
 
-	/// <summary>A machine's scene, Game_levelName.</summary>
-	static void Machine(SceneBuilder scene)
+	/// <summary>A machine's scene, Game_levelName: the machine is the current level.</summary>
+	static void Machine(SceneBuilder scene, string levelName)
 	{
+		scene.Add<LevelManager>("LevelManager").SetCurrentLevel(levelName, true);
 		GameRoot(scene);
 		TournamentManager tournament = scene.Add<TournamentManager>("Tournament");
 		tournament.tournamentHUD = scene.Add("Tournament/HUD", typeof(TournamentHUD));
@@ -127,7 +128,34 @@ public static class Scenes
 		scene.Hide("Tournament/HUD");
 		scene.Hide("Tournament/Win");
 		scene.Add<FeaturedPerkSalePopup>("FeaturedPerkSale");
+		scene.Add<GameBackgroundSwitcher>("Background");
 		Reels(scene);
+		Controls(scene);
+	}
+
+	static AudioClip Clip(string name)
+	{
+		return new AudioClip { name = name };
+	}
+
+	/// <summary>The machine's controls: the HUD controller, the spin, autospin and bet buttons, the free spins and the last win.</summary>
+	static void Controls(SceneBuilder scene)
+	{
+		SlotsSounds sounds = scene.Add("TransitionUI", typeof(TransitionUILoader), typeof(SlotsSoundsLoader), typeof(SlotsSounds)).GetComponent<SlotsSounds>();
+		sounds.wins = new WinSounds { tinyWinSound = Clip("tiny_win"), smallWinSound = Clip("small_win"), midWinSound = Clip("mid_win"), bigWinSound = Clip("big_win") };
+		GameControlUI ui = scene.Add("UI", typeof(GameControlUI), typeof(LoadTimer)).GetComponent<GameControlUI>();
+		ui.mainMenuUIPanels = new UIPanel[0];
+		ui.deactivateDuringMiniGame = new GameObject[0];
+		ui.notCreditsMaxBetPrompt = scene.Add("UI/NotCreditsForMaxBet");
+		scene.Hide("UI/NotCreditsForMaxBet");
+		UIEventListener.Get(scene.Add("UI/Spin")).onClick = go => ReelsManager.Instance.SpinButtonPressed();
+		UIEventListener.Get(scene.Add("UI/DoubleBet")).onClick = go => ui.OnDoubleBetPress();
+		UIEventListener.Get(scene.Add("UI/MaxBet")).onClick = go => ui.OnMaxBetPress();
+		scene.Add<ButtonAutoSpin>("UI/AutoSpin");
+		scene.Add<LastWinLabel>("UI/LastWin");
+		scene.Add<FreeSpinUI>("UI/FreeSpins");
+		scene.Add<UITutorialManager>("UI/Tutorials").maxBetTutorial = scene.Add("UI/Tutorials/MaxBetTip");
+		scene.Hide("UI/Tutorials/MaxBetTip");
 	}
 
 	/// <summary>
@@ -144,6 +172,7 @@ public static class Scenes
 		scene.Set(reels, "expandingRowHanderPrefab", scene.Add<ExpandingRowHandler>("Prefabs/ExpandingRowHandler"));
 		scene.Set(reels, "meltyReelEffecHandlerPrefab", scene.Add<MeltyReelEffectHandler>("Prefabs/MeltyReelEffectHandler"));
 		reels.reelSymbolPrefab = scene.Add<ReelSymbol>("Prefabs/ReelSymbol");
+		scene.None(reels, "reelsGrid");
 		reels.spinLoopsSounds = new AudioClip[0];
 		reels.spinDirectionsNormal = new[] { new ReelsManager.SpinDirectionPattern(), new ReelsManager.SpinDirectionPattern { pattern = new[] { -1, -1, -1, -1, -1 } } };
 		reels.spinDirectionsFreespin = new[] { new ReelsManager.SpinDirectionPattern() };

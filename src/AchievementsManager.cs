@@ -4,6 +4,7 @@ using UnityEngine;
 public static class AchievementsManager
 {
 	public const string SLOTS_MAX_BET = "slots_max_bet";
+	public const string SLOTS_BIG_WIN = "slots_big_win";
 
 	public static void UnlockAchievement(string achievement)
 	{

@@ -5,16 +5,6 @@ using UnityEngine;
 public class AnimatedSpinReelSymbol : ReelSymbol
 {
 	const float SpinTime = 1f;
-	int reel;
-	int row;
-
-	public void SetupReelPos(int reelIndex, int rowIndex, bool hide)
-	{
-		reel = reelIndex;
-		row = rowIndex;
-		if (hide)
-			NGUITools.SetActive(sprite.gameObject, false);
-	}
 
 	public void Play()
 	{

@@ -27,6 +27,12 @@ public class FeatureLocker
 		return App.Player.level >= UnlockLevels[feature];
 	}
 
+	/// <summary>Whether the player has reached the level.</summary>
+	public static bool IsFeatureUnlocked(string feature, int level)
+	{
+		return App.Player.level >= level;
+	}
+
 	public static bool PlayerIsPurchaser
 	{
 		get { return App.Player.TotalPurchase > 0f; }

@@ -1,6 +1,12 @@
 using UnityEngine;
 
-/// <summary>The stacks of coins a win piles up in a machine.</summary>
+/// <summary>The stacks of coins a win piles up in a machine, by the amount they stand for.</summary>
 public class GeneralCoinStackManager : MonoBehaviour
 {
+	public decimal stackedAmount;
+
+	public void PlayStackAnimation(decimal amount)
+	{
+		stackedAmount += amount;
+	}
 }

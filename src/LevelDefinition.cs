@@ -7,6 +7,7 @@ public class LevelDefinition : Object
 	public string levelName;
 	public string displayName;
 	public SlotMachine.MachineType machineType;
+	public ReelsManager.SpinStyle spinStyle = ReelsManager.SpinStyle.Staggered;
 	public int unlockLevel;
 	public float price;
 	public string miniGame = "";

@@ -4,4 +4,10 @@ using UnityEngine;
 public class MachineSoundSet : MonoBehaviour
 {
 	public AudioClip freeSpinsMusic;
+	public AudioClip[] spinningSounds = new AudioClip[0];
+	public bool loopSpinningSounds;
+	public AudioClip spinButtonSound;
+	public AudioClip respin;
+	public AudioClip specialFeatureWin;
+	public AudioClip symbolLocked;
 }

@@ -60,7 +60,8 @@ public class PlayerScore : MonoSingleton<PlayerScore>
 		{
 			App.Player.experience -= Economy.xpNeeded;
 			App.Player.level++;
-			NotificationCenter.DefaultCenter.PostNotification(this, "OnLevelUp");
+			if (GameControlUI.Instance != null)
+				GameControlUI.Instance.ShowLevelUpWindow();
 		}
 	}
 

@@ -77,7 +77,7 @@ public class Reel : MonoBehaviour
 	/// <summary>Stops the reel as soon as it spins.</summary>
 	public void Stop()
 	{
-		spinFinishTime = Mathf.Min(spinFinishTime, Time.time);
+		spinFinishTime = System.Math.Min(spinFinishTime, Time.time);
 	}
 
 	/// <summary>A nudge: the reel moves by the steps over the duration and lands on the engine's symbols.</summary>

@@ -7,6 +7,17 @@ public class ReelSymbol : MonoBehaviour
 	const float BlinkInterval = 0.25f;
 
 	public UISprite sprite;
+	protected int reel;
+	protected int row;
+
+	/// <summary>The reel cell the symbol stands over; with hide, it starts hidden.</summary>
+	public void SetupReelPos(int reelIndex, int rowIndex, bool hide)
+	{
+		reel = reelIndex;
+		row = rowIndex;
+		if (hide)
+			NGUITools.SetActive(sprite.gameObject, false);
+	}
 
 	public void SetSprite(string spriteName)
 	{

@@ -46,6 +46,12 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		get { return machine.PlayPriceForBetLevel(1); }
 	}
 
+	/// <summary>The engine stays from scene to scene, with its bet and what it was asked for the next machine.</summary>
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+
 	static SlotMachine CreateMachine(LevelDefinition level)
 	{
 		switch (level.machineType)
@@ -83,6 +89,11 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 	{
 		slotMachine = CreateMachine(level);
 		SelectBet(Mathf.Min(betLevelSelection, Economy.getBetCount() - 1));
+		if (activateBonusSpinsOnNextMachine)
+		{
+			activateBonusSpinsOnNextMachine = false;
+			Game.InitBonusSpins();
+		}
 	}
 
 	public bool HasState(State state)
@@ -109,6 +120,7 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 	{
 		machine.AddTokens(SlotMachine.SpinType.BONUS, count);
 		bonusSpinBet = bet;
+		NotificationCenter.DefaultCenter.PostNotification(this, "OnFreeSpinUI");
 	}
 
 	/// <summary>Stops autospin and drops the bonus spins still waiting.</summary>
@@ -120,6 +132,8 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 
 	void SelectBet(int level)
 	{
+		if (GameControlUI.Instance != null)
+			GameControlUI.Instance.bettingTipCheck(Economy.getBet(level));
 		betLevelSelection = level;
 		machine.spinBetLevel = Economy.getBet(level);
 		machine.currentPlayPrice = machine.PlayPriceForBetLevel(machine.spinBetLevel);
@@ -178,10 +192,40 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 				return;
 			}
 			ChangeCredits(-price);
+			if (GameControlUI.Instance != null && Game.currentScene == Game.GameScenes.game)
+			{
+				GameControlUI.Instance.bettingTipSpinTracker(bet);
+				GameControlUI.Instance.showBettingTip();
+			}
 		}
+		Game.DubZilch.last_awarded_amount = 0;
 		spinning = true;
 		machine.Spin(bet);
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_SpinStarted");
+	}
+
+	/// <summary>A spin of the game event on the machine: it costs no credits; the event keeps its score.</summary>
+	public void PlayerPressEventSpinButton()
+	{
+		if (spinning)
+			return;
+		spinning = true;
+		machine.Spin(Economy.getBet(betLevelSelection));
+		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_SpinStarted");
+	}
+
+	public void EventReelsStopped()
+	{
+		ReelsStopped();
+	}
+
+	/// <summary>Ends an event spin without paying credits.</summary>
+	public void EventPostspinFinished()
+	{
+		if (!spinning)
+			return;
+		spinning = false;
+		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_SpinEnded");
 	}
 
 	public void ReelsStopped()
@@ -196,6 +240,7 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 			return;
 		spinning = false;
 		ChangeCredits(machine.finalCreditPayout);
+		Game.DubZilch.last_awarded_amount = machine.finalCreditPayout;
 		if (machine.spinType == SlotMachine.SpinType.NORMAL && PlayerScore.Instance != null)
 			PlayerScore.Instance.AddExp(machine.currentPlayPrice);
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_SpinEnded");

@@ -1,4 +1,6 @@
-/// <summary>The tutorial windows, queued by type. This game ships no tutorial windows, so a queued one never shows.</summary>
+using UnityEngine;
+
+/// <summary>The tutorial windows, queued by type with the other windows.</summary>
 public class UITutorialManager : MonoSingleton<UITutorialManager>
 {
 	public enum E_TYPE
@@ -6,7 +8,10 @@ public class UITutorialManager : MonoSingleton<UITutorialManager>
 		MAXBET
 	}
 
+	public GameObject maxBetTutorial;
+
 	public void QueWindow(E_TYPE type)
 	{
+		OtherWindowsManager.Instance.ShowWindow(maxBetTutorial, 128);
 	}
 }

@@ -12,6 +12,16 @@ public static class SoundManager
 		CurrentSong = song;
 	}
 
+	public static AudioClip GetCurrentSong()
+	{
+		return CurrentSong;
+	}
+
+	public static void PlaySFX(AudioClip clip, bool loop = false)
+	{
+		EffectsPlayed.Add(clip);
+	}
+
 	public static void StopMusic()
 	{
 		CurrentSong = null;

@@ -1,0 +1,351 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class MachineTests : SalesTest
+{
+	class Listener : MonoBehaviour
+	{
+		public List<string> heard = new List<string>();
+
+		void OnReelsInitialized() { heard.Add("OnReelsInitialized"); }
+		void OnPlayerWin() { heard.Add("OnPlayerWin"); }
+		void OnSpinEnded() { heard.Add("OnSpinEnded"); }
+		void OnHideSpinControls() { heard.Add("OnHideSpinControls"); }
+		void OnShowSpinControls() { heard.Add("OnShowSpinControls"); }
+		void OnDisplayUIElement() { heard.Add("OnDisplayUIElement"); }
+	}
+
+	Listener listener;
+
+	public override void Dispose()
+	{
+		typeof(LevelManager).GetField("currentLevel", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		GameControlUI.bettingTipShownThisSession = false;
+		base.Dispose();
+	}
+
+	static SlotMachine Machine
+	{
+		get { return SlotsEngine.Instance.machine; }
+	}
+
+	/// <summary>Starts the game, listens, and loads the machine's scene; its first (automatic) spin is played out.</summary>
+	void Play(string level, int playerLevel = 1)
+	{
+		StartGame();
+		App.Player.level = playerLevel;
+		listener = new GameObject("listener").AddComponent<Listener>();
+		UnityEngine.Object.DontDestroyOnLoad(listener);
+		foreach (string name in new[] { "OnReelsInitialized", "OnPlayerWin", "OnSpinEnded", "OnHideSpinControls", "OnShowSpinControls", "OnDisplayUIElement" })
+			NotificationCenter.DefaultCenter.AddObserver(listener, name);
+		Host.Execute("load Game_" + level);
+		Engine.Frame();
+		SpinOut();
+	}
+
+	/// <summary>Runs frames until the spin under way has ended.</summary>
+	void SpinOut()
+	{
+		int ended = listener.heard.Count(h => h == "OnSpinEnded");
+		for (int i = 0; i < 1000 && (ReelsManager.Instance.GetSpinState() != ReelsManager.SpinState.Idle || listener.heard.Count(h => h == "OnSpinEnded") == ended); i++)
+			Engine.Frame();
+		Engine.Run(0.2f);
+	}
+
+	/// <summary>The spin just started lands on these stops instead of its random ones.</summary>
+	static void Land(int[] stops)
+	{
+		Machine.RemoveTokens(SlotMachine.SpinType.FREESPIN);
+		typeof(SlotMachine).GetField("stops", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Machine, stops);
+		typeof(SlotMachine).GetMethod("Evaluate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Machine, null);
+	}
+
+	/// <summary>Stops showing the symbol in the middle row of every reel.</summary>
+	static int[] MiddleRow(string symbol)
+	{
+		return Machine.reelStrips.Select(strip => (Array.IndexOf(strip, symbol) - 1 + strip.Length) % strip.Length).ToArray();
+	}
+
+	static void Fill(string symbol)
+	{
+		Machine.reelStrips = Machine.reelStrips.Select(strip => new[] { symbol }).ToArray();
+	}
+
+	[Fact]
+	public void AMachinesSceneBuildsItsReelsWinBoxesAndLines()
+	{
+		Play("Dragon");
+		Assert.Contains("OnReelsInitialized", listener.heard);
+		Assert.Contains(log, l => l.StartsWith("Warning: No background found (game/slots/Background_slots"));
+		Transform grid = At("Reels/ReelsManager/symbolsPanel/Reels (UIGrid)").transform;
+		Assert.Equal(5, grid.childCount);
+		for (int reel = 0; reel < 5; reel++)
+		{
+			Reel shown = grid.GetChild(reel).GetComponent<Reel>();
+			for (int row = 0; row < 3; row++)
+				Assert.Equal(Machine.GetSymbol(reel, row), shown.GetSymbolObject(row).sprite.spriteName);
+		}
+		Assert.Equal(15, At("Reels/WinBoxes").GetComponentsInChildren<WinBoxHighlighter>(true).Length);
+		Assert.Equal(20, At("Reels/Lines/linesRoot").transform.childCount);
+	}
+
+	[Fact]
+	public void ASpinTakesTheBetStopsTheReelsInTurnAndPaysTheWin()
+	{
+		Play("Dragon");
+		decimal credits = App.Player.credits;
+		Host.Execute("click UI/Spin");
+		Assert.Equal(credits - 20, App.Player.credits);
+		Land(MiddleRow("ten"));
+		decimal payout = Machine.finalCreditPayout;
+		Assert.True(payout >= 100);
+		List<int> stopped = new List<int>();
+		Reel[] reels = ReelsManager.Instance.reels;
+		for (int i = 0; i < 400 && stopped.Count < 5; i++)
+		{
+			Engine.Frame();
+			for (int reel = 0; reel < 5; reel++)
+			{
+				if (reels[reel].GetReelState() == Reel.ReelState.Idle && !stopped.Contains(reel) && ReelsManager.Instance.GetSpinState() != ReelsManager.SpinState.Windup)
+					stopped.Add(reel);
+			}
+		}
+		Assert.Equal(new[] { 0, 1, 2, 3, 4 }, stopped);
+		SpinOut();
+		Assert.Equal(credits - 20 + payout, App.Player.credits);
+		Assert.Equal(App.Player.credits.ToString(Game.numberFormatInt), Label("Monolith/playerScore/creditsLabel"));
+		Assert.Equal(payout.ToString("n0"), Label("UI/LastWin"));
+		Assert.Contains("OnPlayerWin", listener.heard);
+
+		// The middle line's boxes light in its colour and show the raised symbol with its value.
+		int middle = Enumerable.Range(0, Machine.numberOfLines).First(line => Machine.paylines[line].All(row => row == 1));
+		ReelWinCycler.Instance.Invoke("NextWin", 0f);
+		while (LinesManager.Instance.GetCurrentFlashingLine() != middle)
+			Engine.Frame();
+		WinBoxHighlighter box = WinBoxes.Instance.GetWinBoxHighlighter(2, 1);
+		Engine.Run(0.3f);
+		Assert.Equal(LinesManager.Instance.GetLineColor(middle), box.GetComponent<TweenColor>().to);
+		Assert.Equal("ten", At("Reels/WinBoxes/WinBox2_1/topSymbolSprite/sprite").GetComponent<UISprite>().spriteName);
+		Assert.True(At("Reels/WinBoxes/WinBox2_1/topSymbolSprite").activeSelf);
+		Assert.Contains("mid_win", SoundManager.EffectsPlayed.Select(clip => clip == null ? null : clip.name));
+	}
+
+	[Fact]
+	public void ATapWhileSpinningStopsAllReelsAndATapInTheWindupStopsThemOnceTheySpin()
+	{
+		Play("Dragon");
+		Host.Execute("click UI/Spin");
+		Engine.Run(0.2f);
+		Assert.Equal(ReelsManager.SpinState.Spin, ReelsManager.Instance.GetSpinState());
+		Host.Execute("click UI/Spin");
+		Engine.Run(0.2f);
+		Assert.All(ReelsManager.Instance.reels, reel => Assert.Equal(Reel.ReelState.Idle, reel.GetReelState()));
+		SpinOut();
+
+		Host.Execute("click UI/Spin");
+		Assert.Equal(ReelsManager.SpinState.Windup, ReelsManager.Instance.GetSpinState());
+		Host.Execute("click UI/Spin");
+		Engine.Run(0.4f);
+		Assert.All(ReelsManager.Instance.reels, reel => Assert.Equal(Reel.ReelState.Idle, reel.GetReelState()));
+	}
+
+	[Fact]
+	public void ASpinWithoutTheCreditsForItTakesNothingAndShowsTheOutOfCreditsWindow()
+	{
+		Play("Dragon");
+		App.Player.credits = 5;
+		Host.Execute("click UI/Spin");
+		Engine.Frame();
+		Assert.Equal(5, App.Player.credits);
+		Assert.Equal(ReelsManager.SpinState.Idle, ReelsManager.Instance.GetSpinState());
+		Assert.True(ConnectionlessPopupManager.GetWindow<OutOfCreditsMessage>().gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ABigWinOpensItsWindowAndTheWheelAndFiveOfAKindItsOwn()
+	{
+		Play("Dragon", 6);
+		Fill("dragon");
+		decimal credits = App.Player.credits;
+		Host.Execute("click UI/Spin");
+		Assert.True(Machine.bigWin);
+		decimal payout = Machine.finalCreditPayout;
+		SpinOut();
+		Assert.True(ConnectionlessPopupManager.GetWindow<BigWinEffect>().gameObject.activeSelf);
+		// The wheel multiplies the win; the difference comes on top of the payout.
+		Assert.Equal(credits - 20 + payout * MultiplierWheelManager.LastMultiplierValue, App.Player.credits);
+		Assert.Equal((payout * MultiplierWheelManager.LastMultiplierValue).ToString("n0"), Label("UI/LastWin"));
+
+		Engine.Run(5f);
+		Machine.reelStrips = LevelManager.getLevelDefinition("Dragon").reelStrips;
+		Host.Execute("click UI/Spin");
+		Land(MiddleRow("ten"));
+		Assert.False(Machine.bigWin);
+		SpinOut();
+		Assert.True(ConnectionlessPopupManager.GetWindow<FiveOfAKind>().gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void FreeSpinsAreHighlightedGrantedAndCountedDownWithoutCost()
+	{
+		Play("Dragon");
+		Fill(SlotMachine.SYMBOL_FREESPIN);
+		Host.Execute("click UI/Spin");
+		SpinOut();
+		Assert.Equal(Color.cyan, ReelWinCycler.Instance.GetReelWinPropertyByIndex(0).highlightColor);
+		Assert.Equal("10", Label("UI/FreeSpins/spinsRemainingLabel"));
+		decimal credits = App.Player.credits;
+		Machine.reelStrips = LevelManager.getLevelDefinition("Dragon").reelStrips;
+		Host.Execute("click UI/Spin");
+		Assert.Equal(SlotMachine.SpinType.FREESPIN, Machine.spinType);
+		Assert.Equal("9", Label("UI/FreeSpins/spinsRemainingLabel"));
+		SpinOut();
+		Assert.Equal(credits + Machine.finalCreditPayout, App.Player.credits);
+	}
+
+	[Fact]
+	public void BonusSpinsHideTheirObjectsAndShowTheSpinsLeft()
+	{
+		Play("Dragon");
+		GameObject hidden = new GameObject("Promo");
+		hidden.AddComponent<HideDuringBonusSpins>();
+		GameControlUI.Instance.FindObjectsWithHideDuring();
+		SlotsEngine.Instance.ActivateBonusSpins(3, 1);
+		Assert.False(hidden.activeSelf);
+		Assert.Equal("3", Label("UI/bonusSpinsRemainingLabel"));
+		decimal credits = App.Player.credits;
+		Host.Execute("click UI/Spin");
+		Assert.Equal(credits, App.Player.credits);
+		SpinOut();
+		Assert.Equal("2", Label("UI/bonusSpinsRemainingLabel"));
+	}
+
+	[Fact]
+	public void TheBetButtonsChangeTheBetTheNextSpinTakes()
+	{
+		Play("Dragon");
+		App.Player.credits = 3000;
+		Host.Execute("click UI/DoubleBet");
+		Assert.Equal(2, Economy.getBet(SlotsEngine.Instance.betLevelSelection));
+		GameObject prompt = GameControlUI.Instance.notCreditsMaxBetPrompt;
+		Host.Execute("click UI/MaxBet");
+		Assert.Equal(Economy.getBetCount() - 1, SlotsEngine.Instance.betLevelSelection);
+		Assert.True(prompt.activeSelf);
+		Host.Execute("click UI/MaxBet");
+		Assert.False(prompt.activeSelf);
+		GameControlUI.Instance.OnHighestAffordableBetPress();
+		// 3,000 credits afford 100 on each of 20 lines, not 200.
+		Assert.Equal(100, Economy.getBet(SlotsEngine.Instance.betLevelSelection));
+		Host.Execute("click UI/Spin");
+		Assert.Equal(1000, App.Player.credits);
+	}
+
+	[Fact]
+	public void LowCreditsAboveLevelSevenShowThePromptThenStayQuietForTenSpins()
+	{
+		Play("Dragon", 8);
+		GameObject prompt = GameControlUI.Instance.lowCreditsSlideDownPrompt;
+		Machine.reelStrips = Machine.reelStrips.Select(strip => new[] { "ten", "jack", "queen", "king", "ace" }.Concat(strip.Where(s => !Machine.pays.ContainsKey(s))).ToArray()).ToArray();
+		Fill("scatter");
+		App.Player.credits = 100;
+		Host.Execute("click UI/Spin");
+		SpinOut();
+		Assert.True(prompt.activeSelf);
+		for (int spin = 0; spin < 2; spin++)
+		{
+			Host.Execute("click UI/Spin");
+			SpinOut();
+		}
+		Assert.False(prompt.activeSelf);
+	}
+
+	[Fact]
+	public void TheDoubleUpButtonShowsAfterAWinAndHidesWhenASpinStarts()
+	{
+		Play("Dragon", 3);
+		GameObject doubleUp = GameControlUI.Instance.doubleUpButton;
+		Host.Execute("click UI/Spin");
+		Land(MiddleRow("ten"));
+		SpinOut();
+		Assert.True(doubleUp.activeSelf);
+		Assert.Equal(Machine.finalCreditPayout, Game.DubZilch.last_awarded_amount);
+		Host.Execute("click UI/Spin");
+		Assert.False(doubleUp.activeSelf);
+	}
+
+	[Fact]
+	public void SpinsLevelThePlayerUpAndTenLowBetsQueueTheBettingTipOnce()
+	{
+		Play("Dragon");
+		Assert.True(App.Player.experience > 0);
+		for (int spin = 0; spin < 10; spin++)
+		{
+			Host.Execute("click UI/Spin");
+			SpinOut();
+		}
+		Assert.Equal(2, App.Player.level);
+		Assert.True(ConnectionlessPopupManager.GetWindow<LevelupPopup>().gameObject.activeInHierarchy || At("UI/Tutorials/MaxBetTip").activeSelf);
+		Assert.True(GameControlUI.bettingTipShownThisSession);
+	}
+
+	[Fact]
+	public void TheSpinControlsHideAndShowAndSaySo()
+	{
+		Play("Dragon");
+		HideSpinControlsTween controls = new GameObject("Controls").AddComponent<HideSpinControlsTween>();
+		GameControlUI.Instance.FindObjectsWithHideDuring();
+		GameControlUI.Instance.HideSpinControls();
+		Assert.False(controls.gameObject.activeSelf);
+		GameControlUI.Instance.ShowSpinControls();
+		Assert.True(controls.gameObject.activeSelf);
+		GameControlUI.Instance.HideTopBar();
+		Assert.True(controls.gameObject.activeSelf);
+		Assert.Equal(new[] { "OnHideSpinControls", "OnShowSpinControls", "OnDisplayUIElement" }, listener.heard.Where(h => h.Contains("Controls") || h.Contains("UIElement")));
+	}
+
+	/// <summary>The pay of the line, counted here from the symbols showing and the machine's pays.</summary>
+	static decimal Pays(int line)
+	{
+		string first = null;
+		int count = 0, wilds = 0;
+		for (int reel = 0; reel < Machine.numberOfReels; reel++)
+		{
+			string symbol = Machine.GetSymbol(reel, Machine.paylines[line][reel]);
+			if (symbol == SlotMachine.SYMBOL_WILD && first == null)
+				wilds++;
+			else if (first == null && Machine.pays.ContainsKey(symbol) && symbol != SlotMachine.SYMBOL_WILD)
+				first = symbol;
+			else if (symbol != first && symbol != SlotMachine.SYMBOL_WILD)
+				break;
+			count++;
+		}
+		decimal pay = first != null && count >= 3 ? Machine.pays[first][count - 3] : 0;
+		decimal wildPay = wilds >= 3 ? Machine.pays[SlotMachine.SYMBOL_WILD][wilds - 3] : 0;
+		return Math.Max(pay, wildPay);
+	}
+
+	[Fact]
+	public void ManySpinsGiveDifferentResultsEachPaidByThePays()
+	{
+		StartGame();
+		HashSet<string> results = new HashSet<string>();
+		for (int spin = 0; spin < 300; spin++)
+		{
+			App.Player.credits = 1000;
+			// Free spins that a spin grants cost nothing.
+			decimal price = Machine.NextToken() == SlotMachine.SpinType.NORMAL ? 20 : 0;
+			SlotsEngine.Instance.PlayerPressSpinButton();
+			SlotsEngine.Instance.ReelsStopped();
+			decimal expected = Enumerable.Range(0, Machine.numberOfLines).Sum(line => Pays(line));
+			Assert.Equal(expected, Machine.finalCreditPayout);
+			SlotsEngine.Instance.PostspinFinished();
+			Assert.Equal(1000 - price + expected, App.Player.credits);
+			results.Add(string.Join(",", Enumerable.Range(0, 5).Select(reel => Machine.GetSymbol(reel, 0))));
+		}
+		Assert.True(results.Count > 100);
+	}
+}
