@@ -14,7 +14,7 @@ public static class Scenes
 			default:
 				if (!name.StartsWith("Game_") || LevelManager.getLevelDefinition(name.Substring(5)) == null)
 					return false;
-				Machine(scene);
+				Machine(scene, name.Substring(5));
 				break;
 		}
 		scene.Done();
@@ -27,7 +27,7 @@ public static class Scenes
 		GameRoot(scene);
 		scene.Add<DebugConfirmPopup>("DebugConfirmPopup");
 		LevelManager levels = scene.Add<LevelManager>("LevelManager");
-		GameObject transition = scene.Add("TransitionUI", typeof(TransitionUILoader), typeof(TransitionUI), typeof(SlotsSoundsLoader));
+		GameObject transition = scene.Add("TransitionUI", typeof(TransitionUILoader), typeof(TransitionUI), typeof(SlotsSoundsLoader), typeof(SlotsSounds));
 		transition.GetComponent<TransitionUI>().logoTweenTo = scene.Add("TransitionUI/LogoTarget").transform;
 		transition.GetComponent<TransitionUI>().logoTweenTo.localPosition = new Vector3(0f, 0.8f, 0f);
 
@@ -114,28 +114,82 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The Game object of every scene, which uses the default jackpot levels, with the sounds; the
-	/// daily goals' UI; the credits view in the HUD, where the goals' toast shows.
+	/// The Game object of every scene, which uses the default jackpot levels; the daily goals' UI; the credits view
+	/// in the HUD, where the goals' toast shows.
 	/// </summary>
 	static void GameRoot(SceneBuilder scene)
 	{
 		scene.None(scene.Add<Game>("Game"), "jackpotLevelConfig");
-		scene.Add("Game", typeof(SlotsSounds));
 		scene.Add<DailyGoalsUIManager>("DailyGoals");
 		scene.Add("HUD", typeof(Camera));
 		scene.Add<CurrencyStatView>("HUD/Credits").gameObject.tag = "PlayerCreditsStatView";
 	}
 
-	/// <summary>A machine's scene, Game_levelName.</summary>
-	static void Machine(SceneBuilder scene)
+	/// <summary>A machine's scene, Game_levelName: the machine is the current level.</summary>
+	static void Machine(SceneBuilder scene, string levelName)
 	{
+		scene.Add<LevelManager>("LevelManager").SetCurrentLevel(levelName, true);
 		GameRoot(scene);
-		scene.Add<LevelManager>("LevelManager");
 		TournamentManager tournament = scene.Add<TournamentManager>("Tournament");
 		tournament.tournamentHUD = scene.Add("Tournament/HUD", typeof(TournamentHUD));
 		tournament.tournamentWin = scene.Add<TournamentWin>("Tournament/Win");
 		scene.Hide("Tournament/HUD");
 		scene.Hide("Tournament/Win");
 		scene.Add<FeaturedPerkSalePopup>("FeaturedPerkSale");
+		scene.Add<GameBackgroundSwitcher>("Background");
+		Reels(scene);
+		Controls(scene);
+	}
+
+	static AudioClip Clip(string name)
+	{
+		return new AudioClip { name = name };
+	}
+
+	/// <summary>The machine's controls: the HUD controller, the spin, autospin and bet buttons, the free spins and the last win.</summary>
+	static void Controls(SceneBuilder scene)
+	{
+		SlotsSounds sounds = scene.Add("TransitionUI", typeof(TransitionUILoader), typeof(SlotsSoundsLoader), typeof(SlotsSounds)).GetComponent<SlotsSounds>();
+		sounds.wins = new WinSounds { tinyWinSound = Clip("tiny_win"), smallWinSound = Clip("small_win"), midWinSound = Clip("mid_win"), bigWinSound = Clip("big_win") };
+		GameControlUI ui = scene.Add("UI", typeof(GameControlUI), typeof(LoadTimer)).GetComponent<GameControlUI>();
+		ui.mainMenuUIPanels = new UIPanel[0];
+		ui.deactivateDuringMiniGame = new GameObject[0];
+		ui.notCreditsMaxBetPrompt = scene.Add("UI/NotCreditsForMaxBet");
+		scene.Hide("UI/NotCreditsForMaxBet");
+		UIEventListener.Get(scene.Add("UI/Spin")).onClick = go => ReelsManager.Instance.SpinButtonPressed();
+		UIEventListener.Get(scene.Add("UI/DoubleBet")).onClick = go => ui.OnDoubleBetPress();
+		UIEventListener.Get(scene.Add("UI/MaxBet")).onClick = go => ui.OnMaxBetPress();
+		scene.Add<ButtonAutoSpin>("UI/AutoSpin");
+		scene.Add<LastWinLabel>("UI/LastWin");
+		scene.Add<FreeSpinUI>("UI/FreeSpins");
+		scene.Add<UITutorialManager>("UI/Tutorials").maxBetTutorial = scene.Add("UI/Tutorials/MaxBetTip");
+		scene.Hide("UI/Tutorials/MaxBetTip");
+	}
+
+	/// <summary>
+	/// The reels: their manager under its camera, the win boxes, lines and win cycler, and the prefabs they copy,
+	/// kept in an inactive holder as prefab assets are.
+	/// </summary>
+	static void Reels(SceneBuilder scene)
+	{
+		scene.Add<Camera>("Reels");
+		ReelsManager reels = scene.Add("Reels/ReelsManager", typeof(ReelsManager), typeof(AudioSource)).GetComponent<ReelsManager>();
+		scene.Set(reels, "reelDisplayPrefab", scene.Add<Reel>("Prefabs/Reel"));
+		scene.Set(reels, "reelDisplayPrefab_FruitReelSet", scene.Add<Reel>("Prefabs/FruitReel"));
+		scene.Set(reels, "expandingWildHandlerPrefab", scene.Add<ExpandingWildHandler>("Prefabs/ExpandingWildHandler"));
+		scene.Set(reels, "expandingRowHanderPrefab", scene.Add<ExpandingRowHandler>("Prefabs/ExpandingRowHandler"));
+		scene.Set(reels, "meltyReelEffecHandlerPrefab", scene.Add<MeltyReelEffectHandler>("Prefabs/MeltyReelEffectHandler"));
+		reels.reelSymbolPrefab = scene.Add<ReelSymbol>("Prefabs/ReelSymbol");
+		scene.None(reels, "reelsGrid");
+		reels.spinLoopsSounds = new AudioClip[0];
+		reels.spinDirectionsNormal = new[] { new ReelsManager.SpinDirectionPattern(), new ReelsManager.SpinDirectionPattern { pattern = new[] { -1, -1, -1, -1, -1 } } };
+		reels.spinDirectionsFreespin = new[] { new ReelsManager.SpinDirectionPattern() };
+		WinBoxHighlighter box = scene.Add<WinBoxHighlighter>("Prefabs/WinBox");
+		scene.Set(box, "synchronizeUVs", new TextureScrollUV[0]);
+		scene.Add<WinBoxes>("Reels/WinBoxes").winBoxPrefab = box;
+		scene.Add<LinesManager>("Reels/Lines");
+		scene.Add<SymbolPositionManager>("Reels/SymbolPositions");
+		scene.Add<ReelWinCycler>("Reels/WinCycler");
+		scene.Hide("Prefabs");
 	}
 }

@@ -27,14 +27,14 @@ public class FeatureLocker
 		return App.Player.level >= UnlockLevels[feature];
 	}
 
-	public static bool PlayerIsPurchaser
-	{
-		get { return App.Player.TotalPurchase > 0f; }
-	}
-
-	/// <summary>A feature unlocks at the given player level.</summary>
+	/// <summary>Whether the player has reached the level.</summary>
 	public static bool IsFeatureUnlocked(string feature, int level)
 	{
 		return App.Player.level >= level;
+	}
+
+	public static bool PlayerIsPurchaser
+	{
+		get { return App.Player.TotalPurchase > 0f; }
 	}
 }

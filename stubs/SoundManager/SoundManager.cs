@@ -12,6 +12,16 @@ public static class SoundManager
 		CurrentSong = song;
 	}
 
+	public static AudioClip GetCurrentSong()
+	{
+		return CurrentSong;
+	}
+
+	public static void PlaySFX(AudioClip clip, bool loop = false)
+	{
+		EffectsPlayed.Add(clip);
+	}
+
 	public static void StopMusic()
 	{
 		CurrentSong = null;
@@ -19,11 +29,6 @@ public static class SoundManager
 
 	/// <summary>An effect of the capped group; the cap, volume and pitch make no difference here.</summary>
 	public static void PlayCappedSFX(AudioClip clip, string cappedID, float volume, float pitch)
-	{
-		EffectsPlayed.Add(clip);
-	}
-
-	public static void PlaySFX(AudioClip clip, bool loop = false)
 	{
 		EffectsPlayed.Add(clip);
 	}

@@ -42,7 +42,7 @@ public abstract class DailyGoalsTest : GameTest
 		return At(path).GetComponent<UILabel>().text;
 	}
 
-	/// <summary>Plays the spins on the current machine, each paying the payout.</summary>
+	/// <summary>Plays the spins on the current machine, each paying the payout; a level-up's window on the way is tapped away.</summary>
 	protected static void Spin(int times, decimal payout = 0)
 	{
 		SlotsEngine engine = SlotsEngine.Instance;
@@ -51,6 +51,12 @@ public abstract class DailyGoalsTest : GameTest
 			engine.PlayerPressSpinButton();
 			engine.machine.finalCreditPayout = payout;
 			engine.PostspinFinished();
+		}
+		GameObject levelUp = Engine.FindPath(Windows + "LevelupPopup", true);
+		if (levelUp != null)
+		{
+			Engine.Tap(levelUp);
+			Engine.Frame();
 		}
 	}
 
