@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>The game's scenes, each built from its root objects and the values its jobs need.</summary>
@@ -10,6 +11,12 @@ public static class Scenes
 		{
 			case "MainMenu":
 				MainMenu(scene);
+				break;
+			case "MiniGame_Catch":
+				Catch(scene);
+				break;
+			case "MiniGame_Hunt":
+				Hunt(scene);
 				break;
 			default:
 				if (!name.StartsWith("Game_") || LevelManager.getLevelDefinition(name.Substring(5)) == null)
@@ -153,7 +160,7 @@ public static class Scenes
 		sounds.wins = new WinSounds { tinyWinSound = Clip("tiny_win"), smallWinSound = Clip("small_win"), midWinSound = Clip("mid_win"), bigWinSound = Clip("big_win") };
 		GameControlUI ui = scene.Add("UI", typeof(GameControlUI), typeof(LoadTimer)).GetComponent<GameControlUI>();
 		ui.mainMenuUIPanels = new UIPanel[0];
-		ui.deactivateDuringMiniGame = new GameObject[0];
+		ui.deactivateDuringMiniGame = new[] { scene.Add("Reels/ReelsManager/symbolsPanel") };
 		ui.notCreditsMaxBetPrompt = scene.Add("UI/NotCreditsForMaxBet");
 		scene.Hide("UI/NotCreditsForMaxBet");
 		UIEventListener.Get(scene.Add("UI/Spin")).onClick = go => ReelsManager.Instance.SpinButtonPressed();
@@ -180,6 +187,7 @@ public static class Scenes
 		scene.Set(reels, "expandingRowHanderPrefab", scene.Add<ExpandingRowHandler>("Prefabs/ExpandingRowHandler"));
 		scene.Set(reels, "meltyReelEffecHandlerPrefab", scene.Add<MeltyReelEffectHandler>("Prefabs/MeltyReelEffectHandler"));
 		reels.reelSymbolPrefab = scene.Add<ReelSymbol>("Prefabs/ReelSymbol");
+		scene.Set(reels, "symbolsPanel", scene.Add<UIPanel>("Reels/ReelsManager/symbolsPanel"));
 		scene.None(reels, "reelsGrid");
 		reels.spinLoopsSounds = new AudioClip[0];
 		reels.spinDirectionsNormal = new[] { new ReelsManager.SpinDirectionPattern(), new ReelsManager.SpinDirectionPattern { pattern = new[] { -1, -1, -1, -1, -1 } } };
@@ -191,5 +199,85 @@ public static class Scenes
 		scene.Add<SymbolPositionManager>("Reels/SymbolPositions");
 		scene.Add<ReelWinCycler>("Reels/WinCycler");
 		scene.Hide("Prefabs");
+	}
+
+	/// <summary>
+	/// The Catch mini game, loaded over the machine: 24 grass cells (4 rows of 6) hiding values and the rabbit,
+	/// its UI, and the rabbit notifications, each closed by a tap.
+	/// </summary>
+	static void Catch(SceneBuilder scene)
+	{
+		const string root = "MiniGame_Catch";
+		CatchManager manager = scene.Add<CatchManager>(root);
+		manager.catchButtons = Buttons<CatchButton>(scene, root + "/Cells/Cell", 24, "badX", "RabbitImg", "StirringImg", "CreditsAmount");
+		CatchGameUI ui = scene.Add<CatchGameUI>(root + "/UI");
+		scene.None(ui, "bigWinReward");
+		foreach (string notice in new[] { "StartledRabbitNotification", "RabbitRanAwayNotification", "FoundRabbitNotification" })
+		{
+			Hidden(scene, ui, notice, root + "/Windows/" + notice);
+			UIEventListener.Get(scene.Add(root + "/Windows/" + notice)).onClick = go => manager.ShowNextTurnUI();
+		}
+		MiniGame(scene, root, ui);
+	}
+
+	/// <summary>The Hunt mini game, loaded over the machine: 12 buttons hiding credits or bombs, its UI, the pain fade and the camera that shakes.</summary>
+	static void Hunt(SceneBuilder scene)
+	{
+		const string root = "MiniGame_Hunt";
+		HuntManager manager = scene.Add<HuntManager>(root);
+		manager.huntButtons = Buttons<HuntButton>(scene, root + "/Buttons/Button", 12, "BadImg", "BackImg", "Prize");
+		HuntGameUI ui = scene.Add<HuntGameUI>(root + "/UI");
+		ui.cameraShaker = scene.Add(root + "/Camera", typeof(Camera), typeof(shake)).GetComponent<shake>();
+		ui.painAlphas = new[] { scene.Add<TweenAlpha>(root + "/UI/Pain") };
+		ui.painAlphas[0].enabled = false;
+		ui.painAlphas[0].from = 1f;
+		ui.painAlphas[0].to = 0f;
+		Hidden(scene, ui, "badScreen", root + "/UI/badScreen");
+		Hidden(scene, ui, "bigWinLabel", root + "/UI/bigWinLabel");
+		MiniGame(scene, root, ui);
+	}
+
+	/// <summary>
+	/// What both mini games have: the intro, which hides the machine's reels when it has played; the window queue
+	/// with the rewards window; the sorry screen. Each of the two has a collect button.
+	/// </summary>
+	static void MiniGame(SceneBuilder scene, string root, MonoBehaviour ui)
+	{
+		TweenAlpha intro = scene.Add<TweenAlpha>(root + "/Intro");
+		intro.eventReceiver = scene.Add(root);
+		intro.callWhenFinished = "HideBackgroundGame";
+		scene.Add<WindowsManager>(root + "/Windows");
+		RewardsWindow rewards = scene.Add<RewardsWindow>(root + "/Windows/Win");
+		if (ui is HuntGameUI)
+			scene.Set(rewards, "gameUI", ui);
+		else
+			scene.None(rewards, "gameUI");
+		Hidden(scene, ui, "WinWindow", root + "/Windows/Win");
+		scene.Set(ui, "winReward", rewards);
+		Hidden(scene, ui, "sorryScreen", root + "/UI/Sorry");
+		scene.Add<MiniGameButtonCollect>(root + "/Windows/Win/Collect");
+		scene.Add<MiniGameButtonCollect>(root + "/UI/Sorry/Collect");
+	}
+
+	/// <summary>A mini game's buttons, numbered after the path, each with the parts that start hidden.</summary>
+	static T[] Buttons<T>(SceneBuilder scene, string path, int count, params string[] hiddenParts) where T : Component
+	{
+		T[] buttons = new T[count];
+		for (int i = 0; i < count; i++)
+		{
+			buttons[i] = scene.Add<T>(path + i);
+			foreach (string part in hiddenParts)
+				Hidden(scene, buttons[i], part, path + i + "/" + part);
+		}
+		return buttons;
+	}
+
+	/// <summary>The component's part at the path, which starts hidden: an object, or the component its field holds.</summary>
+	static void Hidden(SceneBuilder scene, Component owner, string field, string path)
+	{
+		System.Type type = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FieldType;
+		GameObject part = type == typeof(GameObject) ? scene.Add(path) : scene.Add(path, type);
+		scene.Set(owner, field, type == typeof(GameObject) ? part : (object)part.GetComponent(type));
+		scene.Hide(path);
 	}
 }

@@ -74,7 +74,7 @@ public class CatchButton : MonoBehaviour
 	/// <summary>
 	/// Listeners run before the particles play, so particles still fire on ignored presses.
 	/// </summary>
-	void onClick()
+	void OnClick()
 	{
 		RaiseButtonSelected();
 		OnClickParticles.Play();

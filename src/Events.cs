@@ -10,4 +10,6 @@ public static class Events
 	public const string TOURNAMENT_SPEND = "Tournament Spend";
 	public const string MAX_BET_FTUX = "Max Bet FTUX";
 	public const string LOCATION_MINIGAME = "Location Minigame";
+	public const string MINIGAME_WIN = "Minigame Win";
+	public const string FREE_SPIN_WIN = "Free Spin Win";
 }

@@ -9,4 +9,14 @@ public class GeneralCoinStackManager : MonoBehaviour
 	{
 		stackedAmount += amount;
 	}
+
+	public void ClearStacks()
+	{
+		stackedAmount = 0;
+	}
+
+	/// <summary>The stacks here are never cashed out by themselves, so there is nothing to cancel.</summary>
+	public void CancelAutoCashOut()
+	{
+	}
 }

@@ -36,9 +36,9 @@ public class HuntButton : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Lower-case onClick is the message name NGUI sends to clicked objects.
+	/// OnClick is the message NGUI sends to tapped objects.
 	/// </summary>
-	void onClick()
+	void OnClick()
 	{
 		RaiseButtonSelected();
 	}

@@ -93,6 +93,7 @@ public class HuntGameUI : MonoBehaviour
 	{
 		// Restarting the timer on each bomb extends the bad screen rather than stacking it.
 		badScreenTimer = BAD_SCREEN_DURATION;
+		badScreen.gameObject.SetActive(true);
 		cameraShaker.Shake();
 		showPain();
 	}

@@ -131,14 +131,14 @@ public class HuntManager : MonoBehaviour
 			if (itemsFound >= itemsToFind)
 			{
 				decimal bigWinner = MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.calcMinigameWinnings(bigWinAmount);
-				huntGameUI.GiveBigWin(bigWinner);
 				// Only the overflow carries over, e.g. 203 finds leave 3 toward the next big
 				// prize.
 				itemsFound %= itemsToFind;
 				winnings += bigWinner;
+				huntGameUI.GiveBigWin(winnings);
 			}
-			
-			huntGameUI.ShowResults(winnings);
+			else
+				huntGameUI.ShowResults(winnings);
 			
 			PlayerPrefs.SetInt("Hunt_ItemsFound", itemsFound);
 			

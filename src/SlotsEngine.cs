@@ -233,12 +233,14 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_Postspin");
 	}
 
-	/// <summary>Pays the spin's win, gives a normal spin's experience, and goes on with autospin.</summary>
+	/// <summary>Pays the spin's win (with the mini game it triggered), gives a normal spin's experience, and goes on with autospin.</summary>
 	public void PostspinFinished()
 	{
 		if (!spinning)
 			return;
 		spinning = false;
+		if (machine.minigameFeatureTriggered)
+			machine.finalCreditPayout += machine.minigameCreditValue;
 		ChangeCredits(machine.finalCreditPayout);
 		Game.DubZilch.last_awarded_amount = machine.finalCreditPayout;
 		if (machine.spinType == SlotMachine.SpinType.NORMAL && PlayerScore.Instance != null)

@@ -1,6 +1,27 @@
 using UnityEngine;
 
-/// <summary>The window that holds the machine while a mini-game plays.</summary>
+/// <summary>
+/// The window that holds the machine while a mini-game plays: shown, it starts the level's mini game with its
+/// win at zero; when the mini game is collected, the mini game's objects go and the window closes.
+/// </summary>
 public class WaitForMiniGameComplete : MonoBehaviour
 {
+	void OnEnable()
+	{
+		NotificationCenter.DefaultCenter.AddObserver(this, "OnMiniGameComplete");
+		MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.minigameCreditValue = 0;
+		MonoSingleton<GameControlUI>.Instance.OnMiniGameWasTriggered();
+	}
+
+	void OnDisable()
+	{
+		NotificationCenter.DefaultCenter.RemoveObserver(this, "OnMiniGameComplete");
+	}
+
+	/// <summary>The mini game's scene has one root, named after the scene.</summary>
+	void OnMiniGameComplete()
+	{
+		Destroy(GameObject.Find(MonoSingleton<GameControlUI>.Instance.GetMiniGame()));
+		gameObject.SetActive(false);
+	}
 }

@@ -22,6 +22,12 @@ public static class SoundManager
 		EffectsPlayed.Add(clip);
 	}
 
+	/// <summary>An effect looping on the object; here it counts as played once.</summary>
+	public static void PlaySFXLoop(GameObject source, AudioClip clip, bool tillDestroy)
+	{
+		EffectsPlayed.Add(clip);
+	}
+
 	public static void StopMusic()
 	{
 		CurrentSong = null;
