@@ -48,6 +48,18 @@ public static class Scenes
 		Sales(scene);
 		scene.Set(scene.Add<ConnectionlessPopupButton>("Lobby/BonusButton"), "windowType", ConnectionlessWindowType.BonusCollect);
 		scene.Set(scene.Add<ConnectionlessPopupButton>("Lobby/DailyGoalsButton"), "windowType", ConnectionlessWindowType.DailyGoals);
+		Social(scene);
+	}
+
+	/// <summary>The lobby's Facebook button, the invite popup with its contacts button, and the receipt of the invites.</summary>
+	static void Social(SceneBuilder scene)
+	{
+		scene.Add<ConnectToFacebook>("Lobby/ConnectToFacebook");
+		scene.Add<WindowsManager>("Windows");
+		scene.Add<InviteGroupPopup>("InvitePopup");
+		scene.Add<UIInviteFriendsSocialViralButtonDIYURL>("InvitePopup/InviteFriends");
+		scene.Hide("InvitePopup");
+		scene.Add<SocialReceipt>("SocialReceipt");
 	}
 
 	/// <summary>The prefab of a machine's display in the lobby: its sprite, logo, price, total won, badges and lock.</summary>

@@ -69,6 +69,7 @@ public class App : MonoBehaviour
 			components.Add(new AdsComponent(gameName, name));
 		components.Add(new AppRaterComponent(gameName, name));
 		components.Add(new SlotsDailyGoalsComponent(gameName, name));
+		FacebookPlugin.init(name, gameName);
 	}
 
 	void Start()

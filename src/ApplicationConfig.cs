@@ -31,6 +31,12 @@ public class ApplicationConfig
 	public string smsViralText;
 	public string emailSubjectViralText;
 	public string emailBodyViralText;
+	/// <summary>The Facebook app, and the image and link its shares carry.</summary>
+	public string facebook_app_id;
+	public string facebookViralImage;
+	public string facebookRecommenderUrl;
+	/// <summary>The free Android app's store listing.</summary>
+	public AppStoreInfo Free_Android = new AppStoreInfo();
 
 	public static ApplicationConfig Load()
 	{

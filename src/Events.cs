@@ -1,6 +1,7 @@
 /// <summary>The names of tracked events.</summary>
 public static class Events
 {
+	public const string APP_LAUNCHED = "App Launched";
 	public const string PERIODIC_CREDITS = "Periodic Credits";
 	public const string PURCHASE_CREDITS = "Purchase Credits";
 	public const string OUT_OF_CREDITS = "Out Of Credits";

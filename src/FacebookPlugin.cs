@@ -76,11 +76,11 @@ public class FacebookPlugin {
             }
 
             MonoSingletonSelfGenerating<ChallengeTracker>.Instance.FacebookAction();
-            ConnectToFacebook.OnCompleteLogin();
 
             // A completed login moves the available task on to inviting.
             _LastCompleted = TASK_LOGIN;
             _AvailableTask = TASK_INVITE;
+            ConnectToFacebook.OnCompleteLogin();
 
             getName();
             getFriends();
@@ -337,13 +337,9 @@ public class FacebookPlugin {
 		// Setup ImageRequest for Profile Pic
 		string requestUrlProfilePic = "https://graph.facebook.com/" + fbid + "/picture?width=256&height=256";
 		string filenameProfilePic = FB_PROFILE_PIC_FILENAME_PREFIX + fbid;
-		ImageRequest imageRequest = null;
+		ImageRequest imageRequest = new ImageRequest(requestUrlProfilePic, filenameProfilePic, onImageRequestPP,  true, false, true, true);
 		
-		if(!imageRequestsByFbid.ContainsKey(fbid)) {
-			imageRequestsByFbid.Add(fbid, imageRequest);
-		}
-		
-		imageRequest = new ImageRequest(requestUrlProfilePic, filenameProfilePic, onImageRequestPP,  true, false, true, true);
+		imageRequestsByFbid[fbid] = imageRequest;
 	}
 
     private static void onImageRequestPP(string filename, Texture2D image) {

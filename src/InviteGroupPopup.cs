@@ -12,6 +12,16 @@ public class InviteGroupPopup : MonoBehaviour
 		WindowsManager.Instance.AddToQueue(gameObject);
 	}
 
+	void OnEnable()
+	{
+		SocialReceipt.InviteSucceeded += HandleSocialReceiptInviteSucceeded;
+	}
+
+	void OnDisable()
+	{
+		SocialReceipt.InviteSucceeded -= HandleSocialReceiptInviteSucceeded;
+	}
+
 	void HandleSocialReceiptInviteSucceeded (object sender, EventArgs e)
 	{
 		// once we close, we go away til next time we call Activate()

@@ -5,6 +5,10 @@ namespace pririto.plugins
 {
 	public static class ContactsPlugin
 	{
+		public const string INVITER_SMS_SENT_EVENT = "Inviter SMS Sent";
+		public const string INVITER_EMAIL_SENT_EVENT = "Inviter Email Sent";
+		public const string INVITER_RECEIVE_REWARD_EVENT = "Inviter Receive Reward";
+
 		public class Selection
 		{
 			public bool multiple;

@@ -1,0 +1,14 @@
+// Stand-in for the maker's Java plug-in behind AndroidJavaClass("com.pririto.plugins.FacebookPlugin"): it is there, and opens no dialog.
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+static class FacebookJavaPlugin
+{
+	const string ClassName = "com.pririto.plugins.FacebookPlugin";
+
+	[ModuleInitializer]
+	internal static void Register()
+	{
+		AndroidJavaObject.Plugins[ClassName] = (method, args) => method == "instance" ? new AndroidJavaObject(ClassName) : method == "requestAppUserId" ? null : (object)false;
+	}
+}
