@@ -1,19 +1,20 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A mini game's window queue: its windows show one at a time, in the order they were added.</summary>
+/// <summary>The popups queued one after another: the first shows, the next when it closes.</summary>
 public class WindowsManager : MonoSingleton<WindowsManager>
 {
-	readonly Queue<GameObject> waiting = new Queue<GameObject>();
+	readonly List<GameObject> queue = new List<GameObject>();
 	GameObject shown;
 
 	/// <summary>
 	/// The window shows in a coming frame, once the one shown has closed, so what the caller sets on it after
-	/// this call is in place when it opens.
+	/// this call is in place when it opens. A window showing or waiting is not queued again.
 	/// </summary>
 	public void AddToQueue(GameObject window)
 	{
-		waiting.Enqueue(window);
+		if (window != shown && !queue.Contains(window))
+			queue.Add(window);
 	}
 
 	public void CloseCurrentWindow()
@@ -24,11 +25,14 @@ public class WindowsManager : MonoSingleton<WindowsManager>
 
 	void Update()
 	{
-		if ((shown != null && shown.activeSelf) || waiting.Count == 0)
-		{
+		if (shown != null && shown.activeSelf)
 			return;
-		}
-		shown = waiting.Dequeue();
+		shown = null;
+		queue.RemoveAll(window => window == null);
+		if (queue.Count == 0)
+			return;
+		shown = queue[0];
+		queue.RemoveAt(0);
 		NGUITools.SetActive(shown, true);
 	}
 }
