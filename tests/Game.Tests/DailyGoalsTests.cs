@@ -172,7 +172,8 @@ public class DailyGoalsTests : DailyGoalsTest
 		Assert.Equal("Come play Slots with me! http://localhost:8080/play", Assert.Single(ContactsPlugin.Requests).smsText);
 
 		DailyGoalsUIManager.DailyGoalButtonOnClick(new GoalInfo("goal_do_facebook_action", 6));
-		Assert.Equal(0, ChallengeTracker.Instance.Count("FacebookAction"));
+		Assert.Equal(FacebookPlugin.TASK_INVITE, FacebookPlugin.AvailableTask);
+		Assert.Equal(1, ChallengeTracker.Instance.Count("FacebookAction"));
 
 		GoalInfo machine = new GoalInfo("goal_spin_num_times_on_machine", 2, parameters: new[] { "machine" });
 		machine.parameters["machine"] = "Fruit";

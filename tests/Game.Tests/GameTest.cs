@@ -28,7 +28,24 @@ public abstract class GameTest : IDisposable
 		App.ServerSettings.Clear();
 		AdsWrapper.Update();
 		typeof(SlotsApp).GetField("data", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		ResetFacebook("initialized", false);
+		ResetFacebook("_AvailableTask", FacebookPlugin.TASK_NONE);
+		ResetFacebook("_LastCompleted", FacebookPlugin.TASK_LOGIN);
+		ResetFacebook("friendsIdsArray", null);
+		ResetFacebook("avatarTexturesByFbid", new Dictionary<string, List<UITexture>>());
+		ResetFacebook("imageRequestsByFbid", new Dictionary<string, pririto.net.ImageRequest>());
+		FacebookPlugin.userFbid = string.Empty;
+		FB.IsLoggedIn = false;
+		FB.LoginAccepted = true;
+		FB.Friends.Clear();
+		FB.AppRequests.Clear();
 		Application.logMessageReceived += Record;
+	}
+
+	/// <summary>Facebook starts again with each test, its player not logged in.</summary>
+	protected static void ResetFacebook(string field, object value)
+	{
+		typeof(FacebookPlugin).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
 	}
 
 	void Record(string text, string stack, LogType type)

@@ -25,23 +25,7 @@ public class SocialTests : SalesTest
 
 	public SocialTests()
 	{
-		Reset("initialized", false);
-		Reset("_AvailableTask", FacebookPlugin.TASK_NONE);
-		Reset("_LastCompleted", FacebookPlugin.TASK_LOGIN);
-		Reset("friendsIdsArray", null);
-		Reset("avatarTexturesByFbid", new Dictionary<string, List<UITexture>>());
-		Reset("imageRequestsByFbid", new Dictionary<string, pririto.net.ImageRequest>());
-		FacebookPlugin.userFbid = string.Empty;
-		FB.IsLoggedIn = false;
-		FB.LoginAccepted = true;
-		FB.Friends.Clear();
-		FB.AppRequests.Clear();
 		ContactsPlugin.Requests.Clear();
-	}
-
-	static void Reset(string field, object value)
-	{
-		typeof(FacebookPlugin).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
 	}
 
 	[Fact]
@@ -51,7 +35,7 @@ public class SocialTests : SalesTest
 		Assert.Equal(FacebookPlugin.TASK_LOGIN, FacebookPlugin.AvailableTask);
 		Recorder recorder = new Recorder();
 		((TrackerHub)App.Tracker).Register(recorder);
-		Reset("initialized", false);
+		ResetFacebook("initialized", false);
 		FB.IsLoggedIn = true;
 		FacebookPlugin.init(AppComponent.GAME_OBJECT_NAME, App.Config.gamePathName);
 		Assert.Equal(FacebookPlugin.TASK_INVITE, FacebookPlugin.AvailableTask);
