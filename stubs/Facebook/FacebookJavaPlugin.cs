@@ -6,6 +6,7 @@ static class FacebookJavaPlugin
 {
 	const string ClassName = "com.pririto.plugins.FacebookPlugin";
 
+#pragma warning disable CA2255 // the stand-in plug-in is installed when the stubs load, before the game asks for it
 	[ModuleInitializer]
 	internal static void Register()
 	{
