@@ -131,6 +131,254 @@ public static class Scenes
 		scene.Add<GameBackgroundSwitcher>("Background");
 		Reels(scene);
 		Controls(scene);
+		Features(scene, levelName);
+	}
+
+	/// <summary>The displays of the machine's special spins, by its type.</summary>
+	static void Features(SceneBuilder scene, string levelName)
+	{
+		switch (LevelManager.getLevelDefinition(levelName).machineType)
+		{
+			case SlotMachine.MachineType.Casino:
+			case SlotMachine.MachineType.TheFruit:
+				StreakMessage(scene);
+				break;
+			case SlotMachine.MachineType.Pits:
+				StreakMessage(scene);
+				RowGrowEffect(scene);
+				break;
+			case SlotMachine.MachineType.Starburst:
+				SymbolGrowEffect(scene, "wi_ex", "wi");
+				break;
+			case SlotMachine.MachineType.WomanDeluxe:
+				SymbolGrowEffect(scene, "wi");
+				break;
+			case SlotMachine.MachineType.MeltyReels:
+				MeltyEffects(scene, LevelManager.getLevelDefinition(levelName));
+				break;
+			case SlotMachine.MachineType.FlamingPhoenix:
+			case SlotMachine.MachineType.PhoenixDeluxe:
+				Phoenix(scene);
+				break;
+			case SlotMachine.MachineType.GoldenDragon:
+				GoldenDragon(scene);
+				break;
+			case SlotMachine.MachineType.WealthGod:
+				WealthGod(scene);
+				break;
+			case SlotMachine.MachineType.MysteryStacks:
+				MysterySpinners(scene);
+				break;
+			case SlotMachine.MachineType.Chicken:
+			case SlotMachine.MachineType.BirthdayParty:
+				PrizeChoices(scene);
+				break;
+		}
+	}
+
+	static T[] AddEach<T>(SceneBuilder scene, string path, int count) where T : Component
+	{
+		T[] added = new T[count];
+		for (int i = 0; i < count; i++)
+			added[i] = scene.Add<T>(string.Format(path, i));
+		return added;
+	}
+
+	/// <summary>The respin streak message, hidden, and what shows it.</summary>
+	static void StreakMessage(SceneBuilder scene)
+	{
+		scene.Add<StreakMessageTrigger>("UI/Streak").message = scene.Add<RespinStreakMessage>("UI/Streak/Message");
+		scene.Hide("UI/Streak/Message");
+	}
+
+	/// <summary>The expanding row handler's grow effect: a row effect and a dash effect for each of four rows.</summary>
+	static void RowGrowEffect(SceneBuilder scene)
+	{
+		FullRowGrowEffect effect = scene.Add<FullRowGrowEffect>("Prefabs/FullRowGrowEffect");
+		for (int row = 0; row < effect.rowEffects.Length; row++)
+		{
+			effect.rowEffects[row] = scene.Add("Prefabs/FullRowGrowEffect/Row" + row, typeof(ParticleSystem));
+			effect.dashEffects[row] = scene.Add("Prefabs/FullRowGrowEffect/Dash" + row, typeof(ParticleSystem));
+		}
+		scene.Add("Prefabs/ExpandingRowHandler").GetComponent<ExpandingRowHandler>().rowEffectPrefab = effect;
+	}
+
+	/// <summary>The expanding wild handler's grow effect, inactive until a reel expands, with three wild sprites in an atlas holding the sprites named.</summary>
+	static void SymbolGrowEffect(SceneBuilder scene, params string[] wildSprites)
+	{
+		const string path = "Prefabs/FullSymbolGrowEffect";
+		FullSymbolGrowEffect effect = scene.Add<FullSymbolGrowEffect>(path);
+		scene.Hide(path);
+		UIAtlas atlas = scene.Add<UIAtlas>(path + "/Atlas");
+		atlas.spriteNames.AddRange(wildSprites);
+		effect.wildSprites = AddEach<UISprite>(scene, path + "/Wilds/Wild{0}", 3);
+		foreach (UISprite sprite in effect.wildSprites)
+			sprite.atlas = atlas;
+		effect.easeType = GoEaseType.CircOut;
+		scene.Add("Prefabs/ExpandingWildHandler").GetComponent<ExpandingWildHandler>().growEffectPrefab = effect;
+	}
+
+	/// <summary>
+	/// The level's melty symbol effect, which the melty reel effect handler copies over each cell: for each stage (death,
+	/// melted, blocked) a particle effect, a sprite from the effects atlas and a transparent block. And the help pages
+	/// that show a copy of it at each stage, hidden until the help opens.
+	/// </summary>
+	static void MeltyEffects(SceneBuilder scene, LevelDefinition level)
+	{
+		const string path = "Prefabs/MeltySymbolEffect";
+		MeltyReelSymbolEffects effect = scene.Add(path, typeof(MeltyReelSymbolEffects), typeof(AnchorToSymbolPosition2D)).GetComponent<MeltyReelSymbolEffects>();
+		effect.symbolAnchor = effect.GetComponent<AnchorToSymbolPosition2D>();
+		effect.hasBlockTransparency = true;
+		UIAtlas atlas = scene.Add<UIAtlas>(path + "/Atlas");
+		string[] stages = { "Death", "Melted", "Blocked" };
+		for (int i = 0; i < stages.Length; i++)
+		{
+			string stage = path + "/" + stages[i];
+			UISprite sprite = scene.Add<UISprite>(stage + "/Sprite");
+			sprite.atlas = atlas;
+			atlas.spriteNames.Add("fx_" + stages[i].ToLowerInvariant());
+			effect.effectStages[i] = new MeltyReelSymbolEffects.MeltedReelObjectPair
+			{
+				particleEffect = scene.Add<ParticleSystem>(stage + "/Particles"),
+				spriteObject = sprite,
+				transparentObject = scene.Add(stage + "/Transparent"),
+				effectSpriteName = "fx_" + stages[i].ToLowerInvariant()
+			};
+			scene.Hide(stage + "/Sprite");
+			scene.Hide(stage + "/Transparent");
+		}
+		level.meltyReelSymbolEffect = effect;
+		MeltyReelSymbolEffects.EffectStage[] shown = { MeltyReelSymbolEffects.EffectStage.DEATH, MeltyReelSymbolEffects.EffectStage.MELTED, MeltyReelSymbolEffects.EffectStage.BLOCKED };
+		for (int i = 0; i < shown.Length; i++)
+			scene.Add<MelyReelSymbolHelpPage>("UI/Help/" + stages[i]).stage = shown[i];
+		scene.Hide("UI/Help");
+	}
+
+	/// <summary>The flaming phoenix's ball with its flames and the fire fades, and the mini display of four phoenix orbs.</summary>
+	static void Phoenix(SceneBuilder scene)
+	{
+		FlamingPhoenixUI ball = scene.Add<FlamingPhoenixUI>("UI/PhoenixBall");
+		ball.fireFade = AddEach<TweenAlpha>(scene, "UI/PhoenixBall/FireFade{0}", 2);
+		foreach (TweenAlpha fade in ball.fireFade)
+		{
+			fade.from = 0f;
+			fade.enabled = false;
+		}
+		FlamingPhoenixMiniDisplay mini = scene.Add<FlamingPhoenixMiniDisplay>("UI/PhoenixMini");
+		mini.display = scene.Add("UI/PhoenixMini/Display");
+		mini.phoenix = new FlamingPhoenixMiniDisplay.PhoenixOrb[4];
+		for (int i = 0; i < mini.phoenix.Length; i++)
+		{
+			string orb = "UI/PhoenixMini/Display/Orb" + i;
+			mini.phoenix[i] = new FlamingPhoenixMiniDisplay.PhoenixOrb
+			{
+				orbSprite = scene.Add<UISprite>(orb),
+				fireEffect = scene.Add<ParticleSystem>(orb + "/Fire"),
+				blastEffect = scene.Add<ParticleSystem>(orb + "/Blast")
+			};
+		}
+	}
+
+	/// <summary>
+	/// The golden dragon's window of free-game multipliers, shown while the free games go on: six orbs on a radial grid
+	/// (each with its colour) and the centre orb. And the chest's multiplier message, and the sound of a multiplier change.
+	/// </summary>
+	static void GoldenDragon(SceneBuilder scene)
+	{
+		const string path = "UI/DragonPanel/Window";
+		GoldenDragonUI window = scene.Add<GoldenDragonUI>(path);
+		scene.Hide(path);
+		scene.Add<FreeSpinsPanel>("UI/DragonPanel").panel = window.gameObject;
+		window.radialGrid = scene.Add<UIRadialGrid>(path + "/Orbs");
+		Color[] colours = { Color.red, new Color(1f, 0.5f, 0f), Color.yellow, Color.green, Color.blue, Color.magenta };
+		window.dragonOrbs = AddEach<GoldenDragonOrb>(scene, path + "/Orbs/Orb{0}", colours.Length);
+		for (int i = 0; i < colours.Length; i++)
+		{
+			window.dragonOrbs[i].effectColor = colours[i];
+			window.dragonOrbs[i].sprite = scene.Add<UISprite>(path + "/Orbs/Orb" + i + "/Body/Sprite");
+			window.dragonOrbs[i].sprite.color = colours[i];
+			window.dragonOrbs[i].target = scene.Add(path + "/Orbs/Orb" + i + "/Body");
+			window.dragonOrbs[i].multiplierLabel = scene.Add<UILabel>(path + "/Orbs/Orb" + i + "/Body/Label");
+		}
+		window.centerOrb = scene.Add<GoldenDragonOrb>(path + "/CenterOrb");
+		window.centerOrb.target = scene.Add(path + "/CenterOrb/Body");
+		window.centerOrb.sprite = scene.Add<UISprite>(path + "/CenterOrb/Body/Sprite");
+		window.centerOrb.multiplierLabel = scene.Add<UILabel>(path + "/CenterOrb/Body/Label");
+		foreach (GoldenDragonOrb orb in window.dragonOrbs)
+		{
+			orb.tweenPos = scene.Add<TweenPosition>(NGUITools.GetHierarchy(orb.gameObject) + "/Tween");
+			orb.tweenScale = orb.tweenPos.gameObject.AddComponent<TweenScale>();
+			orb.tweenPos.enabled = orb.tweenScale.enabled = false;
+			orb.tweenPos.duration = orb.tweenScale.duration = 0.3f;
+			orb.tweenScale.to = new Vector3(1.5f, 1.5f, 1f);
+		}
+		scene.Add<GoldenDragonMultiplierMessage>("UI/ChestMessage");
+		scene.Add("TransitionUI").GetComponent<SlotsSounds>().rewards.multiplierChange = Clip("multiplier_change");
+	}
+
+	/// <summary>
+	/// The wealth god's panel, shown while the free spins go on instead of the normal free-spin display: spins left, the
+	/// total win, the x2 to x5 multipliers (each with its glow, disabled and used looks), five bonus orbs and the lights.
+	/// </summary>
+	static void WealthGod(SceneBuilder scene)
+	{
+		const string path = "UI/WealthGodPanel/Panel";
+		WealthGodUI panel = scene.Add<WealthGodUI>(path);
+		scene.Hide(path);
+		scene.Add<FreeSpinsPanel>("UI/WealthGodPanel").panel = panel.gameObject;
+		panel.normalFreeSpinUI = scene.Add("UI/FreeSpins");
+		panel.multiplierValues = new[] { 2, 3, 4, 5 };
+		panel.multipliers = new GameObject[4];
+		panel.multiplierGlows = new GameObject[4];
+		panel.multDisabled = new GameObject[4];
+		panel.multUsed = new GameObject[4];
+		for (int i = 0; i < 4; i++)
+		{
+			string mult = path + "/Multipliers/x" + panel.multiplierValues[i];
+			panel.multipliers[i] = scene.Add(mult + "/Normal");
+			panel.multiplierGlows[i] = scene.Add(mult + "/Glow");
+			panel.multDisabled[i] = scene.Add(mult + "/Disabled");
+			panel.multUsed[i] = scene.Add(mult + "/Used");
+		}
+		panel.bonusesGained = new GameObject[5];
+		panel.bonusGlows = new GameObject[5];
+		for (int i = 0; i < 5; i++)
+		{
+			panel.bonusesGained[i] = scene.Add(path + "/Bonuses/Bonus" + i);
+			panel.bonusGlows[i] = scene.Add(path + "/Bonuses/Bonus" + i + "/Glow");
+		}
+		panel.backgroundLightEffect = scene.Add(path + "/BackgroundLight");
+		scene.Hide(path + "/BackgroundLight");
+		panel.lights = scene.Add<LightEffects>(path + "/Lights");
+		panel.lights.lights = new GameObject[6];
+		for (int i = 0; i < panel.lights.lights.Length; i++)
+			panel.lights.lights[i] = scene.Add(path + "/Lights/Light" + i);
+	}
+
+	/// <summary>The mystery stacks' spinners over the reels (a spinner, a mystery texture and a poof for each reel) and what reveals them.</summary>
+	static void MysterySpinners(SceneBuilder scene)
+	{
+		const string path = "Reels/MysteryReveal/Spinners";
+		MysterySymbolSpinners spinners = scene.Add<MysterySymbolSpinners>(path);
+		spinners.spinnerTargets = AddEach<UISprite>(scene, path + "/Spinner{0}/Icon", 5);
+		spinners.mysteryTexture = AddEach<UITexture>(scene, path + "/Mystery{0}", 5);
+		spinners.poofParticles = AddEach<ParticleSystem>(scene, path + "/Poof{0}", 5);
+		scene.Add<MysteryStacksReveal>("Reels/MysteryReveal").spinners = spinners;
+	}
+
+	/// <summary>The free-spin display's prize selection and birthday party choice, hidden, each with three choices.</summary>
+	static void PrizeChoices(SceneBuilder scene)
+	{
+		FreeSpinUI freeSpins = scene.Add("UI/FreeSpins").GetComponent<FreeSpinUI>();
+		freeSpins.choosePrize = scene.Add("UI/FreeSpins/ChoosePrize");
+		freeSpins.birthdayPartyChoice = scene.Add("UI/FreeSpins/BirthdayChoice");
+		for (int i = 0; i < 3; i++)
+		{
+			scene.Add<PrizeChoiceButton>("UI/FreeSpins/ChoosePrize/Choice" + i).choice = i;
+			scene.Add<PrizeChoiceButton>("UI/FreeSpins/BirthdayChoice/Choice" + i).choice = i;
+		}
+		scene.Hide("UI/FreeSpins/ChoosePrize");
+		scene.Hide("UI/FreeSpins/BirthdayChoice");
 	}
 
 	static AudioClip Clip(string name)

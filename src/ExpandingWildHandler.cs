@@ -1,35 +1,51 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Wilds that grow from a cell over their whole reel, each with its energy background.</summary>
+/// <summary>
+/// Wilds that grow from a cell over their whole reel: one full symbol grow effect per reel, made from the prefab,
+/// placed over the reel, growing from the wild's row. It stays, with its energy background, until hidden.
+/// </summary>
 public class ExpandingWildHandler : MonoBehaviour
 {
-	readonly Dictionary<int, GameObject> expanded = new Dictionary<int, GameObject>();
+	public FullSymbolGrowEffect growEffectPrefab;
+	readonly Dictionary<int, FullSymbolGrowEffect> expanded = new Dictionary<int, FullSymbolGrowEffect>();
 
+	/// <summary>The reel's grow effect, or null while the reel has none.</summary>
+	public FullSymbolGrowEffect GetEffect(int reel)
+	{
+		FullSymbolGrowEffect effect;
+		return expanded.TryGetValue(reel, out effect) ? effect : null;
+	}
+
+	/// <summary>The wild of the reel grows from the row over the reel; a reel already expanded stays as it is.</summary>
 	public void ExpandSymbol(int reel, int row)
 	{
-		GameObject wild;
-		if (!expanded.TryGetValue(reel, out wild))
+		FullSymbolGrowEffect effect = GetEffect(reel);
+		if (effect == null)
 		{
-			wild = NGUITools.AddChild(gameObject);
-			wild.name = "ExpandedWild" + reel;
-			wild.AddComponent<UISprite>().spriteName = SlotMachine.SYMBOL_WILD;
-			NGUITools.AddChild(wild).name = "EnergyBG";
-			expanded[reel] = wild;
+			GameObject go = NGUITools.AddChild(gameObject, growEffectPrefab.gameObject);
+			go.name = "ExpandedWild" + reel;
+			NGUITools.SetActive(go, false);
+			effect = go.GetComponent<FullSymbolGrowEffect>();
+			expanded[reel] = effect;
 		}
-		wild.transform.position = ReelsManager.Instance.GetReelAnchorPoint(reel, UIAnchor.Side.Center);
-		NGUITools.SetActive(wild, true);
+		if (effect.gameObject.activeSelf)
+			return;
+		effect.transform.position = ReelsManager.Instance.GetReelAnchorPoint(reel, UIAnchor.Side.Center);
+		effect.desiredIndex = Mathf.Clamp(row, 0, 2);
+		effect.DetectAvailableSprite();
+		NGUITools.SetActive(effect.gameObject, true);
 	}
 
 	public void HideAll()
 	{
-		foreach (GameObject wild in expanded.Values)
-			NGUITools.SetActive(wild, false);
+		foreach (FullSymbolGrowEffect effect in expanded.Values)
+			NGUITools.SetActive(effect.gameObject, false);
 	}
 
 	public void HideAllEnergyBG()
 	{
-		foreach (GameObject wild in expanded.Values)
-			NGUITools.SetActive(wild.transform.Find("EnergyBG").gameObject, false);
+		foreach (FullSymbolGrowEffect effect in expanded.Values)
+			effect.SetActiveEnergyBG(false);
 	}
 }

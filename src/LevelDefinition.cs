@@ -30,6 +30,8 @@ public class LevelDefinition : Object
 	public float winBoxHeightScale = 1f;
 	public bool useSpecialSymbolFX;
 	public MachineSoundSet soundSet;
+	/// <summary>The melty reels machine's symbol effect, copied over each reel cell.</summary>
+	public MeltyReelSymbolEffects meltyReelSymbolEffect;
 
 	public int reels = 5;
 	public int rows = 3;

@@ -21,7 +21,7 @@ public class MysterySymbolSpinners : MonoBehaviour
 	
 	/// <summary>
 	/// Starts as an empty handler, so invoking it with no spinner registered does nothing. Each
-	/// instance adds itself in Awake and removes itself in OnDisable.
+	/// instance adds itself in OnEnable and removes itself in OnDisable.
 	/// </summary>
 	public static System.Action<System.Action> startSpinning = (a) => 
 	{
@@ -35,8 +35,6 @@ public class MysterySymbolSpinners : MonoBehaviour
 	
 	public void Awake()
 	{
-		
-		startSpinning += onStartSpinning;
 		msMachine = SlotsEngine.Instance.machine as MysteryStacksSlotMachine;
 
 		
@@ -52,6 +50,11 @@ public class MysterySymbolSpinners : MonoBehaviour
 	}
 	
 	
+	public void OnEnable()
+	{
+		startSpinning += onStartSpinning;
+	}
+
 	public void OnDisable()
 	{
 		startSpinning -= onStartSpinning;

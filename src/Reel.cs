@@ -61,8 +61,15 @@ public class Reel : MonoBehaviour
 		direction = spinDirection;
 	}
 
-	/// <summary>Shows the engine's symbols for this reel, with the strip's neighbours above and below.</summary>
+	/// <summary>Shows the engine's symbols for this reel, as the machine's features left them, with the strip's neighbours above and below.</summary>
 	public void UpdateNextSymbolStripSprites()
+	{
+		for (int row = -1; row <= Machine.numberOfRows; row++)
+			strip.GetSymbolByIndex(row + 1).SetSprite(row >= 0 && row < Machine.numberOfRows ? Machine.GetSymbol(reelNumber, row) : Machine.GetSymbolAround(reelNumber, row));
+	}
+
+	/// <summary>Shows the symbols of the strip the reel lands on; the machine's features change them afterwards.</summary>
+	void ShowLandedSymbols()
 	{
 		for (int row = -1; row <= Machine.numberOfRows; row++)
 			strip.GetSymbolByIndex(row + 1).SetSprite(Machine.GetSymbolAround(reelNumber, row));
@@ -119,7 +126,8 @@ public class Reel : MonoBehaviour
 				if (Time.time - stateTime < StopTime)
 					return;
 				state = ReelState.Idle;
-				UpdateNextSymbolStripSprites();
+				ShowLandedSymbols();
+				ReelsManager.Instance.CheckExpandingRow(reelNumber);
 				ReelsManager.Instance.ReelChangedSpinningState(false);
 				break;
 		}

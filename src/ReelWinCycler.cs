@@ -12,6 +12,7 @@ public class ReelWinCycler : MonoSingleton<ReelWinCycler>
 
 	readonly List<ReelWinProperties> wins = new List<ReelWinProperties>();
 	int current = -1;
+	bool cycling;
 
 	public ReelWinProperties GetCurrentFlashingWin
 	{
@@ -33,13 +34,16 @@ public class ReelWinCycler : MonoSingleton<ReelWinCycler>
 		AddWinProperty(coordinates, color, null, null, cycleWithOthers, symbolText);
 	}
 
-	/// <summary>Adds a set of cells as a win, lit in the colour; onShow runs when it flashes. The caption takes no part.</summary>
+	/// <summary>Adds a set of cells as a win, lit in the colour; onShow runs when it flashes, and the wins start cycling if they were not. The caption takes no part.</summary>
 	public void AddWinProperty(List<SymbolCoordinates> coordinates, Color color, Action onShow, string caption, bool cycleWithOthers, string symbolText)
 	{
 		ReelWinProperties win = new ReelWinProperties { highlightColor = color, symbolText = symbolText, coordinates = coordinates, cycleWithOthers = cycleWithOthers, onShow = onShow };
 		wins.Add(win);
+		int index = wins.Count - 1;
+		if (!cycling)
+			StartCycle();
 		foreach (SymbolCoordinates cell in coordinates)
-			WinBoxes.Instance.AddWinBox(cell.reel, cell.row, -1, color, true, wins.Count - 1, cycleWithOthers, true);
+			WinBoxes.Instance.AddWinBox(cell.reel, cell.row, -1, color, true, index, cycleWithOthers, true);
 	}
 
 	/// <summary>Adds the spin's winning lines to the wins and starts cycling them.</summary>
@@ -60,8 +64,15 @@ public class ReelWinCycler : MonoSingleton<ReelWinCycler>
 			wins.Add(win);
 		}
 		CancelInvoke("NextWin");
+		cycling = false;
 		if (wins.Count == 0)
 			return;
+		StartCycle();
+	}
+
+	void StartCycle()
+	{
+		cycling = true;
 		current = -1;
 		NextWin();
 		InvokeRepeating("NextWin", CycleTime, CycleTime);
@@ -78,6 +89,7 @@ public class ReelWinCycler : MonoSingleton<ReelWinCycler>
 	public void HideWinnings()
 	{
 		CancelInvoke("NextWin");
+		cycling = false;
 		wins.Clear();
 		current = -1;
 		if (WinBoxes.Instance != null)

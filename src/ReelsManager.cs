@@ -1326,7 +1326,8 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 			
 			string amount = MetricSystem.ConvertCurrencyToMetric( extraPay ,2,0,2,3);
 
-			decimal	playPrice = MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.PlayPriceForBetLevel( MonoSingletonSelfGenerating<SlotsEngine>.Instance.betLevelSelection );
+			// The selected bet level is an index into the bets; the play price is that of its bet.
+			decimal	playPrice = MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.PlayPriceForBetLevel( Economy.getBet( MonoSingletonSelfGenerating<SlotsEngine>.Instance.betLevelSelection ) );
 			decimal mult = slotsEngine.machine.minigameCreditValue / playPrice;
 			GoldenDragonMultiplierMessage.setupEffect( mult );
 			

@@ -6,4 +6,5 @@ using UnityEngine;
 public class RewardSounds
 {
 	public AudioClip stairwayStartSound;
+	public AudioClip multiplierChange;
 }

@@ -25,7 +25,9 @@ public class SlotMachine
 		SuperWoman,
 		WomanDeluxe,
 		Werewolf,
-		Werewolf2
+		Werewolf2,
+		WealthGod,
+		MysteryStacks
 	}
 
 	public enum SpinType
@@ -54,7 +56,7 @@ public class SlotMachine
 	/// <summary>A spin's win at or above this many times its price is a big win.</summary>
 	const int BigWinTimesPrice = 10;
 	/// <summary>The free spins that three or more free-spin symbols grant.</summary>
-	const int FreeSpinsGranted = 10;
+	protected const int FreeSpinsGranted = 10;
 	const int FeatureSymbolsNeeded = 3;
 
 	/// <summary>The price of a spin is the bet per line times this (the machine's lines).</summary>
@@ -89,6 +91,8 @@ public class SlotMachine
 
 	/// <summary>Each reel's strip index shown in the top row.</summary>
 	protected int[] stops;
+	/// <summary>What the machine's features turned the cells of the last spin into: null where the reel's own symbol stays.</summary>
+	protected string[,] featureSymbols;
 
 	public SlotMachine(LevelDefinition level)
 	{
@@ -110,6 +114,7 @@ public class SlotMachine
 		symbolsLocked = new bool[numberOfReels, numberOfRows];
 		reelsLocked = new bool[numberOfReels];
 		reelNudgeSteps = new int[numberOfReels];
+		featureSymbols = new string[numberOfReels, numberOfRows];
 	}
 
 	/// <summary>The kind of the next spin: the first token waiting, else a normal spin.</summary>
@@ -132,6 +137,13 @@ public class SlotMachine
 	public void RemoveTokens(SpinType type)
 	{
 		tokens.RemoveAll(t => t == type);
+	}
+
+	/// <summary>Spins that come before those already waiting, as a feature's respins do.</summary>
+	public void InsertTokens(SpinType type, int count)
+	{
+		for (int i = 0; i < count; i++)
+			tokens.Insert(0, type);
 	}
 
 	/// <summary>The lines played, from one up to all of the machine's lines.</summary>
@@ -197,6 +209,13 @@ public class SlotMachine
 		bigWin = finalCreditPayout >= currentPlayPrice * BigWinTimesPrice;
 	}
 
+	/// <summary>A feature's prize, paid with the spin's win.</summary>
+	protected void AddFeaturePay(decimal credits)
+	{
+		finalCreditPayout += credits;
+		bigWin = finalCreditPayout >= currentPlayPrice * BigWinTimesPrice;
+	}
+
 	/// <summary>How many of the symbol show; with enough of them, they are marked as a feature win.</summary>
 	int MarkFeature(string symbol)
 	{
@@ -220,7 +239,7 @@ public class SlotMachine
 		return count;
 	}
 
-	/// <summary>The symbol the reel shows in the row (0 being the top row).</summary>
+	/// <summary>The symbol of the reel in the row (0 being the top row), as the machine's features left it.</summary>
 	public string GetSymbol(int reel, int row)
 	{
 		return SymbolAt(stops, reel, row);
@@ -232,7 +251,7 @@ public class SlotMachine
 		return lineWinLengths[line];
 	}
 
-	/// <summary>The symbol of the strip at the row from the reel's stop, rows above the top counted from -1.</summary>
+	/// <summary>The symbol of the strip at the row from the reel's stop, rows above the top counted from -1: what the reel lands on, before the machine's features.</summary>
 	public string GetSymbolAround(int reel, int row)
 	{
 		int length = reelStrips[reel].Length;
@@ -241,6 +260,8 @@ public class SlotMachine
 
 	protected string SymbolAt(int[] reelStops, int reel, int row)
 	{
+		if (reelStops == stops && featureSymbols[reel, row] != null)
+			return featureSymbols[reel, row];
 		string[] strip = reelStrips[reel];
 		return strip[(reelStops[reel] + row) % strip.Length];
 	}

@@ -14,6 +14,8 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 
 	/// <summary>The pause between the end of a spin and the next autospin.</summary>
 	const float AutospinDelay = 1f;
+	/// <summary>The pause between the end of a spin and the respin it earned.</summary>
+	const float RespinDelay = 2.5f;
 
 	readonly HashSet<State> states = new HashSet<State>();
 	SlotMachine slotMachine;
@@ -62,10 +64,17 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 				return new CasinoSlotMachine(level);
 			case SlotMachine.MachineType.Chicken:
 				return new ChickenSlotMachine(level);
+			case SlotMachine.MachineType.FlamingPhoenix:
+			case SlotMachine.MachineType.PhoenixDeluxe:
+				return new FlamingPhoenixSlotMachine(level);
 			case SlotMachine.MachineType.FortunateWheel:
 				return new FortunateWheelSlotMachine(level);
 			case SlotMachine.MachineType.GoldenDragon:
 				return new GoldenDragonSlotMachine(level);
+			case SlotMachine.MachineType.MeltyReels:
+				return new MeltyReelsSlotMachine(level);
+			case SlotMachine.MachineType.MysteryStacks:
+				return new MysteryStacksSlotMachine(level);
 			case SlotMachine.MachineType.MysteryStacks2:
 				return new MysteryStacks2SlotMachine(level);
 			case SlotMachine.MachineType.Pits:
@@ -74,6 +83,8 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 				return new StarburstSlotMachine(level);
 			case SlotMachine.MachineType.TheFruit:
 				return new TheFruitSlotMachine(level);
+			case SlotMachine.MachineType.WealthGod:
+				return new WealthGodSlotMachine(level);
 			case SlotMachine.MachineType.Werewolf:
 			case SlotMachine.MachineType.Werewolf2:
 				return new WerewolfSlotMachine(level);
@@ -233,7 +244,7 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_Postspin");
 	}
 
-	/// <summary>Pays the spin's win, gives a normal spin's experience, and goes on with autospin.</summary>
+	/// <summary>Pays the spin's win, gives a normal spin's experience, and goes on with autospin and respins.</summary>
 	public void PostspinFinished()
 	{
 		if (!spinning)
@@ -246,6 +257,16 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_SpinEnded");
 		if (HasState(State.AUTOSPIN))
 			Invoke("PlayerPressSpinButton", AutospinDelay);
+		// A feature's respins play on by themselves, once the reels have shown the win.
+		else if (machine.NextToken() == SlotMachine.SpinType.RESPIN)
+			Invoke("PlayRespin", RespinDelay);
+	}
+
+	/// <summary>The respin waiting, while the machine's scene is still the one shown.</summary>
+	void PlayRespin()
+	{
+		if (Game.currentScene == Game.GameScenes.game && machine.NextToken() == SlotMachine.SpinType.RESPIN)
+			PlayerPressSpinButton();
 	}
 
 	static void ChangeCredits(decimal amount)

@@ -20,6 +20,12 @@ public class SymbolPositionManager : MonoSingleton<SymbolPositionManager>
 		positions[column, row] = position;
 	}
 
+	/// <summary>Whether the cell has a position yet.</summary>
+	public bool Has(int column, int row)
+	{
+		return column >= 0 && row >= 0 && column < positions.GetLength(0) && row < positions.GetLength(1);
+	}
+
 	public Vector3 GetPosition(E_CAMERA_SPACE space, int column, int row)
 	{
 		return positions[column, row];

@@ -120,7 +120,28 @@ namespace UnityEngine
 					copy.Add(Remap(item, map));
 				return copy;
 			}
+			if (value != null && SerializedClass(value.GetType()))
+			{
+				// A serializable class of the scripts is stored in its owner, so the copy gets its own, whose references are re-pointed too.
+				Type type = value.GetType();
+				object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+				for (Type t = value.GetType(); t != null && t != typeof(object); t = t.BaseType)
+				{
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (Serialized(f))
+							f.SetValue(copy, Remap(f.GetValue(value), map));
+					}
+				}
+				return copy;
+			}
 			return value;
+		}
+
+		static bool SerializedClass(Type type)
+		{
+			return type.IsClass && !typeof(Object).IsAssignableFrom(type) && type.Assembly != typeof(object).Assembly && type.IsDefined(typeof(SerializableAttribute), false);
 		}
 
 		/// <summary>

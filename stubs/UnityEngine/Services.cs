@@ -157,7 +157,8 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		// The engine's layers, then the user layers from 8 that the game's project names.
+		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "NGUI2D_Help" };
 
 		public static int NameToLayer(string layerName)
 		{
