@@ -1,49 +1,58 @@
 using UnityEngine;
 
-#pragma warning disable CS8981 // the game names the component in lower case
-
-/// <summary>Shakes its object about where it stands for a moment, then puts it back.</summary>
+// The game's scripts name the class in lower case.
+#pragma warning disable CS8981
+/// <summary>
+/// Shakes the object about its place for a while: Shake starts a shake unless one is going on; ShakeNow starts one
+/// afresh at once. The object comes back to its place when the shake is over.
+/// </summary>
 public class shake : MonoBehaviour
 {
 	public float duration = 0.5f;
-	public float strength = 10f;
+	public float magnitude = 10f;
+	/// <summary>How many times a second the object swings.</summary>
+	public float frequency = 25f;
 
-	Vector3 home;
-	float timeLeft;
+	Vector3 origin;
+	float startTime;
 
-	/// <summary>Starts a shake, unless one is under way.</summary>
+	public bool IsShaking { get; private set; }
+
 	public void Shake()
 	{
-		if (timeLeft <= 0f)
-		{
+		if (!IsShaking)
 			ShakeNow();
-		}
 	}
 
-	/// <summary>Starts the shake over at once, at full strength.</summary>
 	public void ShakeNow()
 	{
-		if (timeLeft <= 0f)
-		{
-			home = transform.localPosition;
-		}
-		timeLeft = duration;
+		if (!IsShaking)
+			origin = transform.localPosition;
+		IsShaking = true;
+		startTime = Time.time;
 	}
 
 	void Update()
 	{
-		if (timeLeft <= 0f)
+		if (!IsShaking)
+			return;
+		float t = Time.time - startTime;
+		if (t >= duration)
 		{
+			transform.localPosition = origin;
+			IsShaking = false;
 			return;
 		}
-		timeLeft -= Time.deltaTime;
-		if (timeLeft <= 0f)
-		{
-			transform.localPosition = home;
-			return;
-		}
-		// The swing fades with the time left; sines keep it off the game's random draws.
-		float swing = strength * timeLeft / duration;
-		transform.localPosition = home + new Vector3((float)System.Math.Sin(timeLeft * 70f) * swing, (float)System.Math.Cos(timeLeft * 50f) * swing, 0f);
+		// The swing dies down over the shake.
+		float strength = magnitude * (1f - t / duration);
+		float phase = t * frequency * System.MathF.PI * 2f;
+		transform.localPosition = origin + new Vector3(System.MathF.Sin(phase) * strength, System.MathF.Cos(phase * 1.3f) * strength, 0f);
+	}
+
+	void OnDisable()
+	{
+		if (IsShaking)
+			transform.localPosition = origin;
+		IsShaking = false;
 	}
 }
