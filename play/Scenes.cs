@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>The game's scenes, each built from its root objects and the values its jobs need.</summary>
@@ -131,6 +132,61 @@ public static class Scenes
 		scene.Add<GameBackgroundSwitcher>("Background");
 		Reels(scene);
 		Controls(scene);
+		if (LevelManager.CurrentLevel.isGameEvent)
+			Events(scene);
+	}
+
+	/// <summary>
+	/// An event machine's event UI: the events window, open at the start, with each event type's plates, the play button
+	/// and the winners popup with its tier buttons; the event panel with its score bar and tooltip; the avatars.
+	/// </summary>
+	static void Events(SceneBuilder scene)
+	{
+		EventsLobbyPopup window = scene.Add<EventsLobbyPopup>("Events/Lobby");
+		scene.Set(window, "platesManagers", new[] { Plates(scene, GameEvent.Type.WinningsTarget), Plates(scene, GameEvent.Type.BigWins) });
+		GameObject play = scene.Add("Events/Lobby/Play", typeof(PlayDisplay), typeof(BoxCollider));
+		scene.Set(play.GetComponent<PlayDisplay>(), "buttonCollider", play.GetComponent<BoxCollider>());
+		UIEventListener.Get(play).onClick = go => window.GetComponentInChildren<GamePlate>().SendMessage("StartEventMode");
+
+		const string winners = "Events/Lobby/Winners";
+		EventsWinnersPopup popup = scene.Add<EventsWinnersPopup>(winners);
+		scene.Set(popup, "levelLabels", Enumerable.Range(0, 4).Select(i => scene.Add<UILabel>(winners + "/Tier" + i)).ToArray());
+		scene.Set(popup, "eventModeBtn", Enumerable.Range(0, 4).Select(i => scene.Add<EventsModeButton>(winners + "/Tier" + i)).ToArray());
+		scene.Set(popup, "winnerPlatePrefab", scene.Add<PlayerPlate>("Prefabs/WinnerPlate").gameObject);
+		scene.Hide(winners);
+		UIEventListener.Get(scene.Add("Events/Lobby/WinnersButton")).onClick = go => popup.gameObject.SetActive(true);
+		UIEventListener.Get(scene.Add(winners + "/Close")).onClick = go => popup.gameObject.SetActive(false);
+
+		CasinoRoyaleUIManager panel = scene.Add<CasinoRoyaleUIManager>("Events/Panel");
+		scene.Set(window, "eventPanel", panel);
+		UISlider bar = scene.Add<UISlider>("Events/Panel/ScoreBar");
+		bar.sliderValue = 0f;
+		scene.Set(panel, "targetSlider", bar);
+		TweenScale tooltip = scene.Add<TweenScale>("Events/Panel/Tooltip");
+		tooltip.eventReceiver = panel.gameObject;
+		tooltip.duration = 0.25f;
+		scene.Set(panel, "tooltipTween", tooltip);
+		scene.Hide("Events/Panel/Tooltip");
+
+		UIAtlas avatars = scene.Add<UIAtlas>("Events/Avatars/Atlas");
+		avatars.spriteNames.AddRange(Enumerable.Range(0, 6).Select(i => "avatar_" + i));
+		scene.Add<AvatarAtlasLoader>("Events/Avatars").AvatarsAtlas = avatars;
+	}
+
+	/// <summary>An event type's four tier plates, each with its play button.</summary>
+	static GamePlatesManager Plates(SceneBuilder scene, GameEvent.Type type)
+	{
+		GamePlatesManager manager = scene.Add<GamePlatesManager>("Events/Lobby/" + type);
+		manager.eventType = type;
+		manager.gamePlates = new GamePlate[4];
+		for (int i = 0; i < manager.gamePlates.Length; i++)
+		{
+			GamePlate plate = manager.gamePlates[i] = scene.Add<GamePlate>("Events/Lobby/" + type + "/Plate" + i);
+			GameObject button = scene.Add("Events/Lobby/" + type + "/Plate" + i + "/playButton");
+			scene.Set(plate, "playButton", button);
+			UIEventListener.Get(button).onClick = go => plate.SendMessage("StartEventMode");
+		}
+		return manager;
 	}
 
 	static AudioClip Clip(string name)

@@ -56,14 +56,14 @@ public class GamePlate : MonoBehaviour
         {
             // Every type other than BigWins uses the "Beat The" text, KOTH included.
             default:
-				s = string.Format(Localization.Localize("beat_the_mode_and_win", "Beat The {0}\nand win"), Localization.Localize(string.Format(levelKey, SlotsEngine.Instance.currentGameEvent.type, currReward.name), string.Empty));
+				s = string.Format(Localization.Localize("beat_the_mode_and_win", "Beat The {0}\nand win"), Localization.Localize(string.Format(levelKey, type, currReward.name), string.Empty));
                 break;
             case GameEvent.Type.BigWins:
 				s = string.Format(Localization.Localize("collect_all_bills_and_win", "Collect all the {0}\nbills and win"), ((currReward.extraParam/1000).ToString() + "K"));
 
                 if (progressionLabel != null)
                 {
-                    progressionLabel.text = SlotsEngine.Instance.GetGameEventScore(currReward.name).ToString() + "/" + SlotsEngine.Instance.currentGameEvent.GetRewardTarget(currReward.name).ToString();
+                    progressionLabel.text = currReward.score.ToString() + "/" + currReward.softCurrencyTarget.ToString();
                 }
 
                 if (modeLabel != null)

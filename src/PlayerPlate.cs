@@ -29,8 +29,7 @@ public class PlayerPlate : MonoBehaviour
             string keyId = pData.AvatarName.Substring (3); 
             FacebookPlugin.ReplaceAvatarWithProfilePic (avatarLogo, keyId);
         }
-
-		// Runs on every call, right after any replace above.
-		FacebookPlugin.RevertProfilePicToAvatar (avatarLogo);
+		else
+			FacebookPlugin.RevertProfilePicToAvatar (avatarLogo);
     }
 }

@@ -19,6 +19,9 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 	SlotMachine slotMachine;
 	bool spinning;
 	int overlays;
+	/// <summary>The events of the event machines played this session, by machine.</summary>
+	readonly Dictionary<string, GameEvent> gameEvents = new Dictionary<string, GameEvent>();
+	decimal lastWinPoints;
 
 	public int betLevelSelection;
 	public bool betSelectionLocked;
@@ -88,12 +91,21 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 	public void LoadMachine(LevelDefinition level)
 	{
 		slotMachine = CreateMachine(level);
+		currentGameEvent = level.isGameEvent ? GameEventOn(level.levelName) : null;
 		SelectBet(Mathf.Min(betLevelSelection, Economy.getBetCount() - 1));
 		if (activateBonusSpinsOnNextMachine)
 		{
 			activateBonusSpinsOnNextMachine = false;
 			Game.InitBonusSpins();
 		}
+	}
+
+	/// <summary>The event the server runs on the machine, asked for the first time the machine is played in the session.</summary>
+	GameEvent GameEventOn(string machine)
+	{
+		if (!gameEvents.ContainsKey(machine))
+			gameEvents[machine] = GameEvent.Request(machine);
+		return gameEvents[machine];
 	}
 
 	public bool HasState(State state)
@@ -204,11 +216,26 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_SpinStarted");
 	}
 
-	/// <summary>A spin of the game event on the machine: it costs no credits; the event keeps its score.</summary>
+	/// <summary>
+	/// A spin of the game event: it costs one of the event's spins, a ticket buying more (and showing the event's tooltip)
+	/// when they have run out, and no credits. With neither left the event's play has ended and nothing spins.
+	/// </summary>
 	public void PlayerPressEventSpinButton()
 	{
 		if (spinning)
 			return;
+		if (currentGameEvent.spinCurrency == 0 && currentGameEvent.hardCurrencyAmount > 0)
+		{
+			currentGameEvent.hardCurrencyAmount--;
+			currentGameEvent.spinCurrency += currentGameEvent.currencyExchange;
+			NotificationCenter.DefaultCenter.PostNotification(this, "ShowEventTooltip");
+		}
+		if (currentGameEvent.PlayEnded)
+		{
+			NotificationCenter.DefaultCenter.PostNotification(this, "PostEventsExecution");
+			return;
+		}
+		currentGameEvent.spinCurrency--;
 		spinning = true;
 		machine.Spin(Economy.getBet(betLevelSelection));
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_SpinStarted");
@@ -219,13 +246,40 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		ReelsStopped();
 	}
 
-	/// <summary>Ends an event spin without paying credits.</summary>
+	/// <summary>Ends an event spin: its win counts toward the event instead of paying credits.</summary>
 	public void EventPostspinFinished()
 	{
 		if (!spinning)
 			return;
 		spinning = false;
+		lastWinPoints = machine.finalCreditPayout;
+		currentGameEvent.AddWin(lastWinPoints);
+		NotificationCenter.DefaultCenter.PostNotification(this, "CheckEventStatus");
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_SpinEnded");
+		if (currentGameEvent.PlayEnded)
+			NotificationCenter.DefaultCenter.PostNotification(this, "PostEventsExecution");
+	}
+
+	/// <summary>The score in the event's named tier; in the current one for an empty name.</summary>
+	public decimal GetGameEventScore(string name)
+	{
+		return (name == string.Empty ? currentGameEvent.getCurrentReward() : System.Array.Find(currentGameEvent.rewards, reward => reward.name == name)).score;
+	}
+
+	public int GetGameEventCurrencyExchange()
+	{
+		return currentGameEvent.currencyExchange;
+	}
+
+	public int GetGameEventSpinCurrency()
+	{
+		return currentGameEvent.spinCurrency;
+	}
+
+	/// <summary>The last event spin's win.</summary>
+	public decimal GetLastWinPoints()
+	{
+		return lastWinPoints;
 	}
 
 	public void ReelsStopped()
@@ -248,7 +302,7 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 			Invoke("PlayerPressSpinButton", AutospinDelay);
 	}
 
-	static void ChangeCredits(decimal amount)
+	internal static void ChangeCredits(decimal amount)
 	{
 		if (PlayerScore.Instance != null)
 			PlayerScore.Instance.AddCredits(amount);

@@ -8,4 +8,11 @@ public static class TransformExtensions
 		T found = component.GetComponent<T>();
 		return found != null ? found : component.gameObject.AddComponent<T>();
 	}
+
+	/// <summary>Destroys every child of the transform, at the end of the frame.</summary>
+	public static void DestroyChildren(this Transform transform)
+	{
+		foreach (Transform child in transform)
+			Object.Destroy(child.gameObject);
+	}
 }

@@ -11,6 +11,26 @@ public static class GameServer
 	public static readonly Dictionary<string, object> Settings = new Dictionary<string, object>();
 	/// <summary>Every request body received, by path.</summary>
 	public static readonly List<KeyValuePair<string, Dictionary<string, object>>> Received = new List<KeyValuePair<string, Dictionary<string, object>>>();
+	/// <summary>
+	/// The game events it runs, one on each event machine: the machine, the type, the player's tickets and the spins one
+	/// buys, and the reward tiers with their targets, prizes, bills, winners and the winners' avatars (a number, or a Facebook id).
+	/// </summary>
+	public static readonly List<Dictionary<string, object>> GameEvents = new List<Dictionary<string, object>>();
+
+	const string DefaultGameEvents = """
+		[
+			{"machine": "CasinoRoyale", "type": "WinningsTarget", "hardCurrencyAmount": 3, "currencyExchange": 10, "rewards": [
+				{"name": "Bronze", "softCurrencyTarget": 250000, "amount": 50000, "winners": ["Ann", "Bob", "Cleo"], "avatars": [2, 0, 100004567]},
+				{"name": "Silver", "softCurrencyTarget": 500000, "amount": 100000, "winners": ["Dan"], "avatars": [1]},
+				{"name": "Gold", "softCurrencyTarget": 1000000, "amount": 250000},
+				{"name": "Platinum", "softCurrencyTarget": 2500000, "amount": 1000000}]},
+			{"machine": "DollaBillz", "type": "BigWins", "hardCurrencyAmount": 3, "currencyExchange": 10, "rewards": [
+				{"name": "Bronze", "softCurrencyTarget": 5, "amount": 50000, "extraParam": 50000, "winners": ["Eve"], "avatars": [3]},
+				{"name": "Silver", "softCurrencyTarget": 5, "amount": 100000, "extraParam": 100000},
+				{"name": "Gold", "softCurrencyTarget": 5, "amount": 250000, "extraParam": 250000},
+				{"name": "Platinum", "softCurrencyTarget": 5, "amount": 1000000, "extraParam": 1000000}]}
+		]
+		""";
 
 	public static void Reset()
 	{
@@ -19,6 +39,9 @@ public static class GameServer
 		Settings["economy_version"] = "1.0";
 		Settings["bucket"] = "A";
 		Received.Clear();
+		GameEvents.Clear();
+		foreach (object gameEvent in (List<object>)Json.Deserialize(DefaultGameEvents))
+			GameEvents.Add((Dictionary<string, object>)gameEvent);
 	}
 
 	static GameServer()
@@ -40,6 +63,8 @@ public static class GameServer
 		{
 			case "/api/events":
 				return Json.Serialize(new Dictionary<string, object> { { "status", "ok" } });
+			case "/api/gameevents":
+				return Json.Serialize(new Dictionary<string, object> { { "event", GameEvents.Find(e => Equals(e["machine"], request["machine"])) } });
 			case "/api/update":
 				return Json.Serialize(Settings);
 			default:
