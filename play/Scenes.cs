@@ -28,7 +28,7 @@ public static class Scenes
 		GameRoot(scene);
 		scene.Add<DebugConfirmPopup>("DebugConfirmPopup");
 		LevelManager levels = scene.Add<LevelManager>("LevelManager");
-		GameObject transition = scene.Add("TransitionUI", typeof(TransitionUILoader), typeof(TransitionUI), typeof(SlotsSoundsLoader));
+		GameObject transition = scene.Add("TransitionUI", typeof(TransitionUILoader), typeof(TransitionUI), typeof(SlotsSoundsLoader), typeof(SlotsSounds));
 		transition.GetComponent<TransitionUI>().logoTweenTo = scene.Add("TransitionUI/LogoTarget").transform;
 		transition.GetComponent<TransitionUI>().logoTweenTo.localPosition = new Vector3(0f, 0.8f, 0f);
 
@@ -47,6 +47,20 @@ public static class Scenes
 		scene.Add("UI", typeof(GameControlUI), typeof(LoadTimer));
 		scene.Add<LimitedTimePerksManager>("LimitedTimePerks");
 		Sales(scene);
+		scene.Set(scene.Add<ConnectionlessPopupButton>("Lobby/BonusButton"), "windowType", ConnectionlessWindowType.BonusCollect);
+		scene.Set(scene.Add<ConnectionlessPopupButton>("Lobby/DailyGoalsButton"), "windowType", ConnectionlessWindowType.DailyGoals);
+		Social(scene);
+	}
+
+	/// <summary>The lobby's Facebook button, the invite popup with its contacts button, and the receipt of the invites.</summary>
+	static void Social(SceneBuilder scene)
+	{
+		scene.Add<ConnectToFacebook>("Lobby/ConnectToFacebook");
+		scene.Add<WindowsManager>("Windows");
+		scene.Add<InviteGroupPopup>("InvitePopup");
+		scene.Add<UIInviteFriendsSocialViralButtonDIYURL>("InvitePopup/InviteFriends");
+		scene.Hide("InvitePopup");
+		scene.Add<SocialReceipt>("SocialReceipt");
 	}
 
 	/// <summary>The prefab of a machine's display in the lobby: its sprite, logo, price, total won, badges and lock.</summary>
@@ -112,10 +126,16 @@ public static class Scenes
 		return window;
 	}
 
-	/// <summary>The Game object of every scene; it uses the default jackpot levels.</summary>
+	/// <summary>
+	/// The Game object of every scene, which uses the default jackpot levels; the daily goals' UI; the credits view
+	/// in the HUD, where the goals' toast shows.
+	/// </summary>
 	static void GameRoot(SceneBuilder scene)
 	{
 		scene.None(scene.Add<Game>("Game"), "jackpotLevelConfig");
+		scene.Add<DailyGoalsUIManager>("DailyGoals");
+		scene.Add("HUD", typeof(Camera));
+		scene.Add<CurrencyStatView>("HUD/Credits").gameObject.tag = "PlayerCreditsStatView";
 	}
 
 	/// <summary>A machine's scene, Game_levelName: the machine is the current level.</summary>

@@ -21,6 +21,10 @@ public class Player
 	/// <summary>The player was made in this run.</summary>
 	[JsonIgnore]
 	public bool isNew;
+	public string Email;
+	/// <summary>When the player last collected the login bonus, and how much it was.</summary>
+	public DateTime last_daily_credits;
+	public int last_daily_amount;
 
 	public static Player Load(decimal startingCredits)
 	{
