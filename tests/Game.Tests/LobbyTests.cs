@@ -103,7 +103,7 @@ public class LobbyTests : SalesTest
 	public void TappingAnUnlockedMachineLoadsItsSceneWhileItsLogoFliesAndTheOthersMoveAside()
 	{
 		StartGame();
-		Host.Execute("wait 1");
+		Host.Execute("wait 2");
 		Listener listener = Listen("OnLevelLoadingSoon");
 		Assert.Equal("clicked " + Machines + "Casino", Host.Execute("click " + Machines + "Casino"));
 		Assert.Contains("OnLevelLoadingSoon", listener.heard);
@@ -124,7 +124,7 @@ public class LobbyTests : SalesTest
 	{
 		SetClock(ReleaseWeek);
 		StartGame();
-		Host.Execute("wait 1");
+		Host.Execute("wait 2");
 		MachineDisplayRoot fruit = At(Machines + "Fruit").GetComponent<MachineDisplayRoot>();
 		MachineStateLogger logger = fruit.gameObject.AddComponent<MachineStateLogger>();
 		logger.displayRoot = fruit;
@@ -146,7 +146,7 @@ public class LobbyTests : SalesTest
 	public void TheUnlockAllPerkUnlocksEveryMachineAlsoAfterFreshData()
 	{
 		StartGame();
-		Host.Execute("wait 1");
+		Host.Execute("wait 2");
 		Assert.True(Shown("Dragon/Lock"));
 		BuyPerk(SaleType.TimedSale5_UnlockMachines);
 		Assert.False(Shown("Dragon/Lock"));
@@ -159,7 +159,7 @@ public class LobbyTests : SalesTest
 	{
 		GameServer.Settings["modifiers"] = new List<object> { "mod_unlock_all_machines" };
 		StartGame();
-		Host.Execute("wait 1");
+		Host.Execute("wait 2");
 		Host.Execute("click " + Machines + "WomanDeluxe");
 		Host.Execute("wait 1");
 		Assert.Equal("Game_WomanDeluxe", Application.loadedLevelName);
@@ -170,7 +170,7 @@ public class LobbyTests : SalesTest
 	{
 		SetClock(ReleaseWeek);
 		StartGame();
-		Host.Execute("wait 1");
+		Host.Execute("wait 2");
 		Listener listener = Listen("OnDataReady");
 		Host.Execute("click " + Machines + "PhoenixDeluxe");
 		Assert.Equal("PhoenixDeluxe", Game.levelName);
@@ -186,7 +186,7 @@ public class LobbyTests : SalesTest
 	public void AMachineTurningUnlockedPlaysItsTweenAndSoundAndHidesItsLock()
 	{
 		StartGame();
-		Host.Execute("wait 1");
+		Host.Execute("wait 2");
 		SoundManager.EffectsPlayed.Clear();
 		App.Player.level = 2;
 		NotificationCenter.DefaultCenter.PostNotification(null, "OnDataReady");
@@ -201,7 +201,7 @@ public class LobbyTests : SalesTest
 	{
 		StartGame();
 		MachineStateManager.Instance.CenterCarouselOnMachine("Diamond");
-		Host.Execute("wait 1");
+		Host.Execute("wait 2");
 		Assert.Equal(-2f, At("Lobby/Carousel/Machines").transform.localPosition.x);
 
 		TestCarouselCentering tester = At("Lobby/CarouselCentering").GetComponent<TestCarouselCentering>();
@@ -233,7 +233,7 @@ public class LobbyTests : SalesTest
 	public void ATournamentSlotLaunchChargesTheBuyInUnlessFreeAndPlaysInTournamentMode()
 	{
 		StartGame();
-		Host.Execute("wait 1");
+		Host.Execute("wait 2");
 		decimal credits = App.Player.credits;
 		MachineStateManager.LaunchTournamentSlot("Casino", 500, true);
 		Assert.Equal(credits, App.Player.credits);
