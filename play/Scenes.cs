@@ -24,6 +24,7 @@ public static class Scenes
 	static void MainMenu(SceneBuilder scene)
 	{
 		scene.Add<App>(AppComponent.GAME_OBJECT_NAME);
+		scene.Add<BYOCTournamentManager>("BYOCTournaments");
 		GameRoot(scene);
 		scene.Add<DebugConfirmPopup>("DebugConfirmPopup");
 		LevelManager levels = scene.Add<LevelManager>("LevelManager");
@@ -45,7 +46,35 @@ public static class Scenes
 
 		scene.Add("UI", typeof(GameControlUI), typeof(LoadTimer));
 		scene.Add<LimitedTimePerksManager>("LimitedTimePerks");
+		TournamentLobby(scene);
 		Sales(scene);
+	}
+
+	/// <summary>The tournaments' lobby: a card per running tournament, and the claim badge that opens the results to claim.</summary>
+	static void TournamentLobby(SceneBuilder scene)
+	{
+		GlobalTournamentLobby lobby = scene.Add("TournamentLobby", typeof(GlobalTournamentLobby), typeof(TournamentAtlasLoader)).GetComponent<GlobalTournamentLobby>();
+		UIAtlas atlas = scene.Add<UIAtlas>("Prefabs/TournamentAtlas");
+		lobby.GetComponent<TournamentAtlasLoader>().referenceAtlas = atlas;
+		const string card = "Prefabs/TournamentCard";
+		lobby.tournamentPrefab = scene.Add<TournamentGamePanel>(card);
+		lobby.tournamentPrefab.bgWidthLimits = new Vector2(1f, 2f);
+		lobby.tournamentPrefab.gridWidthLimits = new Vector2(100f, 200f);
+		lobby.tournamentPrefab.plusButton = scene.Add(card + "/Plus");
+		lobby.tournamentPrefab.minusButton = scene.Add(card + "/Minus");
+		scene.Hide(card + "/Minus");
+		lobby.tournamentPrefab.gameGrid = scene.Add<UIGrid>(card + "/Games");
+		lobby.tournamentPrefab.logoObjects = new LaunchTournamentButton[9];
+		for (int i = 0; i < lobby.tournamentPrefab.logoObjects.Length; i++)
+		{
+			lobby.tournamentPrefab.logoObjects[i] = scene.Add<LaunchTournamentButton>(card + "/Games/Logo" + i);
+			scene.Set(lobby.tournamentPrefab.logoObjects[i], "gameLogosAtlas", atlas);
+		}
+		lobby.claimAmount = scene.Add<UILabel>("TournamentLobby/Claim/Count");
+		GlobalTournamentResults results = scene.Add<GlobalTournamentResults>("TournamentLobby/Results");
+		results.tournamentPrefab = scene.Add<TournamentClaimPanel>("Prefabs/ClaimPanel");
+		scene.Hide("TournamentLobby/Results");
+		UIEventListener.Get(scene.Add("TournamentLobby/Claim")).onClick = go => NGUITools.SetActive(results.gameObject, true);
 	}
 
 	/// <summary>The prefab of a machine's display in the lobby: its sprite, logo, price, total won, badges and lock.</summary>
@@ -131,6 +160,37 @@ public static class Scenes
 		scene.Add<GameBackgroundSwitcher>("Background");
 		Reels(scene);
 		Controls(scene);
+		TournamentHUD(scene);
+	}
+
+	/// <summary>
+	/// The tournament handler and its HUD: the time left, the prize pool, the player's points and place, the rows around
+	/// the player, the prizes of the places, the other machines' logos and the leave button.
+	/// </summary>
+	static void TournamentHUD(SceneBuilder scene)
+	{
+		UIBYOCTournamentHandler handler = scene.Add<UIBYOCTournamentHandler>("BYOCTournament");
+		scene.None(handler, "tournamentLobby");
+		const string main = "BYOCTournament/HUD/Main";
+		GlobalTournamentStatsUI hud = handler.tournamentHUD = scene.Add<GlobalTournamentStatsUI>("BYOCTournament/HUD");
+		scene.Set(hud, "mainContainer", scene.Add(main));
+		string[] rows = { "Above", "Player", "Below" };
+		for (int i = 0; i < hud.players.Length; i++)
+			hud.players[i] = scene.Add<GlobalTournamentUIPlayer>(main + "/Players/" + rows[i]);
+		for (int i = 0; i < hud.prizeLabels.Length; i++)
+			hud.prizeLabels[i] = scene.Add<UILabel>(main + "/Prizes/Prize" + i);
+		for (int i = 0; i < hud.buttonTweenColors.Length; i++)
+			hud.buttonTweenColors[i] = scene.Add<TweenColor>(main + "/Buttons/Button" + i);
+		hud.pointMoneyToggle = scene.Add<TournamentLabelToggle>(main + "/PointsOrMoney");
+		hud.pointMoneyToggle.tweenScales = new[] { scene.Add<TweenScale>(main + "/PointsOrMoney/Points"), scene.Add<TweenScale>(main + "/PointsOrMoney/Money") };
+		foreach (TweenScale tween in hud.pointMoneyToggle.tweenScales)
+			tween.enabled = false;
+		hud.gameLogoPrefab = scene.Add<InGameLoadLevel>("Prefabs/GameLogo").gameObject;
+		hud.thumbTweenScale = scene.Add<TweenScale>("BYOCTournament/HUD/Bubble");
+		hud.thumbTweenScale.from = Vector3.zero;
+		hud.thumbTweenScale.enabled = false;
+		UIEventListener.Get(hud.thumbButton = scene.Add("BYOCTournament/HUD/Thumb")).onClick = go => hud.thumbTweenScale.Play(hud.thumbTweenScale.transform.localScale.y <= 0.01f);
+		UIEventListener.Get(scene.Add(main + "/Leave")).onClick = go => NotificationCenter.DefaultCenter.PostNotification(null, "OnLeaveTournament");
 	}
 
 	static AudioClip Clip(string name)

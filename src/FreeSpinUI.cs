@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The free spins' display: the window that announces them, the spins left and the free-spin winnings, the 2x
-/// and 3x labels, and the prize choices some machines offer.
+/// and 3x labels, and the prize choices some machines offer. It tells OnFreeSpinsStart and OnFreeSpinsEnd.
 /// </summary>
 public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 {
@@ -36,6 +36,7 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 		NGUITools.SetActive(freeSpinWindow, true);
 		NGUITools.SetActive(freeSpinDisplay, true);
 		UpdateFreeSpinsRemaining();
+		NotificationCenter.DefaultCenter.PostNotification(this, "OnFreeSpinsStart");
 	}
 
 	public void UpdateFreeSpinsRemaining()
@@ -54,6 +55,7 @@ public class FreeSpinUI : MonoSingleton<FreeSpinUI>
 	{
 		NGUITools.SetActive(freeSpinWindow, false);
 		NGUITools.SetActive(freeSpinDisplay, false);
+		NotificationCenter.DefaultCenter.PostNotification(this, "OnFreeSpinsEnd");
 	}
 
 	/// <summary>Offers the prize choice; the player's pick (PrizeChosen) ends it.</summary>

@@ -53,8 +53,8 @@ public class GlobalTournamentResults : MonoSingleton<GlobalTournamentResults>
 		}
 		while( tournamentClaimList.Count > currentTourasFinished.Count )
 		{
-			// Excess panels are only removed from the list, not destroyed, so their GameObjects
-			// stay under the grid.
+			// Excess panels are destroyed as they leave the list.
+			NGUITools.Destroy( tournamentClaimList[0].gameObject );
 			tournamentClaimList.RemoveAt( 0 );
 		}
 		for( int x=0;x < tournamentClaimList.Count && x < currentTourasFinished.Count;x++)

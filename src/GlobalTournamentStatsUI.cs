@@ -222,7 +222,7 @@ public class GlobalTournamentStatsUI : FrameSkipper
 		if (currentTournament.getPlayerPayout() > GlobalTournamentStatsUI.GlobalTournamentStatsUIConst.ZERO)
 		{
 			// Show leaving early popup
-			ConnectionlessPopupManager.EnableWindow<TournamentLeavePopUp>(ConnectionlessPopupManager.WindowID.W_BYOCPopUp, true);
+			ConnectionlessPopupManager.EnableWindow<TournamentLeavePopUp>(128, true);
 			
 		}
 		else

@@ -22,8 +22,8 @@ public class GlobalTournamentUIPlayer : MonoBehaviour
 		if (tournament == null)
 			return;
 
-		// Places outside 1..bot count hide this row, which covers the player being first or last.
-		if (playerPlace <= 0 || playerPlace > tournament.botList.Count)
+		// Places outside 1..bots plus the player hide this row, which covers the player being first or last.
+		if (playerPlace <= 0 || playerPlace > tournament.botList.Count + 1)
 		{
 			placeLabel.text = string.Empty;
 			pointLabel.text = string.Empty;

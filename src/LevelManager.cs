@@ -95,6 +95,13 @@ public class LevelManager : MonoSingleton<LevelManager>
 		return level.isLimitedTime && level.expirationDate != "" && DaysSince(level.expirationDate) >= 0;
 	}
 
+	/// <summary>The machine exists, has been released and has not expired.</summary>
+	public static bool IsMachineTrulyAvailable(string levelName)
+	{
+		LevelDefinition level = getLevelDefinition(levelName);
+		return level != null && !isMachineComingsoon(level) && !isMachineExpired(level);
+	}
+
 	/// <summary>The days from the date (UTC) to now, on the game's clock; negative before it.</summary>
 	static double DaysSince(string date)
 	{

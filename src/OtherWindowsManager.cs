@@ -10,7 +10,7 @@ public class OtherWindowsManager : MonoSingleton<OtherWindowsManager>
 
 	public void ShowWindow(GameObject window, int priority)
 	{
-		if (window == current || queue.Exists(w => w.Key == window))
+		if ((window == current && current.activeSelf) || queue.Exists(w => w.Key == window))
 			return;
 		int at = queue.FindIndex(w => w.Value > priority);
 		queue.Insert(at < 0 ? queue.Count : at, new KeyValuePair<GameObject, int>(window, priority));

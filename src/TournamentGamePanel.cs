@@ -180,7 +180,7 @@ public class TournamentGamePanel : FrameSkipper
 	public void LaunchMachine(string machineName)
 	{
 		// If the player is in the main scene, launch the new machine straightaway and return
-		if (Game.currentScene == Scene.Main)
+		if (Game.currentScene == Game.GameScenes.mainMenu)
 		{
 			MachineStateManager.LaunchLevel(machineName);
 		}

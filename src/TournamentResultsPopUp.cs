@@ -90,10 +90,10 @@ public class TournamentResultsPopUp : MonoBehaviour
 
 	private void Increase()
 	{
-		UIBYOCTournamentHandler.Instance.ShowMultiplierWheel();
 		// The popup closes while the wheel is shown; GTS_ShowTournamentResult reopens it
 		// afterwards with the new multiplier.
 		CloseWindow();
+		UIBYOCTournamentHandler.Instance.ShowMultiplierWheel();
 	}
 
 	private decimal TotalWinningsMultiplier

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.PlayerPrefs (a JSON file chosen by the host or test) and Resources (prefabs made on the spot, data files as text).
+// Stand-in for UnityEngine.PlayerPrefs (a JSON file chosen by the host or test) and Resources (prefabs made on the spot, data files as text,
+// and assets a test puts there).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -128,7 +129,15 @@ namespace UnityEngine
 				found = Text(path) ?? Prefab(path);
 				loaded[path] = found;
 			}
+			if (found is GameObject && typeof(Component).IsAssignableFrom(systemTypeInstance))
+				return ((GameObject)found).GetComponent(systemTypeInstance);
 			return systemTypeInstance.IsInstanceOfType(found) ? found : null;
+		}
+
+		/// <summary>Puts an asset (a prefab's object) at the path, as the project's Resources folder holds it, until the engine is reset.</summary>
+		public static void Add(string path, Object asset)
+		{
+			loaded[path] = asset;
 		}
 
 		static Object Text(string path)
