@@ -165,10 +165,12 @@ public static class Scenes
 
 	/// <summary>
 	/// The tournament handler and its HUD: the time left, the prize pool, the player's points and place, the rows around
-	/// the player, the prizes of the places, the other machines' logos and the leave button.
+	/// the player, the prizes of the places, the other machines' logos (with the cameras' manager, for switching machines)
+	/// and the leave button.
 	/// </summary>
 	static void TournamentHUD(SceneBuilder scene)
 	{
+		scene.Add<CameraManager>("Cameras");
 		UIBYOCTournamentHandler handler = scene.Add<UIBYOCTournamentHandler>("BYOCTournament");
 		scene.None(handler, "tournamentLobby");
 		const string main = "BYOCTournament/HUD/Main";

@@ -183,6 +183,10 @@ public class TournamentTests : SalesTest
 		Assert.Equal(1f, money.tweenFactor);
 		Engine.Run(2f);
 		Assert.Equal(0f, money.tweenFactor);
+
+		Host.Execute("click BYOCTournament/HUD/logoTable/GameLogo(Clone)");
+		Engine.Run(1.6f);
+		Assert.Equal("Game_Casino", Application.loadedLevelName);
 	}
 
 	[Fact]
