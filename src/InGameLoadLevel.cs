@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>A machine's logo shown in a machine's scene; tapping it opens that machine.</summary>
+/// <summary>Loading a machine from within another machine's scene; as a machine's logo there, tapping it opens that machine.</summary>
 public class InGameLoadLevel : MonoBehaviour
 {
 	public UISprite logoSprite;
@@ -18,9 +18,10 @@ public class InGameLoadLevel : MonoBehaviour
 		LoadNewMachineFromMachine(levelName);
 	}
 
-	/// <summary>Leaves the machine being played for the named one.</summary>
+	/// <summary>Makes the machine the current one and loads its scene after the level manager's delay.</summary>
 	public static void LoadNewMachineFromMachine(string levelName)
 	{
-		MachineStateManager.LaunchLevel(levelName);
+		if (LevelManager.Instance.SetCurrentLevel(levelName, true))
+			LevelManager.Instance.StartTransitionToLevel();
 	}
 }

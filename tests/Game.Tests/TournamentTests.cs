@@ -40,12 +40,19 @@ public class TournamentTests : SalesTest
 		tournament.playerScore = player;
 	}
 
-	/// <summary>Loads the machine's scene and plays out its first spin, which starts by itself.</summary>
+	/// <summary>Loads the machine's scene and plays out its first spin, which starts by itself and wins nothing.</summary>
 	static void Play(string level)
 	{
 		Host.Execute("load Game_" + level);
+		Engine.Frame();
+		NothingWins();
 		Engine.Run(1f);
 		SpinOut();
+	}
+
+	static void NothingWins()
+	{
+		SlotsEngine.Instance.machine.reelStrips = new[] { "ten", "jack", "queen", "king", "ace" }.Select(symbol => new[] { symbol }).ToArray();
 	}
 
 	/// <summary>Runs frames until the spin under way has ended.</summary>
@@ -199,7 +206,7 @@ public class TournamentTests : SalesTest
 		machine.reelStrips = machine.reelStrips.Select((strip, reel) => new[] { reel < 3 ? SlotMachine.SYMBOL_FREESPIN : "ten" }).ToArray();
 		Host.Execute("click UI/Spin");
 		SpinOut();
-		machine.reelStrips = new[] { "ten", "jack", "queen", "king", "ace" }.Select(symbol => new[] { symbol }).ToArray();
+		NothingWins();
 		machine.RemoveTokens(SlotMachine.SpinType.FREESPIN);
 		machine.AddTokens(SlotMachine.SpinType.FREESPIN, 1);
 		Standings(cup, 1000000, 2000000);
