@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -125,7 +124,7 @@ public class TournamentTests : SalesTest
 	}
 
 	[Fact]
-	public void TheClaimBadgeCountsTheFinishedTournamentsAndCollectPaysEachOnceAndSaves()
+	public void TheClaimBadgeCountsTheFinishedTournamentsAndCollectPaysClearsSavesAndRemovesThePanel()
 	{
 		BYOCTournament cup = Start("Weekend Cup", 12500, 50, "Dragon");
 		Standings(cup, 500, 1000);
@@ -200,6 +199,7 @@ public class TournamentTests : SalesTest
 	public void AtTheEndAfterTheFreeSpinsTheResultsPayTheMultipliedPayoutOnce()
 	{
 		BYOCTournament cup = Start("Cup", 100000, 200, "Dragon");
+		BuyPerk(SaleType.TimedSale10_2xTournamentWinning);
 		App.Player.level = 6;
 		Play("Dragon");
 		SlotMachine machine = SlotsEngine.Instance.machine;
@@ -218,10 +218,11 @@ public class TournamentTests : SalesTest
 		Assert.True(results.gameObject.activeSelf);
 		Assert.Equal("2", results.placeLabel.text);
 		Assert.Equal("nd", results.ordinal.ordinalLabel.text);
-		Assert.Equal("15,000", results.amountLabel.text);
+		Assert.Equal("30,000", results.amountLabel.text);
+		Assert.Equal("Includes 2X Tournament Winnings", results.perkLabel.text);
 
 		Engine.Send(results, "Increase", null, false);
-		decimal multiplier = MultiplierWheelManager.LastMultiplierValue;
+		decimal multiplier = 2 * MultiplierWheelManager.LastMultiplierValue;
 		Engine.Frame();
 		Assert.True(results.gameObject.activeSelf);
 		Assert.Equal((15000 * multiplier).ToString("#,##0"), results.amountLabel.text);
