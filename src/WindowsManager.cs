@@ -5,35 +5,34 @@ using UnityEngine;
 public class WindowsManager : MonoSingleton<WindowsManager>
 {
 	readonly List<GameObject> queue = new List<GameObject>();
+	GameObject shown;
 
+	/// <summary>
+	/// The window shows in a coming frame, once the one shown has closed, so what the caller sets on it after
+	/// this call is in place when it opens. A window showing or waiting is not queued again.
+	/// </summary>
 	public void AddToQueue(GameObject window)
 	{
-		if (!queue.Contains(window))
+		if (window != shown && !queue.Contains(window))
 			queue.Add(window);
-		ShowFirst();
 	}
 
 	public void CloseCurrentWindow()
 	{
-		if (queue.Count == 0)
-			return;
-		NGUITools.SetActive(queue[0], false);
-		queue.RemoveAt(0);
-		ShowFirst();
+		NGUITools.SetActive(shown, false);
+		shown = null;
 	}
 
 	void Update()
 	{
-		if (queue.Count > 0 && (queue[0] == null || !queue[0].activeSelf))
-		{
-			queue.RemoveAt(0);
-			ShowFirst();
-		}
-	}
-
-	void ShowFirst()
-	{
-		if (queue.Count > 0)
-			NGUITools.SetActive(queue[0], true);
+		if (shown != null && shown.activeSelf)
+			return;
+		shown = null;
+		queue.RemoveAll(window => window == null);
+		if (queue.Count == 0)
+			return;
+		shown = queue[0];
+		queue.RemoveAt(0);
+		NGUITools.SetActive(shown, true);
 	}
 }

@@ -103,6 +103,7 @@ public class SocialTests : SalesTest
 		Recorder recorder = new Recorder();
 		((TrackerHub)App.Tracker).Register(recorder);
 		At("InvitePopup").GetComponent<InviteGroupPopup>().Activate();
+		Engine.Frame();
 		Host.Execute("click InvitePopup/InviteFriends");
 		ContactsPlugin.Selection picker = ContactsPlugin.Requests.Single();
 		Assert.Equal("I think you'll like this game: http://r.invite.example", picker.smsText);
