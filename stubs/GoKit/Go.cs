@@ -1,4 +1,5 @@
-// Stand-in for the GoKit tween library: Go.to animates a target's int and float properties over game time, eased, and calls back on each update and on completion.
+// Stand-in for the GoKit tween library: Go.to animates a target's float and int properties (or fields) over game time, eased,
+// calling back on each update and at the end; a tween stops with its target or when killed.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -7,79 +8,50 @@ using UnityEngine;
 public enum GoEaseType
 {
 	Linear,
-	SineIn,
-	SineOut,
-	SineInOut,
-	QuadIn,
-	QuadOut,
-	QuadInOut,
-	CubicIn,
-	CubicOut,
-	CubicInOut,
-	CircIn,
 	CircOut,
-	CircInOut
 }
 
 public class AbstractGoTween
 {
+	const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
 	internal object target;
 	internal float duration;
 	internal float elapsed;
 	internal GoTweenConfig config;
-	internal readonly Dictionary<PropertyInfo, int> starts = new Dictionary<PropertyInfo, int>();
-	internal readonly Dictionary<PropertyInfo, float> floatStarts = new Dictionary<PropertyInfo, float>();
+	internal readonly Dictionary<string, float> starts = new Dictionary<string, float>();
 
 	/// <summary>Moves the tween on; true once it has finished.</summary>
 	internal bool Step(float deltaTime)
 	{
 		elapsed += deltaTime;
-		float linear = duration > 0f ? Math.Min(1f, elapsed / duration) : 1f;
-		float factor = Ease(config.easeType, linear);
-		foreach (KeyValuePair<PropertyInfo, int> start in starts)
-			start.Key.SetValue(target, (int)Math.Round(start.Value + (config.intProps[start.Key.Name] - start.Value) * factor));
-		foreach (KeyValuePair<PropertyInfo, float> start in floatStarts)
-			start.Key.SetValue(target, start.Value + (config.floatProps[start.Key.Name] - start.Value) * factor);
+		float factor = duration > 0f ? Math.Min(1f, elapsed / duration) : 1f;
+		float eased = config.easeType == GoEaseType.CircOut ? MathF.Sqrt(1f - (factor - 1f) * (factor - 1f)) : factor;
+		foreach (KeyValuePair<string, float> start in starts)
+			Set(start.Key, start.Value + (config.props[start.Key] - start.Value) * eased);
 		if (config.update != null)
 			config.update(this);
-		if (linear < 1f)
-			return false;
-		if (config.complete != null)
+		if (factor >= 1f && config.complete != null)
 			config.complete(this);
-		return true;
+		return factor >= 1f;
 	}
 
-	static float Ease(GoEaseType type, float t)
+	internal float Get(string name)
 	{
-		switch (type)
-		{
-			case GoEaseType.SineIn:
-				return 1f - MathF.Cos(t * MathF.PI * 0.5f);
-			case GoEaseType.SineOut:
-				return MathF.Sin(t * MathF.PI * 0.5f);
-			case GoEaseType.SineInOut:
-				return (1f - MathF.Cos(t * MathF.PI)) * 0.5f;
-			case GoEaseType.QuadIn:
-				return t * t;
-			case GoEaseType.QuadOut:
-				return t * (2f - t);
-			case GoEaseType.QuadInOut:
-				return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-			case GoEaseType.CubicIn:
-				return t * t * t;
-			case GoEaseType.CubicOut:
-				return 1f - (1f - t) * (1f - t) * (1f - t);
-			case GoEaseType.CubicInOut:
-				return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
-			case GoEaseType.CircIn:
-				return 1f - MathF.Sqrt(1f - t * t);
-			case GoEaseType.CircOut:
-				return MathF.Sqrt(1f - (t - 1f) * (t - 1f));
-			case GoEaseType.CircInOut:
-				return t < 0.5f ? (1f - MathF.Sqrt(1f - 4f * t * t)) * 0.5f : (MathF.Sqrt(1f - (2f * t - 2f) * (2f * t - 2f)) + 1f) * 0.5f;
-			default:
-				return t;
-		}
+		PropertyInfo property = target.GetType().GetProperty(name, Members);
+		return Convert.ToSingle(property != null ? property.GetValue(target) : target.GetType().GetField(name, Members).GetValue(target));
+	}
+
+	void Set(string name, float value)
+	{
+		PropertyInfo property = target.GetType().GetProperty(name, Members);
+		FieldInfo field = property == null ? target.GetType().GetField(name, Members) : null;
+		Type type = property != null ? property.PropertyType : field.FieldType;
+		object converted = type == typeof(int) ? (object)(int)Math.Round(value) : value;
+		if (property != null)
+			property.SetValue(target, converted);
+		else
+			field.SetValue(target, converted);
 	}
 }
 
@@ -89,21 +61,26 @@ public class GoTween : AbstractGoTween
 
 public class GoTweenConfig
 {
-	internal readonly Dictionary<string, int> intProps = new Dictionary<string, int>();
-	internal readonly Dictionary<string, float> floatProps = new Dictionary<string, float>();
+	internal readonly Dictionary<string, float> props = new Dictionary<string, float>();
+	internal GoEaseType easeType = GoEaseType.Linear;
 	internal Action<AbstractGoTween> update;
 	internal Action<AbstractGoTween> complete;
-	internal GoEaseType easeType = GoEaseType.Linear;
 
 	public GoTweenConfig intProp(string propertyName, int endValue)
 	{
-		intProps[propertyName] = endValue;
+		props[propertyName] = endValue;
 		return this;
 	}
 
 	public GoTweenConfig floatProp(string propertyName, float endValue)
 	{
-		floatProps[propertyName] = endValue;
+		props[propertyName] = endValue;
+		return this;
+	}
+
+	public GoTweenConfig setEaseType(GoEaseType easeType)
+	{
+		this.easeType = easeType;
 		return this;
 	}
 
@@ -118,12 +95,6 @@ public class GoTweenConfig
 		complete = onComplete;
 		return this;
 	}
-
-	public GoTweenConfig setEaseType(GoEaseType ease)
-	{
-		easeType = ease;
-		return this;
-	}
 }
 
 public static class Go
@@ -136,9 +107,9 @@ public static class Go
 		{
 			foreach (AbstractGoTween tween in tweens.ToArray())
 			{
+				UnityEngine.Object owner = tween.target as UnityEngine.Object;
 				if (!tweens.Contains(tween))
 					continue;
-				UnityEngine.Object owner = tween.target as UnityEngine.Object;
 				if (!ReferenceEquals(owner, null) && owner == null || tween.Step(Time.deltaTime))
 					tweens.Remove(tween);
 			}
@@ -156,24 +127,15 @@ public static class Go
 			runner = go.AddComponent<Runner>();
 		}
 		GoTween tween = new GoTween { target = target, duration = duration, config = config };
-		foreach (string name in config.intProps.Keys)
-		{
-			PropertyInfo property = target.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			tween.starts[property] = (int)property.GetValue(target);
-		}
-		foreach (string name in config.floatProps.Keys)
-		{
-			PropertyInfo property = target.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			tween.floatStarts[property] = (float)property.GetValue(target);
-		}
+		foreach (string name in config.props.Keys)
+			tween.starts[name] = tween.Get(name);
 		runner.tweens.Add(tween);
 		return tween;
 	}
 
-	/// <summary>Stops every tween of the target where it is.</summary>
 	public static void killAllTweensWithTarget(object target)
 	{
 		if (runner != null)
-			runner.tweens.RemoveAll(tween => ReferenceEquals(tween.target, target));
+			runner.tweens.RemoveAll(tween => tween.target == target);
 	}
 }
