@@ -9,31 +9,12 @@ using Xunit;
 /// The machines' special spins and their displays, played in the machines' scenes. Each test sets the reel strips the
 /// next spins land on, so that the spin shows the feature.
 /// </summary>
-public class MachineFeatureTests : SalesTest
+public class MachineFeatureTests : MachineTest
 {
-	class Listener : MonoBehaviour
-	{
-		public List<string> heard = new List<string>();
-
-		void OnSpinStarted() { heard.Add("OnSpinStarted"); }
-		void OnSpinEnded() { heard.Add("OnSpinEnded"); }
-		void OnHideSpinControls() { heard.Add("OnHideSpinControls"); }
-		void OnShowSpinControls() { heard.Add("OnShowSpinControls"); }
-	}
-
-	Listener listener;
-
 	public override void Dispose()
 	{
-		typeof(LevelManager).GetField("currentLevel", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		GameControlUI.bettingTipShownThisSession = false;
 		MysterySymbolSpinners.startSpinning = done => { };
 		base.Dispose();
-	}
-
-	static SlotMachine Machine
-	{
-		get { return SlotsEngine.Instance.machine; }
 	}
 
 	static string[] S(params string[] strip)
@@ -59,31 +40,11 @@ public class MachineFeatureTests : SalesTest
 	/// <summary>Starts the game and loads the machine's scene; its first (automatic) spin lands on quiet strips and is played out.</summary>
 	void Play(string level)
 	{
-		StartGame();
-		App.Player.level = 40;
-		App.Player.credits = 100000;
-		listener = new GameObject("listener").AddComponent<Listener>();
-		UnityEngine.Object.DontDestroyOnLoad(listener);
-		foreach (string name in new[] { "OnSpinStarted", "OnSpinEnded", "OnHideSpinControls", "OnShowSpinControls" })
-			NotificationCenter.DefaultCenter.AddObserver(listener, name);
-		Host.Execute("load Game_" + level);
-		Strips(Quiet);
-		Engine.Frame();
-		SpinOut();
-	}
-
-	int Heard(string name)
-	{
-		return listener.heard.Count(h => h == name);
-	}
-
-	/// <summary>Runs frames until the spin under way has ended.</summary>
-	void SpinOut()
-	{
-		int ended = Heard("OnSpinEnded");
-		for (int i = 0; i < 2000 && (ReelsManager.Instance.GetSpinState() != ReelsManager.SpinState.Idle || Heard("OnSpinEnded") == ended); i++)
-			Engine.Frame();
-		Engine.Run(0.2f);
+		Play(level, 40, () =>
+		{
+			App.Player.credits = 100000;
+			Strips(Quiet);
+		});
 	}
 
 	/// <summary>Runs frames until the next spin starts by itself (a respin), and returns at its start.</summary>
@@ -893,27 +854,6 @@ public class MachineFeatureTests : SalesTest
 		Assert.Equal(Machine.numberOfReels - 1, burst.reel);
 		message.Hide();
 		Assert.False(message.gameObject.activeSelf);
-	}
-
-	/// <summary>The pay of the line, counted from the symbols the machine shows and its pays.</summary>
-	static decimal Pays(int line)
-	{
-		string first = null;
-		int count = 0, wilds = 0;
-		for (int reel = 0; reel < Machine.numberOfReels; reel++)
-		{
-			string symbol = Machine.GetSymbol(reel, Machine.paylines[line][reel]);
-			if (symbol == SlotMachine.SYMBOL_WILD && first == null)
-				wilds++;
-			else if (first == null && Machine.pays.ContainsKey(symbol) && symbol != SlotMachine.SYMBOL_WILD)
-				first = symbol;
-			else if (symbol != first && symbol != SlotMachine.SYMBOL_WILD)
-				break;
-			count++;
-		}
-		decimal pay = first != null && count >= 3 ? Machine.pays[first][count - 3] : 0;
-		decimal wildPay = wilds >= 3 ? Machine.pays[SlotMachine.SYMBOL_WILD][wilds - 3] : 0;
-		return Math.Max(pay, wildPay);
 	}
 
 	[Fact]

@@ -5,55 +5,11 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class MachineTests : SalesTest
+public class MachineTests : MachineTest
 {
-	class Listener : MonoBehaviour
-	{
-		public List<string> heard = new List<string>();
-
-		void OnReelsInitialized() { heard.Add("OnReelsInitialized"); }
-		void OnPlayerWin() { heard.Add("OnPlayerWin"); }
-		void OnSpinEnded() { heard.Add("OnSpinEnded"); }
-		void OnHideSpinControls() { heard.Add("OnHideSpinControls"); }
-		void OnShowSpinControls() { heard.Add("OnShowSpinControls"); }
-		void OnDisplayUIElement() { heard.Add("OnDisplayUIElement"); }
-	}
-
-	Listener listener;
-
-	public override void Dispose()
-	{
-		typeof(LevelManager).GetField("currentLevel", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		GameControlUI.bettingTipShownThisSession = false;
-		base.Dispose();
-	}
-
-	static SlotMachine Machine
-	{
-		get { return SlotsEngine.Instance.machine; }
-	}
-
-	/// <summary>Starts the game, listens, and loads the machine's scene; its first (automatic) spin is played out.</summary>
 	void Play(string level, int playerLevel = 1)
 	{
-		StartGame();
-		App.Player.level = playerLevel;
-		listener = new GameObject("listener").AddComponent<Listener>();
-		UnityEngine.Object.DontDestroyOnLoad(listener);
-		foreach (string name in new[] { "OnReelsInitialized", "OnPlayerWin", "OnSpinEnded", "OnHideSpinControls", "OnShowSpinControls", "OnDisplayUIElement" })
-			NotificationCenter.DefaultCenter.AddObserver(listener, name);
-		Host.Execute("load Game_" + level);
-		Engine.Frame();
-		SpinOut();
-	}
-
-	/// <summary>Runs frames until the spin under way has ended.</summary>
-	void SpinOut()
-	{
-		int ended = listener.heard.Count(h => h == "OnSpinEnded");
-		for (int i = 0; i < 1000 && (ReelsManager.Instance.GetSpinState() != ReelsManager.SpinState.Idle || listener.heard.Count(h => h == "OnSpinEnded") == ended); i++)
-			Engine.Frame();
-		Engine.Run(0.2f);
+		Play(level, playerLevel, null);
 	}
 
 	/// <summary>The spin just started lands on these stops instead of its random ones.</summary>
@@ -305,27 +261,6 @@ public class MachineTests : SalesTest
 		GameControlUI.Instance.HideTopBar();
 		Assert.True(controls.gameObject.activeSelf);
 		Assert.Equal(new[] { "OnHideSpinControls", "OnShowSpinControls", "OnDisplayUIElement" }, listener.heard.Where(h => h.Contains("Controls") || h.Contains("UIElement")));
-	}
-
-	/// <summary>The pay of the line, counted here from the symbols showing and the machine's pays.</summary>
-	static decimal Pays(int line)
-	{
-		string first = null;
-		int count = 0, wilds = 0;
-		for (int reel = 0; reel < Machine.numberOfReels; reel++)
-		{
-			string symbol = Machine.GetSymbol(reel, Machine.paylines[line][reel]);
-			if (symbol == SlotMachine.SYMBOL_WILD && first == null)
-				wilds++;
-			else if (first == null && Machine.pays.ContainsKey(symbol) && symbol != SlotMachine.SYMBOL_WILD)
-				first = symbol;
-			else if (symbol != first && symbol != SlotMachine.SYMBOL_WILD)
-				break;
-			count++;
-		}
-		decimal pay = first != null && count >= 3 ? Machine.pays[first][count - 3] : 0;
-		decimal wildPay = wilds >= 3 ? Machine.pays[SlotMachine.SYMBOL_WILD][wilds - 3] : 0;
-		return Math.Max(pay, wildPay);
 	}
 
 	[Fact]
