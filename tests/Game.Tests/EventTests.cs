@@ -3,18 +3,11 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class EventTests : SalesTest
+public class EventTests : MachineTest
 {
 	const string Plates = "Events/Lobby/WinningsTarget/";
 	const string Victory = "Monolith/popupManager/EventsVictoryPopup";
 	const string Winners = "Events/Lobby/Winners/";
-
-	public override void Dispose()
-	{
-		typeof(LevelManager).GetField("currentLevel", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		GameControlUI.bettingTipShownThisSession = false;
-		base.Dispose();
-	}
 
 	static GameEvent Event
 	{
@@ -31,7 +24,7 @@ public class EventTests : SalesTest
 	}
 
 	/// <summary>Runs frames until the reels are idle again, and a little more.</summary>
-	static void SpinOut()
+	static new void SpinOut()
 	{
 		while (ReelsManager.Instance.GetSpinState() != ReelsManager.SpinState.Idle)
 			Engine.Frame();

@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class MiniGameTests : SalesTest
+public class MiniGameTests : MachineTest
 {
 	class Recorder : Tracker
 	{
@@ -24,15 +24,8 @@ public class MiniGameTests : SalesTest
 
 	public override void Dispose()
 	{
-		typeof(LevelManager).GetField("currentLevel", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		GameControlUI.bettingTipShownThisSession = false;
 		Game.playing_miniGame = false;
 		base.Dispose();
-	}
-
-	static SlotMachine Machine
-	{
-		get { return SlotsEngine.Instance.machine; }
 	}
 
 	/// <summary>Starts the game and opens the machine; its first (automatic) spin plays out.</summary>

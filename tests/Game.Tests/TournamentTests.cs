@@ -4,15 +4,9 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class TournamentTests : SalesTest
+public class TournamentTests : MachineTest
 {
 	const string Hud = "BYOCTournament/HUD/Main";
-
-	public override void Dispose()
-	{
-		typeof(LevelManager).GetField("currentLevel", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		base.Dispose();
-	}
 
 	static BYOCTournamentManager Manager
 	{
@@ -55,7 +49,7 @@ public class TournamentTests : SalesTest
 	}
 
 	/// <summary>Runs frames until the spin under way has ended.</summary>
-	static void SpinOut()
+	static new void SpinOut()
 	{
 		for (int i = 0; i < 1000 && ReelsManager.Instance.GetSpinState() != ReelsManager.SpinState.Idle; i++)
 			Engine.Frame();
