@@ -27,7 +27,7 @@ public class ReminderVipSaleWindow : SaleWindow
             // The rate comes back as a fraction, so 0.25 becomes 25 for the "+{0}%" text. The -1
             // is passed straight through to VipHandler.
             float vipPercentBonus = DefaultHandler<VipHandler>.Instance.GetPurchasePercentByLevel(-1) * 100;
-            descriptionVipCredits.text = string.Format(Localization.Localize("includes_vip_bonus", "Includes your \n+{0}% VIP Bonus"), vipPercentBonus);
+            descriptionVipCredits.text = string.Format(Localization.Localize("includes_vip_bonus", "Includes your \n+{0}% VIP Bonus"), vipPercentBonus.ToString("G7"));
         }
 
         if (this.saleDescriptionLabel)
@@ -56,7 +56,7 @@ public class ReminderVipSaleWindow : SaleWindow
         if (descriptionVipCredits)
         {
             float vipPercentBonus = DefaultHandler<VipHandler>.Instance.GetPurchasePercentByLevel(-1) * 100;
-            descriptionVipCredits.text = string.Format(Localization.Localize("includes_vip_bonus", "Includes your \n+{0}% VIP Bonus"), vipPercentBonus);
+            descriptionVipCredits.text = string.Format(Localization.Localize("includes_vip_bonus", "Includes your \n+{0}% VIP Bonus"), vipPercentBonus.ToString("G7"));
         }
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows the current sale in the window for it: the VIP reminder in its own window, every other sale in the
+/// Shows the current sale in the window for it: the reminders in the reminder window, every other sale in the
 /// window of its style (the first one for a sale of no style). It buys the shown sale through the store and keeps the
 /// background behind an open sale window.
 /// </summary>
@@ -32,7 +32,7 @@ public class SaleWindowManager : MonoSingleton<SaleWindowManager>
 		if (sale == null)
 			return;
 		int style = (int)sale.saleWindowType;
-		SaleWindow window = sale.saleType == SaleType.vip_reminder ? vipReminderWindow : saleWindows[style >= 0 && style < saleWindows.Length ? style : 0];
+		SaleWindow window = sale.saleType == SaleType.vip_reminder || sale.saleType == SaleType.non_purchasers_reminder ? vipReminderWindow : saleWindows[style >= 0 && style < saleWindows.Length ? style : 0];
 		window.SetCurrentSale(sale);
 		window.CheckIn();
 		if (doQueue)

@@ -304,7 +304,7 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 	
 	public static PurchaseModel GetNearestSalePackage(Sale sale)
 	{
-		if (sale.saleType == SaleType.vip_reminder || sale.IsTimedSale || sale.IsSeasonalSale)
+		if (sale.saleType == SaleType.vip_reminder || sale.saleType == SaleType.non_purchasers_reminder || sale.IsTimedSale || sale.IsSeasonalSale)
 		{
 			List<PurchaseModel> price = StoreController.GetNearestPackagesToPrice(Consumable.credits, sale.pricePoint);
 			if (price.Count > 0)
@@ -379,7 +379,7 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 		{
 			return PackagesManager.GetPackageByIndex(CREDITS, sale.packageIndex).getString("id", string.Empty);
 		}
-		else if (sale.saleType == SaleType.vip_reminder)
+		else if (sale.saleType == SaleType.vip_reminder || sale.saleType == SaleType.non_purchasers_reminder)
 		{
 			PurchaseModel purchase = GetNearestSalePackage(sale);
 			return purchase == null ? null : purchase.Id;
@@ -950,6 +950,7 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 			randomSaleOffer.pricePoint = ChoosePriceForTimedSale();
 		}
 		randomSaleOffer.packageIndex = GetPackageIndexForSale(randomSaleOffer.pricePoint);
+		randomSaleOffer.amount = PackagesManager.GetCreditsAmountByIndex(CREDITS, randomSaleOffer.packageIndex);
 		return randomSaleOffer;
 	}
 	public static int GetPackageIndexForSale(float pricePoint)
