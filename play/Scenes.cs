@@ -53,7 +53,7 @@ public static class Scenes
 		scene.Set(lobby.GetComponent<MachineStateManager>(), "machineDisplayPrefab", MachineDisplayPrefab(scene, levels));
 
 		scene.Add("UI", typeof(GameControlUI), typeof(LoadTimer));
-		scene.Add<LimitedTimePerksManager>("LimitedTimePerks");
+		scene.Set(scene.Add("LimitedTimePerks", typeof(LimitedTimePerksManager), typeof(ConnectionlessPopupButton)).GetComponent<ConnectionlessPopupButton>(), "windowType", ConnectionlessWindowType.LimitedTimePerks);
 		TournamentLobby(scene);
 		Sales(scene);
 		scene.Set(scene.Add<ConnectionlessPopupButton>("Lobby/BonusButton"), "windowType", ConnectionlessWindowType.BonusCollect);
@@ -151,13 +151,14 @@ public static class Scenes
 		scene.Add<SalesTrigger>("SalesTrigger");
 	}
 
-	/// <summary>A hidden sale window whose buy button dispatches the window's purchase event.</summary>
+	/// <summary>A hidden sale window whose buy button dispatches the window's purchase event, and whose close button hides it.</summary>
 	static T AddSaleWindow<T>(SceneBuilder scene, string path) where T : SaleWindow
 	{
 		T window = scene.Add<T>(path);
 		OnClickDispatchEvent buy = scene.Add<OnClickDispatchEvent>(path + "/Buy");
 		scene.Set(buy, "eventName", SaleWindow.PurchaseSaleEvent);
 		scene.Set(window, "purchaseButtonOne", buy.gameObject);
+		UIEventListener.Get(scene.Add(path + "/Close")).onClick = go => window.Hide();
 		scene.Hide(path);
 		return window;
 	}

@@ -33,7 +33,7 @@ public static class AdsWrapper
 
 	public static void ShowPrestitial()
 	{
-		if (initialized && !IsPurchaser() && ChartboostPlugin.Current != null)
+		if (initialized && !IsPurchaser() && ChartboostPlugin.Current != null && !AdsNonBuyerScore.Instance.DisplayPopup())
 			ChartboostPlugin.Current.showInterstitial("Prestitial");
 	}
 }

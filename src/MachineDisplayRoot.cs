@@ -137,6 +137,7 @@ public class MachineDisplayRoot : MonoBehaviour
 				}
 			}
 
+			AdsNonBuyerScore.Instance.Call(AdsNonBuyerScore.Actions.Tap_4_Credits_Locked);
 			// Locked clicks only refresh the displays; the machine does not launch.
 			this.UpdateMachineDisplays(UpdateCondition.OnClickedLocked);
 			return;

@@ -72,6 +72,7 @@ public class SaleWindow : MonoBehaviour
 
     public virtual void Hide()
     {
+		AdsNonBuyerScore.Instance.Call(AdsNonBuyerScore.Actions.Close_Sale);
 		NGUITools.SetActive(gameObject,false);
     }
 

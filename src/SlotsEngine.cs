@@ -162,6 +162,15 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		machine.currentPlayPrice = machine.PlayPriceForBetLevel(machine.spinBetLevel);
 	}
 
+	/// <summary>A bet button's choice, which the non-buyers' ad score counts as a raise or a cut.</summary>
+	void ChangeBet(int level)
+	{
+		decimal bet = Economy.getBet(level);
+		if (bet != machine.spinBetLevel)
+			AdsNonBuyerScore.Instance.Call(bet > machine.spinBetLevel ? AdsNonBuyerScore.Actions.Increasing_Bet : AdsNonBuyerScore.Actions.Decreasing_Bet);
+		SelectBet(level);
+	}
+
 	/// <summary>The first bet of at least twice the current one; from the highest bet, back to the lowest.</summary>
 	public void DoubleBetLevel()
 	{
@@ -171,13 +180,13 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		int level = betLevelSelection;
 		while (level < Economy.getBetCount() - 1 && Economy.getBet(level) < target)
 			level++;
-		SelectBet(level == betLevelSelection ? 0 : level);
+		ChangeBet(level == betLevelSelection ? 0 : level);
 	}
 
 	public void SetMaxBetLevel()
 	{
 		if (!betSelectionLocked)
-			SelectBet(Economy.getBetCount() - 1);
+			ChangeBet(Economy.getBetCount() - 1);
 	}
 
 	/// <summary>The highest bet the credits pay for (the lowest when none is affordable). The flag takes no part.</summary>
@@ -191,7 +200,7 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 			if (machine.PlayPriceForBetLevel(Economy.getBet(i)) <= App.Player.credits)
 				level = i;
 		}
-		SelectBet(level);
+		ChangeBet(level);
 	}
 
 	/// <summary>

@@ -47,6 +47,7 @@ public class StoreController
 	public void ShowBuyWindow(Consumable consumable, string purchasePoint, bool doQueue)
 	{
 		D.Log("StoreController: buy window for", consumable, "from", purchasePoint);
+		AdsNonBuyerScore.Instance.Call(AdsNonBuyerScore.Actions.Visit_Store);
 		if (SaleWindowManager.Instance != null)
 			SaleWindowManager.Instance.Show(doQueue, 128);
 	}
