@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +17,27 @@ public class HostTests : GameTest
 		Assert.StartsWith("unknown command 'dance'", Host.Execute("dance"));
 		Assert.Equal("bye", Host.Execute("quit"));
 		Assert.True(Host.Quit);
+	}
+
+	[Fact]
+	public void TheHostRunsTheGameAtTheSimulatedDate()
+	{
+		Environment.SetEnvironmentVariable("SIMULATED_UTC", "2016-03-18T12:00:00Z");
+		Environment.SetEnvironmentVariable("PLAYERPREFS", PlayerPrefs.FilePath);
+		TextReader input = Console.In;
+		try
+		{
+			Console.SetIn(new StringReader("quit\n"));
+			Program.Main(new string[0]);
+			Assert.InRange(DateTimeCheat.UtcNow, new DateTime(2016, 3, 18, 12, 0, 0), new DateTime(2016, 3, 18, 12, 1, 0));
+		}
+		finally
+		{
+			Console.SetIn(input);
+			Environment.SetEnvironmentVariable("SIMULATED_UTC", null);
+			Environment.SetEnvironmentVariable("PLAYERPREFS", null);
+			DateTimeCheat.Offset = TimeSpan.Zero;
+		}
 	}
 
 	[Fact]

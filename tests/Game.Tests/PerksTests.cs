@@ -41,7 +41,9 @@ public class PerksTests : SalesTest
 		StartGame();
 		BuyPerk(SaleType.TimedSale6_VipFastTrack);
 		At("SaleWindows/Sale0").SetActive(false);
-		LimitedTimePerksWindow window = ConnectionlessPopupManager.EnableWindow<LimitedTimePerksWindow>();
+		Engine.Tap(At("LimitedTimePerks"));
+		Engine.Frame();
+		LimitedTimePerksWindow window = At("Monolith/popupManager/LimitedTimePerksWindow").GetComponent<LimitedTimePerksWindow>();
 		LimitedTimePerksDisplay[] rows = window.transform.Find("gridContiner").GetComponentsInChildren<LimitedTimePerksDisplay>(true);
 		Assert.Equal(new[] { "vipBadgePerk", "jackpot_trim", "trophyPerk", "card", "coin", "Lock_open", "crownPerk" }, rows.Select(r => r.iconSprite.spriteName));
 		Assert.Equal("2X VIP POINTS", rows[0].transform.Find("titleSingleLabel").GetComponent<UILabel>().text);
@@ -52,5 +54,9 @@ public class PerksTests : SalesTest
 		Assert.False(window.gameObject.activeSelf);
 		Assert.True(At("SaleWindows/Sale0").activeSelf);
 		Assert.Equal(SaleType.TimedSale6_VipFastTrack, Sales.GetCurrentSale().saleType);
+		Assert.Equal("1,080,000", Label("SaleWindows/Sale0/creditsQuantityLabel"));
+		Billing.Paid = false;
+		Engine.Tap(At("SaleWindows/Sale0/Buy"));
+		Assert.Equal("credits_4999", Billing.Requests.Last());
 	}
 }

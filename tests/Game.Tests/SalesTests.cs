@@ -70,13 +70,27 @@ public class SalesTests : SalesTest
 		Assert.False(At("SaleWindowManager/Background").activeSelf);
 		Assert.False(At("SalesTrigger").activeSelf);
 
-		App.Player.TotalPurchase = App.Player.LastPurchasePrice = 4.99f;
+		App.Player.TotalPurchase = 10f;
+		App.Player.LastPurchasePrice = 4.99f;
 		Sales.ForceSpecificSale(SaleType.vip_reminder);
 		SaleWindowManager.Instance.ShowWindow();
 		Assert.Equal("$4.99", Label("SaleWindows/VipReminder/saleDescriptionLabel"));
-		Assert.Equal("73,500", Label("SaleWindows/VipReminder/creditsQuantityLabel"));
+		Assert.Equal("80,500", Label("SaleWindows/VipReminder/creditsQuantityLabel"));
 		Assert.Equal("70,000", Label("SaleWindows/VipReminder/otherCreditsQuantityLabel"));
-		Assert.Equal("Includes your \n+5% VIP Bonus", Label("SaleWindows/VipReminder/descriptionVipCredits"));
+		Assert.Equal("Includes your \n+15% VIP Bonus", Label("SaleWindows/VipReminder/descriptionVipCredits"));
+	}
+
+	[Fact]
+	public void ANonBuyersReminderOffersTheStorePackageNearestItsPriceAndBuysIt()
+	{
+		StartGame();
+		App.Player.level = 2;
+		Host.Execute("load MainMenu");
+		Assert.Equal("$1.99", Label("SaleWindows/VipReminder/saleDescriptionLabel"));
+		Assert.Equal("25,000", Label("SaleWindows/VipReminder/creditsQuantityLabel"));
+		Engine.Tap(At("SaleWindows/VipReminder/Buy"));
+		Assert.Equal(new[] { "credits_199" }, Billing.Requests);
+		Assert.Equal(5000, App.Player.credits);
 	}
 
 	[Fact]

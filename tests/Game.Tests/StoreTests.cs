@@ -55,4 +55,29 @@ public class StoreTests : SalesTest
 		score.Score = 10;
 		Assert.Equal(10, PlayerPrefs.GetInt("score"));
 	}
+
+	[Fact]
+	public void TheGamesActionsScoreANonBuyerWhoIsOfferedRemovingAdsAtTheNextInterstitial()
+	{
+		StartGame();
+		Host.Execute("wait 2");
+		for (int i = 0; i < 3; i++)
+			Host.Execute("click Lobby/Carousel/Machines/MachineDisplayRoot_Fruit");
+		Host.Execute("send App OnApplicationPause false");
+		Engine.Frame();
+		Assert.Single(ChartboostPlugin.Interstitials);
+		Assert.True(At("Monolith/popupManager/NoAdsPopup").activeSelf);
+		Host.Execute("send App OnApplicationPause false");
+		Assert.Equal(2, ChartboostPlugin.Interstitials.Count);
+
+		App.Player.level = 2;
+		StoreController.GetInstance().ShowBuyWindow(Consumable.credits, "none", false);
+		Host.Execute("click SaleWindows/VipReminder/Close");
+		Assert.Equal(250 - 30 + 2, AdsNonBuyerScore.Instance.Score);
+		Host.Execute("load Game_Casino");
+		Host.Execute("wait 1");
+		Host.Execute("click UI/MaxBet");
+		Host.Execute("click UI/DoubleBet");
+		Assert.Equal(222 - 5 + 2, AdsNonBuyerScore.Instance.Score);
+	}
 }
