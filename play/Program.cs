@@ -10,6 +10,7 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		Application.logMessageReceived += (text, stack, type) => Console.Error.WriteLine("[" + type + "] " + text);
+		FB.Friends.AddRange((Environment.GetEnvironmentVariable("FB_FRIENDS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries));
 		Host.Start(Environment.GetEnvironmentVariable("PLAYERPREFS") ?? Path.Combine(Path.GetTempPath(), "slots-playerprefs.json"));
 		Console.WriteLine(Host.Execute("show"));
 		string line;

@@ -58,15 +58,17 @@ public static class Scenes
 		Sales(scene);
 		scene.Set(scene.Add<ConnectionlessPopupButton>("Lobby/BonusButton"), "windowType", ConnectionlessWindowType.BonusCollect);
 		scene.Set(scene.Add<ConnectionlessPopupButton>("Lobby/DailyGoalsButton"), "windowType", ConnectionlessWindowType.DailyGoals);
+		scene.Set(scene.Add<ConnectionlessPopupButton>("Lobby/SettingsButton"), "windowType", ConnectionlessWindowType.SettingsWindow);
 		Social(scene);
 	}
 
-	/// <summary>The lobby's Facebook button, the invite popup with its contacts button, and the receipt of the invites.</summary>
+	/// <summary>The lobby's Facebook button, the invite popup with its button and its contacts button, and the receipt of the invites.</summary>
 	static void Social(SceneBuilder scene)
 	{
 		scene.Add<ConnectToFacebook>("Lobby/ConnectToFacebook");
 		scene.Add<WindowsManager>("Windows");
-		scene.Add<InviteGroupPopup>("InvitePopup");
+		InviteGroupPopup invite = scene.Add<InviteGroupPopup>("InvitePopup");
+		UIEventListener.Get(scene.Add("Lobby/InviteButton")).onClick = go => invite.Activate();
 		scene.Add<UIInviteFriendsSocialViralButtonDIYURL>("InvitePopup/InviteFriends");
 		scene.Hide("InvitePopup");
 		scene.Add<SocialReceipt>("SocialReceipt");
@@ -545,6 +547,9 @@ public static class Scenes
 		scene.Add<ButtonAutoSpin>("UI/AutoSpin");
 		scene.Add<LastWinLabel>("UI/LastWin");
 		scene.Add<FreeSpinUI>("UI/FreeSpins");
+		ConnectionlessPopupButton settings = scene.Add<ConnectionlessPopupButton>("UI/SettingsButton");
+		scene.Set(settings, "windowType", ConnectionlessWindowType.SettingsWindow);
+		scene.Set(settings, "queueTheWindow", false);
 		scene.Add<UITutorialManager>("UI/Tutorials").maxBetTutorial = scene.Add("UI/Tutorials/MaxBetTip");
 		scene.Hide("UI/Tutorials/MaxBetTip");
 	}

@@ -8,6 +8,9 @@ public class ChallengeTracker : MonoSingletonSelfGenerating<ChallengeTracker>
 {
 	readonly Dictionary<string, decimal> totals = new Dictionary<string, decimal>();
 	readonly Dictionary<string, int> counts = new Dictionary<string, int>();
+	// The free spins waiting on the machine after its last spin, so that a spin that wins some tells how many.
+	SlotMachine freeSpinsMachine;
+	int freeSpinsLeft;
 
 	void Awake()
 	{
@@ -48,14 +51,30 @@ public class ChallengeTracker : MonoSingletonSelfGenerating<ChallengeTracker>
 
 	void OnSlotsEngine_SpinStarted()
 	{
-		Record("Spin", MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.currentPlayPrice, Machine());
+		SlotMachine machine = MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine;
+		Record("Spin", machine.currentPlayPrice, Machine());
+		// A respin of a machine's free-spin retries retries them.
+		if (machine.spinType == SlotMachine.SpinType.RESPIN && machine.freespinRetryCount > 0)
+			Record("FreeSpinsRetried", 1, Machine());
 	}
 
+	/// <summary>The spin's win, and the free spins it won (those waiting now, less those left before it) or their win.</summary>
 	void OnSlotsEngine_SpinEnded()
 	{
-		decimal payout = MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.finalCreditPayout;
+		SlotMachine machine = MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine;
+		decimal payout = machine.finalCreditPayout;
 		if (payout > 0)
 			Record("Win", payout, Machine());
+		if (payout > 0 && machine.spinType == SlotMachine.SpinType.FREESPIN)
+			Record("FreeSpinsWin", payout, Machine());
+		int freeSpins = machine.GetTokenCount(SlotMachine.SpinType.FREESPIN);
+		if (machine.freespinFeatureTriggered)
+		{
+			int before = machine != freeSpinsMachine ? 0 : machine.spinType == SlotMachine.SpinType.FREESPIN ? freeSpinsLeft - 1 : freeSpinsLeft;
+			Record("FreeSpinsWon", freeSpins - before, Machine());
+		}
+		freeSpinsMachine = machine;
+		freeSpinsLeft = freeSpins;
 	}
 
 	void OnLevelUp()
@@ -86,5 +105,35 @@ public class ChallengeTracker : MonoSingletonSelfGenerating<ChallengeTracker>
 	public void SharedToTwitter()
 	{
 		Record("SharedToTwitter", 1);
+	}
+
+	public void BigWin(decimal amount)
+	{
+		Record("BigWin", amount, Machine());
+	}
+
+	public void JackpotWon()
+	{
+		Record("JackpotWon", 1, Machine());
+	}
+
+	public void VipPointsEarned(decimal points)
+	{
+		Record("VipPointsEarned", points);
+	}
+
+	public void VipLevelGained(int level)
+	{
+		Record("VipLevelGained", level);
+	}
+
+	public void TournamentPlace(int place)
+	{
+		Record("TournamentPlace", place);
+	}
+
+	public void SmsInvite(int sms)
+	{
+		Record("SmsInvite", sms);
 	}
 }

@@ -49,7 +49,7 @@ public static class PurchaseProxy
 			DefaultHandler<SalesHandler>.Instance.ProcessSeasonalPurchase(ref purchase);
 			DefaultHandler<TimedSalesHandler>.Instance.ProcessPurchase(purchase);
 		}
-		App.Player.TotalPurchase += purchase.SalePrice;
+		DefaultHandler<VipHandler>.Instance.AddPurchase(purchase.SalePrice);
 		App.Player.LastPurchasePrice = purchase.SalePrice;
 		App.Player.last_purchase = DateTimeCheat.UtcNow;
 		App.Player.SaveState();

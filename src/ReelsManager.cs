@@ -722,6 +722,7 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 		if (jpCoords.Count > 0)
 		{
 			MonoSingleton<ReelWinCycler>.Instance.AddWinProperty(jpCoords, Color.yellow, false, string.Empty);
+			MonoSingletonSelfGenerating<ChallengeTracker>.Instance.JackpotWon();
 		}
 		
 		// determine if free spins were triggered and if the feature configured has a prize selection, if so, show it
@@ -1529,6 +1530,7 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 
 			// achievements - slots_big_win
 			AchievementsManager.UnlockAchievement(AchievementsManager.SLOTS_BIG_WIN);
+			MonoSingletonSelfGenerating<ChallengeTracker>.Instance.BigWin(payout);
 
 		}
 		else

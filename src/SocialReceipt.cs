@@ -58,6 +58,8 @@ public class SocialReceipt : MonoBehaviour
 			FacebookPlugin.LastCompletedTask = "task_invite";
 			MonoSingletonSelfGenerating<ChallengeTracker>.Instance.FacebookAction();
 		}
+		if (sms > 0)
+			MonoSingletonSelfGenerating<ChallengeTracker>.Instance.SmsInvite(sms);
 
 		if (Incentivized)
 		{

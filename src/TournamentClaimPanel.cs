@@ -30,6 +30,8 @@ public class TournamentClaimPanel : MonoBehaviour
 		NotificationCenter.DefaultCenter.PostNotification( this, "UpdatePlayerStats" );
 		
 		BYOCTournamentManager.Instance.clearFinishedTourney(byocTournament);
+		if (!byocTournament.abandoned)
+			MonoSingletonSelfGenerating<ChallengeTracker>.Instance.TournamentPlace(byocTournament.getPlayerPlace());
 		
 		App.Player.SaveState();
 

@@ -31,6 +31,17 @@ public class VipHandler : DefaultHandler<VipHandler>
 		return level;
 	}
 
+	/// <summary>A purchase of that price adds to the player's total: it earns a VIP point a dollar, and the VIP levels it reaches.</summary>
+	public void AddPurchase(float price)
+	{
+		int level = GetVIPLevel();
+		App.Player.TotalPurchase += price;
+		ChallengeTracker tracker = MonoSingletonSelfGenerating<ChallengeTracker>.Instance;
+		tracker.VipPointsEarned((decimal)price);
+		for (int gained = level + 1; gained <= GetVIPLevel(); gained++)
+			tracker.VipLevelGained(gained);
+	}
+
 	/// <summary>The purchase bonus of a VIP level as a fraction (0.25 for 25%); -1 stands for the player's level.</summary>
 	public float GetPurchasePercentByLevel(int level)
 	{

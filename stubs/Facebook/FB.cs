@@ -1,5 +1,6 @@
 // Stand-in for the Facebook SDK for Unity: a plain sign-in and social service on this machine. Its user and friends are
-// set by the host or a test; it answers through the delegates the code passes, at once, and keeps the requests made.
+// set by the host or a test; it answers through the delegates the code passes, at once, and keeps the requests made. The
+// log-in is kept in the device's preferences between runs, as the SDK keeps its session.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +9,11 @@ using MiniJSON;
 public static class FB
 {
 	public static string AppId;
-	public static bool IsLoggedIn { get; set; }
+	public static bool IsLoggedIn
+	{
+		get { return UnityEngine.PlayerPrefs.GetInt("fb_logged_in") == 1; }
+		set { UnityEngine.PlayerPrefs.SetInt("fb_logged_in", value ? 1 : 0); }
+	}
 	/// <summary>Whether the player accepts the log-in the game asks for.</summary>
 	public static bool LoginAccepted = true;
 	public static string FirstName = "Pat";

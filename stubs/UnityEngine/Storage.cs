@@ -151,11 +151,12 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// <summary>A prefab named after a component type, or after one and a variant ("Type_VARIANT"), holding that component.</summary>
 		static Object Prefab(string path)
 		{
 			string name = path.Split('/').Last();
-			Type type = AppDomain.CurrentDomain.GetAssemblies()
-				.Select(a => a.GetType(name, false))
+			Type type = new[] { name, name.Split('_')[0] }
+				.SelectMany(n => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(n, false)))
 				.FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
 			if (type == null)
 				return null;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using pririto.plugins;
 using UnityEngine;
 using Xunit;
@@ -181,6 +182,20 @@ public class DailyGoalsTests : DailyGoalsTest
 		Engine.Run(1.1f);
 		Assert.Equal("Game_Fruit", Application.loadedLevelName);
 		Assert.Equal("Fruit", LevelManager.CurrentLevel.levelName);
+	}
+
+	[Fact]
+	public void AnSmsInviteCompletesTheLastGoalAndAllNineShowTheGoldTier()
+	{
+		Start();
+		GoalInfo[] goals = (GoalInfo[])typeof(DailyGoalsManager).GetField("goals", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Goals);
+		for (int i = 0; i < 8; i++)
+			goals[i].completed = true;
+		goals[8] = new GoalInfo("goal_sms_invite", 9);
+		goals[8].setUp();
+		Host.Execute("send SocialReceipt inviteResult {\"sms\":1,\"email\":0}");
+		Assert.True(goals[8].completed);
+		Assert.Equal("GOLD TIER COMPLETED", Label(Banner + "/completeTierDescLabel"));
 	}
 
 	[Fact]

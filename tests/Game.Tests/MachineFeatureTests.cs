@@ -261,6 +261,7 @@ public class MachineFeatureTests : MachineTest
 		AwaitSpin();
 		Assert.Equal(SlotMachine.SpinType.RESPIN, Machine.spinType);
 		Assert.Equal(1, Machine.freespinRetryCount);
+		Assert.Equal(1, ChallengeTracker.Instance.Count("FreeSpinsRetried"));
 		Assert.True(Machine.symbolsLocked[0, first]);
 		Assert.Equal(SlotMachine.SYMBOL_FREESPIN, Machine.GetSymbol(0, first));
 		int second = RowOf(2, SlotMachine.SYMBOL_FREESPIN);

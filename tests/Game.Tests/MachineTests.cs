@@ -132,6 +132,7 @@ public class MachineTests : MachineTest
 		decimal payout = Machine.finalCreditPayout;
 		SpinOut();
 		Assert.True(ConnectionlessPopupManager.GetWindow<BigWinEffect>().gameObject.activeSelf);
+		Assert.Equal(payout, ChallengeTracker.Instance.Total("BigWin"));
 		// The wheel multiplies the win; the difference comes on top of the payout.
 		Assert.Equal(credits - 20 + payout * MultiplierWheelManager.LastMultiplierValue, App.Player.credits);
 		Assert.Equal((payout * MultiplierWheelManager.LastMultiplierValue).ToString("n0"), Label("UI/LastWin"));
@@ -154,6 +155,7 @@ public class MachineTests : MachineTest
 		SpinOut();
 		Assert.Equal(Color.cyan, ReelWinCycler.Instance.GetReelWinPropertyByIndex(0).highlightColor);
 		Assert.Equal("10", Label("UI/FreeSpins/spinsRemainingLabel"));
+		Assert.Equal(10, ChallengeTracker.Instance.Total("FreeSpinsWon"));
 		decimal credits = App.Player.credits;
 		Machine.reelStrips = LevelManager.getLevelDefinition("Dragon").reelStrips;
 		Host.Execute("click UI/Spin");
@@ -161,6 +163,23 @@ public class MachineTests : MachineTest
 		Assert.Equal("9", Label("UI/FreeSpins/spinsRemainingLabel"));
 		SpinOut();
 		Assert.Equal(credits + Machine.finalCreditPayout, App.Player.credits);
+		Assert.Equal(Machine.finalCreditPayout, ChallengeTracker.Instance.Total("FreeSpinsWin"));
+
+		// Free spins won during the free spins count only the new ones.
+		Fill(SlotMachine.SYMBOL_FREESPIN);
+		Host.Execute("click UI/Spin");
+		SpinOut();
+		Assert.Equal(20, ChallengeTracker.Instance.Total("FreeSpinsWon"));
+	}
+
+	[Fact]
+	public void JackpotSymbolsShowingWinTheJackpot()
+	{
+		Play("Sevens");
+		Host.Execute("click UI/Spin");
+		Land(MiddleRow(SlotMachine.SYMBOL_JACKPOT));
+		SpinOut();
+		Assert.Equal(1, ChallengeTracker.Instance.Count("JackpotWon"));
 	}
 
 	[Fact]

@@ -31,6 +31,19 @@ public class PopupTests : DailyGoalsTest
 	}
 
 	[Fact]
+	public void TheSettingsButtonsOpenTheGamesSettingsWindowQueuedOrAtOnce()
+	{
+		Start();
+		Host.Execute("click Lobby/SettingsButton");
+		Engine.Frame();
+		Assert.True(At(Windows + "SettingsWindow_MULTI_SLOTS").activeSelf);
+		Host.Execute("load Game_Casino");
+		Engine.Frame();
+		Host.Execute("click UI/SettingsButton");
+		Assert.True(At(Windows + "SettingsWindow_MULTI_SLOTS").activeSelf);
+	}
+
+	[Fact]
 	public void TheEmailPopupSavesAValidAddressAndShowsItsErrorOtherwise()
 	{
 		Start();

@@ -191,6 +191,8 @@ public class SalesTests : SalesTest
 		DateTimeCheat.Offset = TimeSpan.FromDays(1);
 		Assert.False(SalesHandler.NonBuyer);
 		Assert.True(App.Player.TotalPurchase > 0);
+		Assert.Equal(1.99m, ChallengeTracker.Instance.Total("VipPointsEarned"));
+		Assert.Equal(1, ChallengeTracker.Instance.Count("VipLevelGained"));
 
 		PlayerPrefs.SetString("gameplay", "{\"buyerdays\": 3}");
 		Engine.Run(5f);

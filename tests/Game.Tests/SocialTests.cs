@@ -68,6 +68,24 @@ public class SocialTests : SalesTest
 	}
 
 	[Fact]
+	public void ALoggedInPlayerStaysLoggedInTheNextRunAndTheGoalInvitesTheFriends()
+	{
+		FB.Friends.Add("friend1");
+		StartGame();
+		Host.Execute("click Lobby/ConnectToFacebook");
+		ResetFacebook("initialized", false);
+		ResetFacebook("_AvailableTask", FacebookPlugin.TASK_NONE);
+		StartGame();
+		Assert.Equal(FacebookPlugin.TASK_INVITE, FacebookPlugin.AvailableTask);
+		GoalInfo goal = new GoalInfo("goal_do_facebook_action", 6, defaultDescription: "Connect to Facebook");
+		new SlotsDailyGoalsHelper().UpdateGoal(ref goal);
+		Assert.Equal("Invite friends on Facebook", goal.description);
+		DailyGoalsUIManager.DailyGoalButtonOnClick(goal);
+		Assert.Single(FB.AppRequests);
+		Assert.Equal(FacebookPlugin.TASK_INVITE, FacebookPlugin.LastCompletedTask);
+	}
+
+	[Fact]
 	public void AnInviteAnsweredWithNoRecipientsIsNotDone()
 	{
 		StartGame();
@@ -102,7 +120,7 @@ public class SocialTests : SalesTest
 		StartGame();
 		Recorder recorder = new Recorder();
 		((TrackerHub)App.Tracker).Register(recorder);
-		At("InvitePopup").GetComponent<InviteGroupPopup>().Activate();
+		Host.Execute("click Lobby/InviteButton");
 		Engine.Frame();
 		Host.Execute("click InvitePopup/InviteFriends");
 		ContactsPlugin.Selection picker = ContactsPlugin.Requests.Single();
@@ -115,11 +133,13 @@ public class SocialTests : SalesTest
 		Assert.Equal("Friendship Confirmed!", ConnectionlessPopupManager.GetWindow<ItemsGrantedWindow>().titleLabel.text);
 		Assert.Equal(new[] { "Inviter SMS Sent 2", "Inviter Email Sent 1", "Inviter Receive Reward 30" }, recorder.events);
 		Assert.Equal(FacebookPlugin.TASK_INVITE, FacebookPlugin.LastCompletedTask);
+		Assert.Equal(1, ChallengeTracker.Instance.Count("SmsInvite"));
 		Assert.False(At("InvitePopup").activeSelf);
 		Assert.Equal(0, SocialReceipt.Instance.GetDaysSinceLastViral());
 
 		Host.Execute("send SocialReceipt inviteResult {\"no_contacts\":true}");
 		Assert.Equal(credits + 30, App.Player.credits);
 		Assert.Equal("No Contacts Found!", ConnectionlessPopupManager.GetWindow<UpdateAppPrompt>().messageLabel.text);
+		Assert.Equal("OK", ConnectionlessPopupManager.GetWindow<UpdateAppPrompt>().buttonLabel.text);
 	}
 }

@@ -138,6 +138,7 @@ public class TournamentTests : MachineTest
 		Engine.Send(panel, "OnCollectButtonClick", null, false);
 		Engine.Frame();
 		Assert.Equal(credits + 2500, App.Player.credits);
+		Assert.Equal(2, ChallengeTracker.Instance.Total("TournamentPlace"));
 		Assert.Equal(credits + 2500, global::Player.Load(0).credits);
 		Assert.Empty(Manager.getFinishedTourneys());
 		Assert.False(panel);
