@@ -15,6 +15,7 @@ public static class Program
 		string simulated = Environment.GetEnvironmentVariable("SIMULATED_UTC");
 		if (!string.IsNullOrEmpty(simulated))
 			DateTimeCheat.Offset = DateTime.Parse(simulated, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal) - DateTime.UtcNow;
+		FB.Friends.AddRange((Environment.GetEnvironmentVariable("FB_FRIENDS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries));
 		Host.Start(Environment.GetEnvironmentVariable("PLAYERPREFS") ?? Path.Combine(Path.GetTempPath(), "slots-playerprefs.json"));
 		Console.WriteLine(Host.Execute("show"));
 		string line;
