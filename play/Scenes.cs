@@ -58,6 +58,7 @@ public static class Scenes
 		Sales(scene);
 		scene.Set(scene.Add<ConnectionlessPopupButton>("Lobby/BonusButton"), "windowType", ConnectionlessWindowType.BonusCollect);
 		scene.Set(scene.Add<ConnectionlessPopupButton>("Lobby/DailyGoalsButton"), "windowType", ConnectionlessWindowType.DailyGoals);
+		UIEventListener.Get(scene.Add("Lobby/LocalTournament")).onClick = go => MachineStateManager.LaunchTournamentSlot("Casino", 100, false);
 		Social(scene);
 	}
 
@@ -529,7 +530,10 @@ public static class Scenes
 		return new AudioClip { name = name };
 	}
 
-	/// <summary>The machine's controls: the HUD controller, the spin, autospin and bet buttons, the free spins and the last win.</summary>
+	/// <summary>
+	/// The machine's controls: the HUD controller, the spin, autospin and bet buttons and the top bar (each hidden with its
+	/// group), the low-credits prompt and the double-up button (both hidden at first), the free spins and the last win.
+	/// </summary>
 	static void Controls(SceneBuilder scene)
 	{
 		SlotsSounds sounds = scene.Add("TransitionUI", typeof(TransitionUILoader), typeof(SlotsSoundsLoader), typeof(SlotsSounds)).GetComponent<SlotsSounds>();
@@ -539,10 +543,19 @@ public static class Scenes
 		ui.deactivateDuringMiniGame = new[] { scene.Add("Reels/ReelsManager/symbolsPanel") };
 		ui.notCreditsMaxBetPrompt = scene.Add("UI/NotCreditsForMaxBet");
 		scene.Hide("UI/NotCreditsForMaxBet");
-		UIEventListener.Get(scene.Add("UI/Spin")).onClick = go => ReelsManager.Instance.SpinButtonPressed();
-		UIEventListener.Get(scene.Add("UI/DoubleBet")).onClick = go => ui.OnDoubleBetPress();
-		UIEventListener.Get(scene.Add("UI/MaxBet")).onClick = go => ui.OnMaxBetPress();
-		scene.Add<ButtonAutoSpin>("UI/AutoSpin");
+		UIEventListener.Get(scene.Add("UI/Spin", typeof(HideSpinControlsTween))).onClick = go => ReelsManager.Instance.SpinButtonPressed();
+		UIEventListener.Get(scene.Add("UI/DoubleBet", typeof(HideSpinControlsTween))).onClick = go => ui.OnDoubleBetPress();
+		UIEventListener.Get(scene.Add("UI/MaxBet", typeof(HideSpinControlsTween))).onClick = go => ui.OnMaxBetPress();
+		scene.Add("UI/AutoSpin", typeof(ButtonAutoSpin), typeof(HideSpinControlsTween));
+		scene.Add<HideSpinControlsTween>("UI/TopBar").controlsType = HideSpinControlsTween.ControlsType.TopStatusBar;
+		foreach (string label in new[] { "levelLabel", "expLabel", "nextLevelLabel" })
+			scene.Set(ui, label, scene.Add<UILabel>("UI/TopBar/" + label));
+		ui.lowCreditsSlideDownPrompt = scene.Add("UI/LowCredits");
+		scene.Hide("UI/LowCredits");
+		ConnectionlessPopupButton doubleUp = scene.Add<ConnectionlessPopupButton>("UI/DoubleUp");
+		scene.Set(doubleUp, "windowType", ConnectionlessWindowType.DoubleUp);
+		ui.doubleUpButton = doubleUp.gameObject;
+		scene.Hide("UI/DoubleUp");
 		scene.Add<LastWinLabel>("UI/LastWin");
 		scene.Add<FreeSpinUI>("UI/FreeSpins");
 		scene.Add<UITutorialManager>("UI/Tutorials").maxBetTutorial = scene.Add("UI/Tutorials/MaxBetTip");
@@ -570,6 +583,10 @@ public static class Scenes
 		reels.spinDirectionsFreespin = new[] { new ReelsManager.SpinDirectionPattern() };
 		WinBoxHighlighter box = scene.Add<WinBoxHighlighter>("Prefabs/WinBox");
 		scene.Set(box, "synchronizeUVs", new TextureScrollUV[0]);
+		WinBoxParticleEffect effect = scene.Add<WinBoxParticleEffect>("Prefabs/WinBox/ParticleEffect");
+		effect.useColor = true;
+		scene.Set(effect, "particleSystems", new[] { scene.Add<ParticleSystem>("Prefabs/WinBox/ParticleEffect/Sparks"), scene.Add<ParticleSystem>("Prefabs/WinBox/ParticleEffect/Mist") });
+		scene.Set(box, "winBoxParticleEffect", effect);
 		scene.Add<WinBoxes>("Reels/WinBoxes").winBoxPrefab = box;
 		scene.Add<LinesManager>("Reels/Lines");
 		scene.Add<SymbolPositionManager>("Reels/SymbolPositions");

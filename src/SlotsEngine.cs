@@ -298,7 +298,10 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_Postspin");
 	}
 
-	/// <summary>Pays the spin's win (with the mini game it triggered), gives a normal spin's experience, and goes on with autospin and respins.</summary>
+	/// <summary>
+	/// Pays the spin's win (with the mini game it triggered), gives a normal spin's experience, scores a local tournament's
+	/// spin, and goes on with autospin and respins.
+	/// </summary>
 	public void PostspinFinished()
 	{
 		if (!spinning)
@@ -310,6 +313,11 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		Game.DubZilch.last_awarded_amount = machine.finalCreditPayout;
 		if (machine.spinType == SlotMachine.SpinType.NORMAL && PlayerScore.Instance != null)
 			PlayerScore.Instance.AddExp(machine.currentPlayPrice);
+		if (Game.tournamentMode)
+		{
+			Game.tournamentPlayer.score += machine.finalCreditPayout;
+			Game.playedTournamentSpin();
+		}
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_SpinEnded");
 		if (HasState(State.AUTOSPIN))
 			Invoke("PlayerPressSpinButton", AutospinDelay);

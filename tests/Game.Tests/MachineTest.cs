@@ -26,6 +26,7 @@ public abstract class MachineTest : SalesTest
 	{
 		typeof(LevelManager).GetField("currentLevel", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		GameControlUI.bettingTipShownThisSession = false;
+		Game.tournamentMode = false;
 		base.Dispose();
 	}
 

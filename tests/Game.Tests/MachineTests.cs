@@ -87,6 +87,9 @@ public class MachineTests : MachineTest
 		Assert.Equal(LinesManager.Instance.GetLineColor(middle), box.GetComponent<TweenColor>().to);
 		Assert.Equal("ten", At("Reels/WinBoxes/WinBox2_1/topSymbolSprite/sprite").GetComponent<UISprite>().spriteName);
 		Assert.True(At("Reels/WinBoxes/WinBox2_1/topSymbolSprite").activeSelf);
+		ParticleSystem sparks = At("Reels/WinBoxes/WinBox2_1/ParticleEffect/Mist").GetComponent<ParticleSystem>();
+		Assert.True(sparks.isPlaying);
+		Assert.Equal(LinesManager.Instance.GetLineColor(middle), sparks.startColor);
 		Assert.Contains("mid_win", SoundManager.EffectsPlayed.Select(clip => clip == null ? null : clip.name));
 	}
 
@@ -205,6 +208,7 @@ public class MachineTests : MachineTest
 	{
 		Play("Dragon", 8);
 		GameObject prompt = GameControlUI.Instance.lowCreditsSlideDownPrompt;
+		Assert.False(prompt.activeSelf);
 		Machine.reelStrips = Machine.reelStrips.Select(strip => new[] { "ten", "jack", "queen", "king", "ace" }.Concat(strip.Where(s => !Machine.pays.ContainsKey(s))).ToArray()).ToArray();
 		Fill("scatter");
 		App.Player.credits = 100;
@@ -220,10 +224,15 @@ public class MachineTests : MachineTest
 	}
 
 	[Fact]
-	public void TheDoubleUpButtonShowsAfterAWinAndHidesWhenASpinStarts()
+	public void TheDoubleUpButtonShowsAfterAWinOnceUnlockedAndHidesWhenASpinStarts()
 	{
-		Play("Dragon", 3);
+		Play("Dragon");
 		GameObject doubleUp = GameControlUI.Instance.doubleUpButton;
+		Host.Execute("click UI/Spin");
+		Land(MiddleRow("ten"));
+		SpinOut();
+		Assert.False(doubleUp.activeSelf);
+		App.Player.level = 3;
 		Host.Execute("click UI/Spin");
 		Land(MiddleRow("ten"));
 		SpinOut();
@@ -231,6 +240,53 @@ public class MachineTests : MachineTest
 		Assert.Equal(Machine.finalCreditPayout, Game.DubZilch.last_awarded_amount);
 		Host.Execute("click UI/Spin");
 		Assert.False(doubleUp.activeSelf);
+	}
+
+	[Fact]
+	public void TheDoubleUpWindowsPicksMoveTheCreditsByWhatTheWinAtStakeBecomes()
+	{
+		Play("Dragon", 3);
+		Host.Execute("click UI/Spin");
+		// Three of a kind, which opens no window of its own before the double-up's.
+		Land(MiddleRow("ten").Take(3).Concat(MiddleRow("ace").Skip(3)).ToArray());
+		SpinOut();
+		decimal won = Machine.finalCreditPayout, credits = App.Player.credits;
+		Host.Execute("click UI/DoubleUp");
+		Assert.False(GameControlUI.Instance.doubleUpButton.activeSelf);
+		const string window = "Monolith/popupManager/DoubleUpManager/";
+		Game.DubZilch.cheat = true;
+		Host.Execute("click " + window + "redButton");
+		Assert.Equal(credits + won, App.Player.credits);
+		Host.Execute("click " + window + "heartButton");
+		Game.DubZilch.cheat = false;
+		Assert.Equal(credits + 7 * won, App.Player.credits);
+		Assert.Equal("heart", At(window + "cardSprite").GetComponent<UISprite>().spriteName);
+		Assert.Equal((8 * won).ToString(Game.numberFormatInt), Label(window + "stakeLabel"));
+		// A hit raises the stake, so picking goes on until a miss takes the whole of it back.
+		while (Game.DubZilch.last_awarded_amount > 0)
+			Assert.StartsWith("clicked", Host.Execute("click " + window + "clubButton"));
+		Assert.Equal(credits - won, App.Player.credits);
+		Assert.Equal(App.Player.credits.ToString(Game.numberFormatInt), Label("Monolith/playerScore/creditsLabel"));
+		Assert.False(At(window + "clubButton").activeSelf);
+		Host.Execute("click " + window + "collectButton");
+		Assert.False(At(window.TrimEnd('/')).activeSelf);
+	}
+
+	[Fact]
+	public void EachSpinOfALocalTournamentScoresItsWinCountsAHandAndMovesTheStandings()
+	{
+		Game.tournamentMode = true;
+		Game.tournamentBuyin = 100;
+		Play("Dragon");
+		TournamentHUD hud = At("Tournament/HUD").GetComponent<TournamentHUD>();
+		int hands = int.Parse(hud.handsLabel.text);
+		decimal score = Game.tournamentPlayer.score;
+		Host.Execute("click UI/Spin");
+		Land(MiddleRow("ten"));
+		SpinOut();
+		Assert.Equal((hands + 1).ToString(), hud.handsLabel.text);
+		Assert.Equal(score + Machine.finalCreditPayout, Game.tournamentPlayer.score);
+		Assert.EndsWith(". You " + Game.tournamentPlayer.score.ToString(Game.numberFormatInt), hud.placeLabel.text);
 	}
 
 	[Fact]
@@ -252,14 +308,14 @@ public class MachineTests : MachineTest
 	public void TheSpinControlsHideAndShowAndSaySo()
 	{
 		Play("Dragon");
-		HideSpinControlsTween controls = new GameObject("Controls").AddComponent<HideSpinControlsTween>();
-		GameControlUI.Instance.FindObjectsWithHideDuring();
-		GameControlUI.Instance.HideSpinControls();
-		Assert.False(controls.gameObject.activeSelf);
+		Host.Execute("send UI HideSpinControls");
+		Assert.All(new[] { "Spin", "DoubleBet", "MaxBet", "AutoSpin" }, button => Assert.False(At("UI/" + button).activeSelf));
+		Assert.True(At("UI/TopBar").activeSelf);
 		GameControlUI.Instance.ShowSpinControls();
-		Assert.True(controls.gameObject.activeSelf);
-		GameControlUI.Instance.HideTopBar();
-		Assert.True(controls.gameObject.activeSelf);
+		Assert.True(At("UI/Spin").activeSelf);
+		Host.Execute("send UI HideTopBar");
+		Assert.True(At("UI/Spin").activeSelf);
+		Assert.False(At("UI/TopBar").activeSelf);
 		Assert.Equal(new[] { "OnHideSpinControls", "OnShowSpinControls", "OnDisplayUIElement" }, listener.heard.Where(h => h.Contains("Controls") || h.Contains("UIElement")));
 	}
 

@@ -95,8 +95,7 @@ public class MiniGameTests : MachineTest
 	public void ATriggeringSpinPlaysItsMiniGameAndPaysItsWinOnceWithTheSpin()
 	{
 		Open("Werewolf");
-		HideSpinControlsTween controls = new GameObject("Controls").AddComponent<HideSpinControlsTween>();
-		GameControlUI.Instance.FindObjectsWithHideDuring();
+		GameObject controls = At("UI/Spin");
 		Machine.reelStrips = Machine.reelStrips.Select(strip => new[] { SlotMachine.SYMBOL_MINIGAME }).ToArray();
 		decimal credits = App.Player.credits;
 		Host.Execute("click UI/Spin");
@@ -109,7 +108,7 @@ public class MiniGameTests : MachineTest
 		Assert.Equal(Color.white, ReelWinCycler.Instance.GetReelWinPropertyByIndex(0).highlightColor);
 		Engine.Run(1.1f);
 		Assert.False(At("Reels/ReelsManager/symbolsPanel").activeSelf);
-		Assert.False(controls.gameObject.activeSelf);
+		Assert.False(controls.activeSelf);
 
 		for (int button = 0; button < 12; button++)
 			Pick("Button" + button, HuntQuarter);
@@ -126,7 +125,7 @@ public class MiniGameTests : MachineTest
 		Assert.Null(Engine.FindPath(Hunt, false));
 		Assert.False(ConnectionlessPopupManager.GetWindow<WaitForMiniGameComplete>().gameObject.activeSelf);
 		Assert.True(At("Reels/ReelsManager/symbolsPanel").activeSelf);
-		Assert.True(controls.gameObject.activeSelf);
+		Assert.True(controls.activeSelf);
 	}
 
 	[Fact]
