@@ -6,8 +6,11 @@ using UnityEngine;
 /// </summary>
 public class WaitForMiniGameComplete : MonoBehaviour
 {
+	GameControlUI machineControls;
+
 	void OnEnable()
 	{
+		machineControls = MonoSingleton<GameControlUI>.Instance;
 		NotificationCenter.DefaultCenter.AddObserver(this, "OnMiniGameComplete");
 		MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.minigameCreditValue = 0;
 		MonoSingleton<GameControlUI>.Instance.OnMiniGameWasTriggered();
@@ -16,6 +19,16 @@ public class WaitForMiniGameComplete : MonoBehaviour
 	void OnDisable()
 	{
 		NotificationCenter.DefaultCenter.RemoveObserver(this, "OnMiniGameComplete");
+	}
+
+	/// <summary>A scene loaded in place of the machine's ends its mini game unplayed: the window closes.</summary>
+	void OnLevelWasLoaded(int level)
+	{
+		if (machineControls == null)
+		{
+			Game.playing_miniGame = false;
+			gameObject.SetActive(false);
+		}
 	}
 
 	/// <summary>The mini game's scene has one root, named after the scene.</summary>

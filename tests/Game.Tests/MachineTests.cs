@@ -91,6 +91,26 @@ public class MachineTests : MachineTest
 	}
 
 	[Fact]
+	public void AMachineEnteredAfterLeavingOneMidSpinSpinsAndPays()
+	{
+		Play("Dragon", 3);
+		Host.Execute("click UI/Spin");
+		Engine.Run(0.2f);
+		Host.Execute("load MainMenu");
+		Engine.Run(2f);
+		Host.Execute("click Lobby/Carousel/Machines/MachineDisplayRoot_Casino");
+		Engine.Run(4f);
+		Assert.Equal("Game_Casino", Application.loadedLevelName);
+		SpinOut();
+		decimal credits = App.Player.credits;
+		Host.Execute("click UI/Spin");
+		Land(MiddleRow("ten"));
+		SpinOut();
+		Assert.True(Machine.finalCreditPayout >= 10);
+		Assert.Equal(credits - 20 + Machine.finalCreditPayout, App.Player.credits);
+	}
+
+	[Fact]
 	public void ATapWhileSpinningStopsAllReelsAndATapInTheWindupStopsThemOnceTheySpin()
 	{
 		Play("Dragon");

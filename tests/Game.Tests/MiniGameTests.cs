@@ -32,8 +32,14 @@ public class MiniGameTests : MachineTest
 	void Open(string level)
 	{
 		StartGame();
+		Load(level);
+	}
+
+	void Load(string level)
+	{
+		float loaded = Time.time;
 		Host.Execute("load Game_" + level);
-		for (int i = 0; i < 1000 && (Time.time < 1f || ReelsManager.Instance.GetSpinState() != ReelsManager.SpinState.Idle); i++)
+		for (int i = 0; i < 1000 && (Time.time < loaded + 1f || ReelsManager.Instance.GetSpinState() != ReelsManager.SpinState.Idle); i++)
 			Engine.Frame();
 		Engine.Run(1f);
 	}
@@ -127,6 +133,22 @@ public class MiniGameTests : MachineTest
 		Assert.False(ConnectionlessPopupManager.GetWindow<WaitForMiniGameComplete>().gameObject.activeSelf);
 		Assert.True(At("Reels/ReelsManager/symbolsPanel").activeSelf);
 		Assert.True(controls.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AMachineLoadedAfterLeavingAMiniGamePlaysItsOwnMiniGame()
+	{
+		Open("Werewolf");
+		for (int visit = 0; visit < 2; visit++)
+		{
+			Machine.reelStrips = Machine.reelStrips.Select(strip => new[] { SlotMachine.SYMBOL_MINIGAME }).ToArray();
+			Host.Execute("click UI/Spin");
+			for (int i = 0; i < 1000 && !Shown(Hunt); i++)
+				Engine.Frame();
+			Assert.True(Shown(Hunt));
+			Host.Execute("load MainMenu");
+			Load("Werewolf");
+		}
 	}
 
 	[Fact]
