@@ -1,7 +1,8 @@
 /// <summary>
 /// The starburst machine: a wild landing on one of the middle reels expands over its reel and locks there for a
 /// respin; every respin on which another wild lands earns one more. A respin without a new wild is the last, and the
-/// next spin frees the reels.
+/// next spin frees the reels, but for a free spin: grown wilds stay through the free spins, save those that a respin
+/// winning the free spins put away.
 /// </summary>
 public class StarburstSlotMachine : SlotMachine
 {
@@ -18,9 +19,10 @@ public class StarburstSlotMachine : SlotMachine
 
 	public override void Spin(decimal bet)
 	{
-		bool respin = NextToken() == SpinType.RESPIN;
+		bool keep = NextToken() == SpinType.RESPIN || NextToken() == SpinType.FREESPIN;
+		bool putAway = spinType == SpinType.RESPIN && freespinFeatureTriggered;
 		for (int reel = 0; reel < numberOfReels; reel++)
-			reelsLocked[reel] = respin && (reelsLocked[reel] || reelsExpandingAndLocking[reel]);
+			reelsLocked[reel] = keep && (reelsLocked[reel] && !putAway || reelsExpandingAndLocking[reel]);
 		base.Spin(bet);
 	}
 

@@ -142,6 +142,28 @@ public class MachineFeatureTests : MachineTest
 	}
 
 	[Fact]
+	public void StarburstWildsGrownBeforeTheFreeSpinsStayGrownAndWildThroughThem()
+	{
+		Play("Starburst");
+		Strips(S("freespin"), S("wild"), S("freespin"), S("ten"), S("freespin"));
+		CheapWilds();
+		Host.Execute("click UI/Spin");
+		Strips(Quiet);
+		AwaitSpin();
+		SpinOut();
+		ExpandingWildHandler handler = ReelsManager.Instance.GetComponentInChildren<ExpandingWildHandler>();
+		for (int spin = 0; spin < 2; spin++)
+		{
+			Host.Execute("click UI/Spin");
+			SpinOut();
+			Assert.Equal(SlotMachine.SpinType.FREESPIN, Machine.spinType);
+			Assert.True(handler.GetEffect(1).gameObject.activeSelf);
+			for (int reel = 0; reel < 5; reel++)
+				Assert.All(Enumerable.Range(0, 3), r => Assert.True(handler.GetEffect(reel) == null || !handler.GetEffect(reel).gameObject.activeSelf || Machine.GetSymbol(reel, r) == SlotMachine.SYMBOL_WILD));
+		}
+	}
+
+	[Fact]
 	public void WomanDeluxeWildsOnOddReelsExpandInFreeSpinsAndStayWithTheSmallWildSprites()
 	{
 		Play("WomanDeluxe");
