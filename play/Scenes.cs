@@ -281,7 +281,7 @@ public static class Scenes
 	/// <summary>
 	/// The level's melty symbol effect, which the melty reel effect handler copies over each cell: for each stage (death,
 	/// melted, blocked) a particle effect, a sprite from the effects atlas and a transparent block. And the help pages
-	/// that show a copy of it at each stage, hidden until the help opens.
+	/// that show a copy of it at each stage, hidden until the help button opens them; their close button hides them.
 	/// </summary>
 	static void MeltyEffects(SceneBuilder scene, LevelDefinition level)
 	{
@@ -311,7 +311,10 @@ public static class Scenes
 		MeltyReelSymbolEffects.EffectStage[] shown = { MeltyReelSymbolEffects.EffectStage.DEATH, MeltyReelSymbolEffects.EffectStage.MELTED, MeltyReelSymbolEffects.EffectStage.BLOCKED };
 		for (int i = 0; i < shown.Length; i++)
 			scene.Add<MelyReelSymbolHelpPage>("UI/Help/" + stages[i]).stage = shown[i];
+		GameObject help = scene.Add("UI/Help");
 		scene.Hide("UI/Help");
+		UIEventListener.Get(scene.Add("UI/HelpButton")).onClick = go => NGUITools.SetActive(help, true);
+		UIEventListener.Get(scene.Add("UI/Help/Close")).onClick = go => NGUITools.SetActive(help, false);
 	}
 
 	/// <summary>The flaming phoenix's ball with its flames and the fire fades, and the mini display of four phoenix orbs.</summary>

@@ -826,9 +826,8 @@ public class MachineFeatureTests : MachineTest
 	public void MeltyReelsHelpPagesShowACopyOfTheLevelsEffectAtTheirStageAndReplayIt()
 	{
 		Play("Melty");
-		GameObject help = At("UI/Help");
 		Assert.Equal(0, At("UI/Help/Melted").transform.childCount);
-		help.SetActive(true);
+		Host.Execute("click UI/HelpButton");
 		Engine.Frame();
 		MelyReelSymbolHelpPage page = Find<MelyReelSymbolHelpPage>("UI/Help/Melted");
 		MeltyReelSymbolEffects copy = page.GetComponentInChildren<MeltyReelSymbolEffects>();
