@@ -106,7 +106,7 @@ public static class Host
 		foreach (UILabel label in go.GetComponents<UILabel>())
 			text.Append(" [label \"" + label.text + "\"]");
 		foreach (UISprite sprite in go.GetComponents<UISprite>().Where(s => !string.IsNullOrEmpty(s.spriteName)))
-			text.Append(" [sprite " + sprite.spriteName + "]");
+			text.Append(" [sprite " + sprite.spriteName + (sprite.alpha < 1f ? " alpha " + sprite.alpha.ToString("0.##", CultureInfo.InvariantCulture) : "") + "]");
 		foreach (Transform child in go.transform)
 		{
 			if (child.gameObject.activeInHierarchy)

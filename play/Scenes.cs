@@ -599,7 +599,10 @@ public static class Scenes
 		MiniGame(scene, root, ui);
 	}
 
-	/// <summary>The Hunt mini game, loaded over the machine: 12 buttons hiding credits or bombs, its UI, the pain fade and the camera that shakes.</summary>
+	/// <summary>
+	/// The Hunt mini game, loaded over the machine: 12 buttons hiding credits or bombs, its UI, the pain overlay (clear
+	/// until a bomb, then fading out) and the camera that shakes.
+	/// </summary>
 	static void Hunt(SceneBuilder scene)
 	{
 		const string root = "MiniGame_Hunt";
@@ -607,7 +610,10 @@ public static class Scenes
 		manager.huntButtons = Buttons<HuntButton>(scene, root + "/Buttons/Button", 12, "BadImg", "BackImg", "Prize");
 		HuntGameUI ui = scene.Add<HuntGameUI>(root + "/UI");
 		ui.cameraShaker = scene.Add(root + "/Camera", typeof(Camera), typeof(shake)).GetComponent<shake>();
-		ui.painAlphas = new[] { scene.Add<TweenAlpha>(root + "/UI/Pain") };
+		ui.painAlphas = new[] { scene.Add(root + "/UI/Pain", typeof(UISprite), typeof(TweenAlpha)).GetComponent<TweenAlpha>() };
+		UISprite pain = ui.painAlphas[0].GetComponent<UISprite>();
+		pain.spriteName = "pain";
+		pain.alpha = 0f;
 		ui.painAlphas[0].enabled = false;
 		ui.painAlphas[0].from = 1f;
 		ui.painAlphas[0].to = 0f;

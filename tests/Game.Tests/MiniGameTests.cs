@@ -269,8 +269,11 @@ public class MiniGameTests : MachineTest
 		Assert.True(At(Hunt + "/Buttons/Button1/BackImg").activeSelf);
 		Assert.True(At(Hunt + "/UI/badScreen").activeSelf);
 		Assert.NotEqual(Vector3.zero, At(Hunt + "/Camera").transform.localPosition);
-		Assert.True(At(Hunt + "/UI/Pain").GetComponent<TweenAlpha>().enabled);
-		Engine.Run(1.3f);
+		UISprite pain = At(Hunt + "/UI/Pain").GetComponent<UISprite>();
+		Engine.Run(0.3f);
+		Assert.InRange(pain.alpha, 0.1f, 0.9f);
+		Engine.Run(1f);
+		Assert.Equal(0f, pain.alpha);
 		Assert.False(At(Hunt + "/UI/badScreen").activeSelf);
 		Assert.Equal(Vector3.zero, At(Hunt + "/Camera").transform.localPosition);
 
