@@ -168,7 +168,7 @@ public class MiniGameTests : MachineTest
 		Pick(2, CatchQuarter);
 		Assert.True(At(Catch + "/Cells/Cell2/RabbitImg").activeSelf);
 		Assert.True(Shown(Catch + "/Windows/FoundRabbitNotification"));
-		Assert.Equal("found_minigame: 1 / 20", Label(Catch + "/UI/progressLabel"));
+		Assert.Equal("Found: 1 / 20", Label(Catch + "/UI/progressLabel"));
 		Assert.Equal("5", Label(Catch + "/UI/movesLabel"));
 		// The rabbit ran to cell 20 (the draw); the rest of the moves go far from it.
 		foreach (int cell in new[] { 4, 5, 10, 11, 17 })
@@ -218,7 +218,7 @@ public class MiniGameTests : MachineTest
 	{
 		PlayerPrefs.SetInt("Catch_ItemsFound", 39);
 		Play("Chicken");
-		Assert.Equal("found_minigame: 19 / 20", Label(Catch + "/UI/progressLabel"));
+		Assert.Equal("Found: 19 / 20", Label(Catch + "/UI/progressLabel"));
 		HideRabbitAt(23);
 		Pick(23, Empty);
 		// The rabbit ran to cell 0 (the draw); the rest of the moves go far from it.
@@ -262,7 +262,7 @@ public class MiniGameTests : MachineTest
 		Assert.True(At(Hunt + "/Buttons/Button0/Prize").activeSelf);
 		Assert.Equal((0.25m * Machine.currentPlayPrice).ToString("#,##0"), Label(Hunt + "/Buttons/Button0/CreditsAmount"));
 		Assert.False(At(Hunt + "/Buttons/Button0/BadImg").activeSelf);
-		Assert.Equal("found_minigame: 1 / 200", Label(Hunt + "/UI/progressLabel"));
+		Assert.Equal("Found: 1 / 200", Label(Hunt + "/UI/progressLabel"));
 
 		Pick("Button1", Empty);
 		Assert.True(At(Hunt + "/Buttons/Button1/BadImg").activeSelf);
