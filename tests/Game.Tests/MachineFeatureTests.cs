@@ -161,6 +161,20 @@ public class MachineFeatureTests : MachineTest
 			for (int reel = 0; reel < 5; reel++)
 				Assert.All(Enumerable.Range(0, 3), r => Assert.True(handler.GetEffect(reel) == null || !handler.GetEffect(reel).gameObject.activeSelf || Machine.GetSymbol(reel, r) == SlotMachine.SYMBOL_WILD));
 		}
+
+		// A respin that wins the free spins puts its grown wilds away, and the free spins free their reels.
+		Machine.RemoveTokens(SlotMachine.SpinType.FREESPIN);
+		Strips(S("ten"), S("jack"), S("wild"), S("king"), S("ace"));
+		Host.Execute("click UI/Spin");
+		Strips(S("freespin"), S("jack"), S("queen"), S("freespin"), S("freespin"));
+		AwaitSpin();
+		Assert.True(Machine.freespinFeatureTriggered);
+		Assert.False(handler.GetEffect(2).gameObject.activeSelf);
+		SpinOut();
+		Strips(Quiet);
+		Host.Execute("click UI/Spin");
+		Assert.Equal(SlotMachine.SpinType.FREESPIN, Machine.spinType);
+		Assert.False(Machine.reelsLocked[2]);
 	}
 
 	[Fact]
