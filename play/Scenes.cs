@@ -285,7 +285,7 @@ public static class Scenes
 	/// <summary>
 	/// The level's melty symbol effect, which the melty reel effect handler copies over each cell: for each stage (death,
 	/// melted, blocked) a particle effect, a sprite from the effects atlas and a transparent block. And the help pages
-	/// that show a copy of it at each stage, hidden until the help opens.
+	/// that show a copy of it at each stage, hidden until the help button opens them; their close button hides them.
 	/// </summary>
 	static void MeltyEffects(SceneBuilder scene, LevelDefinition level)
 	{
@@ -315,7 +315,10 @@ public static class Scenes
 		MeltyReelSymbolEffects.EffectStage[] shown = { MeltyReelSymbolEffects.EffectStage.DEATH, MeltyReelSymbolEffects.EffectStage.MELTED, MeltyReelSymbolEffects.EffectStage.BLOCKED };
 		for (int i = 0; i < shown.Length; i++)
 			scene.Add<MelyReelSymbolHelpPage>("UI/Help/" + stages[i]).stage = shown[i];
+		GameObject help = scene.Add("UI/Help");
 		scene.Hide("UI/Help");
+		UIEventListener.Get(scene.Add("UI/HelpButton")).onClick = go => NGUITools.SetActive(help, true);
+		UIEventListener.Get(scene.Add("UI/Help/Close")).onClick = go => NGUITools.SetActive(help, false);
 	}
 
 	/// <summary>The flaming phoenix's ball with its flames and the fire fades, and the mini display of four phoenix orbs.</summary>
@@ -619,7 +622,10 @@ public static class Scenes
 		MiniGame(scene, root, ui);
 	}
 
-	/// <summary>The Hunt mini game, loaded over the machine: 12 buttons hiding credits or bombs, its UI, the pain fade and the camera that shakes.</summary>
+	/// <summary>
+	/// The Hunt mini game, loaded over the machine: 12 buttons hiding credits or bombs, its UI, the pain overlay (clear
+	/// until a bomb, then fading out) and the camera that shakes.
+	/// </summary>
 	static void Hunt(SceneBuilder scene)
 	{
 		const string root = "MiniGame_Hunt";
@@ -627,7 +633,10 @@ public static class Scenes
 		manager.huntButtons = Buttons<HuntButton>(scene, root + "/Buttons/Button", 12, "BadImg", "BackImg", "Prize");
 		HuntGameUI ui = scene.Add<HuntGameUI>(root + "/UI");
 		ui.cameraShaker = scene.Add(root + "/Camera", typeof(Camera), typeof(shake)).GetComponent<shake>();
-		ui.painAlphas = new[] { scene.Add<TweenAlpha>(root + "/UI/Pain") };
+		ui.painAlphas = new[] { scene.Add(root + "/UI/Pain", typeof(UISprite), typeof(TweenAlpha)).GetComponent<TweenAlpha>() };
+		UISprite pain = ui.painAlphas[0].GetComponent<UISprite>();
+		pain.spriteName = "pain";
+		pain.alpha = 0f;
 		ui.painAlphas[0].enabled = false;
 		ui.painAlphas[0].from = 1f;
 		ui.painAlphas[0].to = 0f;

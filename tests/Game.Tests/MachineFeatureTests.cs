@@ -142,6 +142,42 @@ public class MachineFeatureTests : MachineTest
 	}
 
 	[Fact]
+	public void StarburstWildsGrownBeforeTheFreeSpinsStayGrownAndWildThroughThem()
+	{
+		Play("Starburst");
+		Strips(S("freespin"), S("wild"), S("freespin"), S("ten"), S("freespin"));
+		CheapWilds();
+		Host.Execute("click UI/Spin");
+		Strips(Quiet);
+		AwaitSpin();
+		SpinOut();
+		ExpandingWildHandler handler = ReelsManager.Instance.GetComponentInChildren<ExpandingWildHandler>();
+		for (int spin = 0; spin < 2; spin++)
+		{
+			Host.Execute("click UI/Spin");
+			SpinOut();
+			Assert.Equal(SlotMachine.SpinType.FREESPIN, Machine.spinType);
+			Assert.True(handler.GetEffect(1).gameObject.activeSelf);
+			for (int reel = 0; reel < 5; reel++)
+				Assert.All(Enumerable.Range(0, 3), r => Assert.True(handler.GetEffect(reel) == null || !handler.GetEffect(reel).gameObject.activeSelf || Machine.GetSymbol(reel, r) == SlotMachine.SYMBOL_WILD));
+		}
+
+		// A respin that wins the free spins puts its grown wilds away, and the free spins free their reels.
+		Machine.RemoveTokens(SlotMachine.SpinType.FREESPIN);
+		Strips(S("ten"), S("jack"), S("wild"), S("king"), S("ace"));
+		Host.Execute("click UI/Spin");
+		Strips(S("freespin"), S("jack"), S("queen"), S("freespin"), S("freespin"));
+		AwaitSpin();
+		Assert.True(Machine.freespinFeatureTriggered);
+		Assert.False(handler.GetEffect(2).gameObject.activeSelf);
+		SpinOut();
+		Strips(Quiet);
+		Host.Execute("click UI/Spin");
+		Assert.Equal(SlotMachine.SpinType.FREESPIN, Machine.spinType);
+		Assert.False(Machine.reelsLocked[2]);
+	}
+
+	[Fact]
 	public void WomanDeluxeWildsOnOddReelsExpandInFreeSpinsAndStayWithTheSmallWildSprites()
 	{
 		Play("WomanDeluxe");
@@ -805,9 +841,8 @@ public class MachineFeatureTests : MachineTest
 	public void MeltyReelsHelpPagesShowACopyOfTheLevelsEffectAtTheirStageAndReplayIt()
 	{
 		Play("Melty");
-		GameObject help = At("UI/Help");
 		Assert.Equal(0, At("UI/Help/Melted").transform.childCount);
-		help.SetActive(true);
+		Host.Execute("click UI/HelpButton");
 		Engine.Frame();
 		MelyReelSymbolHelpPage page = Find<MelyReelSymbolHelpPage>("UI/Help/Melted");
 		MeltyReelSymbolEffects copy = page.GetComponentInChildren<MeltyReelSymbolEffects>();

@@ -32,8 +32,14 @@ public class MiniGameTests : MachineTest
 	void Open(string level)
 	{
 		StartGame();
+		Load(level);
+	}
+
+	void Load(string level)
+	{
+		float loaded = Time.time;
 		Host.Execute("load Game_" + level);
-		for (int i = 0; i < 1000 && (Time.time < 1f || ReelsManager.Instance.GetSpinState() != ReelsManager.SpinState.Idle); i++)
+		for (int i = 0; i < 1000 && (Time.time < loaded + 1f || ReelsManager.Instance.GetSpinState() != ReelsManager.SpinState.Idle); i++)
 			Engine.Frame();
 		Engine.Run(1f);
 	}
@@ -129,6 +135,22 @@ public class MiniGameTests : MachineTest
 	}
 
 	[Fact]
+	public void AMachineLoadedAfterLeavingAMiniGamePlaysItsOwnMiniGame()
+	{
+		Open("Werewolf");
+		for (int visit = 0; visit < 2; visit++)
+		{
+			Machine.reelStrips = Machine.reelStrips.Select(strip => new[] { SlotMachine.SYMBOL_MINIGAME }).ToArray();
+			Host.Execute("click UI/Spin");
+			for (int i = 0; i < 1000 && !Shown(Hunt); i++)
+				Engine.Frame();
+			Assert.True(Shown(Hunt));
+			Host.Execute("load MainMenu");
+			Load("Werewolf");
+		}
+	}
+
+	[Fact]
 	public void CatchTapsRevealAnEmptyCellAValueOrTheRabbitAndAfterEightMovesTheTotalIsPaid()
 	{
 		Play("Chicken");
@@ -145,7 +167,7 @@ public class MiniGameTests : MachineTest
 		Pick(2, CatchQuarter);
 		Assert.True(At(Catch + "/Cells/Cell2/RabbitImg").activeSelf);
 		Assert.True(Shown(Catch + "/Windows/FoundRabbitNotification"));
-		Assert.Equal("found_minigame: 1 / 20", Label(Catch + "/UI/progressLabel"));
+		Assert.Equal("Found: 1 / 20", Label(Catch + "/UI/progressLabel"));
 		Assert.Equal("5", Label(Catch + "/UI/movesLabel"));
 		// The rabbit ran to cell 20 (the draw); the rest of the moves go far from it.
 		foreach (int cell in new[] { 4, 5, 10, 11, 17 })
@@ -195,7 +217,7 @@ public class MiniGameTests : MachineTest
 	{
 		PlayerPrefs.SetInt("Catch_ItemsFound", 39);
 		Play("Chicken");
-		Assert.Equal("found_minigame: 19 / 20", Label(Catch + "/UI/progressLabel"));
+		Assert.Equal("Found: 19 / 20", Label(Catch + "/UI/progressLabel"));
 		HideRabbitAt(23);
 		Pick(23, Empty);
 		// The rabbit ran to cell 0 (the draw); the rest of the moves go far from it.
@@ -239,15 +261,18 @@ public class MiniGameTests : MachineTest
 		Assert.True(At(Hunt + "/Buttons/Button0/Prize").activeSelf);
 		Assert.Equal((0.25m * Machine.currentPlayPrice).ToString("#,##0"), Label(Hunt + "/Buttons/Button0/CreditsAmount"));
 		Assert.False(At(Hunt + "/Buttons/Button0/BadImg").activeSelf);
-		Assert.Equal("found_minigame: 1 / 200", Label(Hunt + "/UI/progressLabel"));
+		Assert.Equal("Found: 1 / 200", Label(Hunt + "/UI/progressLabel"));
 
 		Pick("Button1", Empty);
 		Assert.True(At(Hunt + "/Buttons/Button1/BadImg").activeSelf);
 		Assert.True(At(Hunt + "/Buttons/Button1/BackImg").activeSelf);
 		Assert.True(At(Hunt + "/UI/badScreen").activeSelf);
 		Assert.NotEqual(Vector3.zero, At(Hunt + "/Camera").transform.localPosition);
-		Assert.True(At(Hunt + "/UI/Pain").GetComponent<TweenAlpha>().enabled);
-		Engine.Run(1.3f);
+		UISprite pain = At(Hunt + "/UI/Pain").GetComponent<UISprite>();
+		Engine.Run(0.3f);
+		Assert.InRange(pain.alpha, 0.1f, 0.9f);
+		Engine.Run(1f);
+		Assert.Equal(0f, pain.alpha);
 		Assert.False(At(Hunt + "/UI/badScreen").activeSelf);
 		Assert.Equal(Vector3.zero, At(Hunt + "/Camera").transform.localPosition);
 
