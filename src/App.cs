@@ -107,6 +107,14 @@ public class App : MonoBehaviour
 			else
 				component.onServerUpdate();
 		}
+		NotificationCenter.DefaultCenter.PostNotification(this, "OnDataReady");
+	}
+
+	/// <summary>The new scene's HUD and machines wait for the player's data, which is ready.</summary>
+	void OnLevelWasLoaded(int level)
+	{
+		if (instance == this)
+			NotificationCenter.DefaultCenter.PostNotification(this, "OnDataReady");
 	}
 
 	void OnApplicationPause(bool pauseStatus)

@@ -241,6 +241,7 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 			Dictionary<string, object> purchasedItems = new Dictionary<string, object>();
 			purchasedItems.Add("Amount", BonusCollect.CalculateBonus(false));
 			App.Tracker.track(Events.BONUS_COLLECTED, purchasedItems, false);
+			App.Tracker.track(Events.PERIODIC_CREDITS, "Amount", App.Player.last_daily_amount);
 					
 			if (FeatureLocker.FeatureExists("CLUBS") && FeatureLocker.IsFeatureUnlocked("CLUBS", 10))
 			{

@@ -1,13 +1,19 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>The player's credits and experience, shown on the score bar; experience past the level's need levels up.</summary>
+/// <summary>The player's credits and experience, shown on the score bar as they are each frame; experience past the level's need levels up.</summary>
 public class PlayerScore : MonoSingleton<PlayerScore>
 {
 	public UILabel creditsLabel;
 	public UILabel levelLabel;
 
 	void Start()
+	{
+		Refresh();
+	}
+
+	/// <summary>The credits may change anywhere (a wheel's multiplied win, an invite's reward), so the bar shows them each frame.</summary>
+	void Update()
 	{
 		Refresh();
 	}
@@ -54,15 +60,20 @@ public class PlayerScore : MonoSingleton<PlayerScore>
 		Refresh();
 	}
 
+	/// <summary>Each level gained posts "OnLevelUp"; once done, "UpdatePlayerStats" shows the new level and its need.</summary>
 	public void CheckForLevelUp()
 	{
+		int level = App.Player.level;
 		while (Economy.xpNeeded > 0 && App.Player.experience >= Economy.xpNeeded)
 		{
 			App.Player.experience -= Economy.xpNeeded;
 			App.Player.level++;
+			NotificationCenter.DefaultCenter.PostNotification(this, "OnLevelUp");
 			if (GameControlUI.Instance != null)
 				GameControlUI.Instance.ShowLevelUpWindow();
 		}
+		if (App.Player.level != level)
+			NotificationCenter.DefaultCenter.PostNotification(this, "UpdatePlayerStats");
 	}
 
 	public void ResetToDefaultLevel()

@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// The game's side of in-app purchases: it asks billing for a product and, when billing answers paid, gives it (a
 /// sale through SalesHandler, a package's credits onto the score bar, with the seasonal and timed sales told of a
-/// purchase from their window), records the purchase on the player and posts "OnPurchaseCompleted".
+/// purchase from their window), records and tracks the purchase on the player and posts "OnPurchaseCompleted".
 /// </summary>
 public static class PurchaseProxy
 {
@@ -19,6 +19,8 @@ public static class PurchaseProxy
 			D.LogClientError("PurchaseProxy: no product to purchase");
 			return;
 		}
+		// The store's purchase window is open: the resume it brings shows no interstitial.
+		AdsWrapper.ShowingIAPWindow = true;
 		Billing.Purchase(id, paid => Complete(id, paid, instructions));
 	}
 
@@ -49,6 +51,9 @@ public static class PurchaseProxy
 			DefaultHandler<SalesHandler>.Instance.ProcessSeasonalPurchase(ref purchase);
 			DefaultHandler<TimedSalesHandler>.Instance.ProcessPurchase(purchase);
 		}
+		decimal credits;
+		purchase.Rewards.TryGetValue(SalesHandler.CREDITS, out credits);
+		App.Tracker.track(Events.PURCHASE_CREDITS, "Amount", credits);
 		App.Player.TotalPurchase += purchase.SalePrice;
 		App.Player.LastPurchasePrice = purchase.SalePrice;
 		App.Player.last_purchase = DateTimeCheat.UtcNow;

@@ -158,6 +158,9 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		if (GameControlUI.Instance != null)
 			GameControlUI.Instance.bettingTipCheck(Economy.getBet(level));
 		betLevelSelection = level;
+		// The spin under way keeps its bet, experience and payout; the next spin takes the new bet.
+		if (spinning)
+			return;
 		machine.spinBetLevel = Economy.getBet(level);
 		machine.currentPlayPrice = machine.PlayPriceForBetLevel(machine.spinBetLevel);
 	}
@@ -211,10 +214,12 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 			if (App.Player.credits < price)
 			{
 				PlayerToggleAutospinButton(false);
+				App.Tracker.track(Events.OUT_OF_CREDITS, "Amount", App.Player.credits);
 				NotificationCenter.DefaultCenter.PostNotification(this, "ShowOutOfCredits");
 				return;
 			}
 			ChangeCredits(-price);
+			App.Tracker.track(LevelManager.CurrentLevel.levelName + " Spin Spend", "Amount", price);
 			if (GameControlUI.Instance != null && Game.currentScene == Game.GameScenes.game)
 			{
 				GameControlUI.Instance.bettingTipSpinTracker(bet);
@@ -307,6 +312,8 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		if (machine.minigameFeatureTriggered)
 			machine.finalCreditPayout += machine.minigameCreditValue;
 		ChangeCredits(machine.finalCreditPayout);
+		if (machine.spinType == SlotMachine.SpinType.NORMAL)
+			App.Tracker.track(LevelManager.CurrentLevel.levelName + " Spin Win", "Amount", machine.finalCreditPayout);
 		Game.DubZilch.last_awarded_amount = machine.finalCreditPayout;
 		if (machine.spinType == SlotMachine.SpinType.NORMAL && PlayerScore.Instance != null)
 			PlayerScore.Instance.AddExp(machine.currentPlayPrice);
