@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 public class CurrencyTrackerTests : GameTest
@@ -56,6 +58,29 @@ public class CurrencyTrackerTests : GameTest
 		Assert.Equal(1L, Entry(weighted, "Slots Weighted Spin RTP")["weight"]);
 		Assert.Equal(100L, Entry(weighted, "Average Bonus Collect")["amount"]);
 		Assert.Equal(1L, Entry(weighted, "Plays From Bonus to OOC")["amount"]);
+		Assert.Empty(Totals());
+	}
+
+	[Fact]
+	public void SpinsTheLoginBonusAndRunningOutAreTrackedAndSyncedWithTheirReturns()
+	{
+		StartGame();
+		Engine.Tap(At("Lobby/BonusButton"));
+		Engine.Frame();
+		Host.Execute("send Monolith/popupManager/LoginBonusPopup CollectBonus");
+		Host.Execute("load Game_Casino");
+		Engine.Run(10f);
+		App.Player.credits = 10;
+		Host.Execute("click UI/Spin");
+		Assert.Equal(new[] { "Periodic Credits", "Casino Spin Spend", "Casino Spin Win", "Out Of Credits" }, Totals().Keys);
+		Assert.Equal("20", Totals()["Casino Spin Spend"].ToString());
+
+		App.Player.credits = 100;
+		Set(typeof(App).GetField("currencyTracker", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<App>()), "lastUpdate", DateTime.UtcNow.AddMinutes(-4));
+		Host.Execute("click UI/Spin");
+		Dictionary<string, object> sent = GameServer.Received.FindLast(r => r.Key == "/api/events").Value;
+		Assert.Equal(40L, ((Dictionary<string, object>)sent["data"])["Casino Spin Spend"]);
+		Assert.Equal(new[] { "Average Bonus Collect", "Casino Weighted Spin RTP", "Plays From Bonus to OOC" }, ((Dictionary<string, object>)sent["weighted_data"]).Keys);
 		Assert.Empty(Totals());
 	}
 }

@@ -135,6 +135,7 @@ public class MachineTests : MachineTest
 		// The wheel multiplies the win; the difference comes on top of the payout.
 		Assert.Equal(credits - 20 + payout * MultiplierWheelManager.LastMultiplierValue, App.Player.credits);
 		Assert.Equal((payout * MultiplierWheelManager.LastMultiplierValue).ToString("n0"), Label("UI/LastWin"));
+		Assert.Equal(App.Player.credits.ToString("n0"), Label("Monolith/playerScore/creditsLabel"));
 
 		Engine.Run(5f);
 		Machine.reelStrips = LevelManager.getLevelDefinition("Dragon").reelStrips;
@@ -201,6 +202,23 @@ public class MachineTests : MachineTest
 	}
 
 	[Fact]
+	public void ABetChangedDuringASpinIsTakenByTheNextSpin()
+	{
+		Play("Dragon");
+		decimal credits = App.Player.credits, experience = App.Player.experience;
+		Host.Execute("click UI/Spin");
+		Land(MiddleRow("ten"));
+		decimal payout = Machine.finalCreditPayout;
+		Host.Execute("click UI/DoubleBet");
+		SpinOut();
+		Assert.Equal(20, Machine.currentPlayPrice);
+		Assert.Equal(experience + 20, App.Player.experience);
+		Assert.Equal(credits - 20 + payout, App.Player.credits);
+		Host.Execute("click UI/Spin");
+		Assert.Equal(credits - 60 + payout, App.Player.credits);
+	}
+
+	[Fact]
 	public void LowCreditsAboveLevelSevenShowThePromptThenStayQuietForTenSpins()
 	{
 		Play("Dragon", 8);
@@ -238,12 +256,15 @@ public class MachineTests : MachineTest
 	{
 		Play("Dragon");
 		Assert.True(App.Player.experience > 0);
+		Assert.Equal(new[] { "1", "100" }, new[] { Label("UI/levelLabel"), Label("UI/nextLevelLabel") });
 		for (int spin = 0; spin < 10; spin++)
 		{
 			Host.Execute("click UI/Spin");
 			SpinOut();
 		}
 		Assert.Equal(2, App.Player.level);
+		Assert.Equal(new[] { "2", "150" }, new[] { Label("UI/levelLabel"), Label("UI/nextLevelLabel") });
+		Assert.Equal(1, ChallengeTracker.Instance.Count("LevelUp"));
 		Assert.True(ConnectionlessPopupManager.GetWindow<LevelupPopup>().gameObject.activeInHierarchy || At("UI/Tutorials/MaxBetTip").activeSelf);
 		Assert.True(GameControlUI.bettingTipShownThisSession);
 	}

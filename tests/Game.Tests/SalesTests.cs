@@ -106,6 +106,7 @@ public class SalesTests : SalesTest
 		Assert.Equal(6.99f, purchase.SalePrice);
 		Assert.Equal("SpecialDeliverySale", purchase.LTOModifier);
 		Assert.Equal(280000, purchase.Rewards[SalesHandler.CREDITS]);
+		Assert.Equal("280000", ((IDictionary<string, object>)new DataStoring().LoadData("CurrencyTracker"))[Events.PURCHASE_CREDITS].ToString());
 		Assert.NotSame(sale, Sales.GetCurrentSale());
 	}
 

@@ -112,6 +112,8 @@ public class SocialTests : SalesTest
 		decimal credits = App.Player.credits;
 		Host.Execute("send SocialReceipt inviteResult {\"sms\":2,\"email\":1}");
 		Assert.Equal(credits + 30, App.Player.credits);
+		Engine.Frame();
+		Assert.Equal(App.Player.credits.ToString("n0"), At("Monolith/playerScore/creditsLabel").GetComponent<UILabel>().text);
 		Assert.Equal("Friendship Confirmed!", ConnectionlessPopupManager.GetWindow<ItemsGrantedWindow>().titleLabel.text);
 		Assert.Equal(new[] { "Inviter SMS Sent 2", "Inviter Email Sent 1", "Inviter Receive Reward 30" }, recorder.events);
 		Assert.Equal(FacebookPlugin.TASK_INVITE, FacebookPlugin.LastCompletedTask);

@@ -19,6 +19,9 @@ public class StoreTests : SalesTest
 		Engine.Tap(button);
 		Assert.Equal(new[] { "credits_499" }, Billing.Requests);
 		Assert.Equal(5000, App.Player.credits);
+		// The store's purchase window was open: the resume it brings shows no interstitial.
+		Host.Execute("send App OnApplicationPause false");
+		Assert.Single(ChartboostPlugin.Interstitials);
 	}
 
 	[Fact]
