@@ -27,6 +27,7 @@ public static class Host
 	{
 		quit = false;
 		Engine.Reset();
+		Scenes.Windows();
 		PlayerPrefs.FilePath = prefsFile;
 		Engine.SceneBuilder = Scenes.Build;
 		Engine.LoadLevel("MainMenu", false);

@@ -29,6 +29,14 @@ public static class Scenes
 		return true;
 	}
 
+	/// <summary>The window prefabs that the popup manager loads from prefabs/MonolithWindows, as the engine makes them, laid out: the result sale's buy button dispatches its purchase event.</summary>
+	public static void Windows()
+	{
+		GameObject sale = Resources.Load<GameObject>("prefabs/MonolithWindows/TournamentResultSale");
+		OnClickDispatchEvent buy = sale.transform.Find("buttonPackage").gameObject.AddComponent<OnClickDispatchEvent>();
+		typeof(OnClickDispatchEvent).GetField("eventName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(buy, "OnPurchaseTournamentSale");
+	}
+
 	static void MainMenu(SceneBuilder scene)
 	{
 		scene.Add<App>(AppComponent.GAME_OBJECT_NAME);

@@ -273,7 +273,7 @@ public class TournamentTests : MachineTest
 		Assert.Equal("3,250,000", Label(sale, "creditsAmountLabel"));
 
 		decimal credits = App.Player.credits;
-		EventExtension.DispatchEvent(sale.transform.Find("buttonPackage").gameObject, "OnPurchaseTournamentSale");
+		Host.Execute("click Monolith/popupManager/TournamentResultSale/buttonPackage");
 		Assert.Single(Billing.Requests);
 		Assert.Equal(credits, App.Player.credits);
 		Assert.True(sale.gameObject.activeSelf);
