@@ -29,12 +29,17 @@ public static class Scenes
 		return true;
 	}
 
-	/// <summary>The window prefabs that the popup manager loads from prefabs/MonolithWindows, as the engine makes them, laid out: the result sale's buy button dispatches its purchase event.</summary>
+	/// <summary>
+	/// The window prefabs that the popup manager loads from prefabs/MonolithWindows, as the engine makes them, laid out: the result
+	/// sale's buy button dispatches its purchase event; the tournament's end windows, the sale and the results, go when another scene loads.
+	/// </summary>
 	public static void Windows()
 	{
 		GameObject sale = Resources.Load<GameObject>("prefabs/MonolithWindows/TournamentResultSale");
 		OnClickDispatchEvent buy = sale.transform.Find("buttonPackage").gameObject.AddComponent<OnClickDispatchEvent>();
 		typeof(OnClickDispatchEvent).GetField("eventName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(buy, "OnPurchaseTournamentSale");
+		sale.AddComponent<DestroyOnLevelWasLoaded>();
+		Resources.Load<GameObject>("prefabs/MonolithWindows/TournamentResultsPopUp").AddComponent<DestroyOnLevelWasLoaded>();
 	}
 
 	static void MainMenu(SceneBuilder scene)
@@ -103,7 +108,12 @@ public static class Scenes
 		lobby.claimAmount = scene.Add<UILabel>("TournamentLobby/Claim/Count");
 		GlobalTournamentResults results = scene.Add<GlobalTournamentResults>("TournamentLobby/Results");
 		results.tournamentPrefab = scene.Add<TournamentClaimPanel>("Prefabs/ClaimPanel");
+		UIButtonMessage collect = scene.Add("Prefabs/ClaimPanel/collectButton", typeof(BoxCollider), typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
+		collect.target = results.tournamentPrefab.gameObject;
+		collect.functionName = "OnCollectButtonClick";
+		results.tournamentPrefab.collectButton = collect.collider;
 		scene.Hide("TournamentLobby/Results");
+		UIEventListener.Get(scene.Add("TournamentLobby/Results/Close")).onClick = go => NGUITools.SetActive(results.gameObject, false);
 		UIEventListener.Get(scene.Add("TournamentLobby/Claim")).onClick = go => NGUITools.SetActive(results.gameObject, true);
 	}
 

@@ -69,5 +69,6 @@ public class TournamentLeavePopUp : MonoBehaviour
 	{
 		// Leaving here is final; the popup is only opened when the player holds a paying place.
 		UIBYOCTournamentHandler.Instance.LeaveTournament();
+		CloseWindow();
 	}
 }

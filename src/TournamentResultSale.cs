@@ -84,8 +84,9 @@ public class TournamentResultSale : MonoBehaviour
 	{
 		isPurchasing = false;
 		// The tournament is collected only if OnEnable got as far as choosing a package, so a
-		// window closed early does not clear it.
-		if(currentPackage != null)
+		// window closed early does not clear it; a window that goes with its machine's scene
+		// leaves it to claim in the lobby.
+		if(currentPackage != null && UIBYOCTournamentHandler.Instance != null)
 		{
 			UIBYOCTournamentHandler.Instance.clearAndCollect();
 		}

@@ -7,6 +7,7 @@ using Xunit;
 public class TournamentTests : MachineTest
 {
 	const string Hud = "BYOCTournament/HUD/Main";
+	const string Windows = "Monolith/popupManager/";
 
 	static BYOCTournamentManager Manager
 	{
@@ -118,15 +119,17 @@ public class TournamentTests : MachineTest
 	}
 
 	[Fact]
-	public void TheClaimBadgeCountsTheFinishedTournamentsAndCollectPaysClearsSavesAndRemovesThePanel()
+	public void AResultsWindowLeftOpenGoesWithItsMachineAndTheLobbysBadgeCountsTheTournamentWhoseCollectTapPaysOnce()
 	{
 		BYOCTournament cup = Start("Weekend Cup", 12500, 50, "Dragon");
+		Play("Dragon");
 		Standings(cup, 500, 1000);
-		cup.lastMachinePlayed = "Dragon";
 		End(cup);
 		Engine.Run(2f);
+		Assert.True(Window<TournamentResultsPopUp>().gameObject.activeSelf);
 		Host.Execute("load MainMenu");
 		Engine.Run(1.1f);
+		Assert.Null(Engine.FindPath(Windows + "TournamentResultsPopUp", true));
 		Assert.Equal("1", Label("TournamentLobby/Claim/Count"));
 
 		Host.Execute("click TournamentLobby/Claim");
@@ -135,12 +138,15 @@ public class TournamentTests : MachineTest
 		Assert.Equal("2nd Place", panel.placeLabel.text);
 		Assert.Equal("2,500", panel.prizeAmountLabel.text);
 		decimal credits = App.Player.credits;
-		Engine.Send(panel, "OnCollectButtonClick", null, false);
+		Host.Execute("click TournamentLobby/Results/grid/ClaimPanel(Clone)/collectButton");
+		Host.Execute("click TournamentLobby/Results/grid/ClaimPanel(Clone)/collectButton");
 		Engine.Frame();
 		Assert.Equal(credits + 2500, App.Player.credits);
 		Assert.Equal(credits + 2500, global::Player.Load(0).credits);
 		Assert.Empty(Manager.getFinishedTourneys());
 		Assert.False(panel);
+		Host.Execute("click TournamentLobby/Results/Close");
+		Assert.False(At("TournamentLobby/Results").activeSelf);
 	}
 
 	[Fact]
@@ -243,10 +249,13 @@ public class TournamentTests : MachineTest
 		Assert.Equal("th", Label(leave, "placeOrdinalLabel/ordinalLabel"));
 		Assert.Equal("4 - 5", Label(leave, "rangePlaceLabel"));
 		Assert.Equal("5,000", Label(leave, "prizeAmountLabel"));
+		TestWindow next = ConnectionlessPopupManager.EnableWindow<TestWindow>();
 
 		Engine.Tap(leave.transform.Find("leaveButton").gameObject);
 		Engine.Run(1.1f);
 		Assert.True(cup.abandoned);
+		Assert.False(leave.gameObject.activeSelf);
+		Assert.True(next.gameObject.activeSelf);
 		Assert.Equal(0, cup.getPlayerPayout());
 		Assert.False(At(Hud).activeInHierarchy);
 
@@ -273,7 +282,7 @@ public class TournamentTests : MachineTest
 		Assert.Equal("3,250,000", Label(sale, "creditsAmountLabel"));
 
 		decimal credits = App.Player.credits;
-		Host.Execute("click Monolith/popupManager/TournamentResultSale/buttonPackage");
+		Host.Execute("click " + Windows + "TournamentResultSale/buttonPackage");
 		Assert.Single(Billing.Requests);
 		Assert.Equal(credits, App.Player.credits);
 		Assert.True(sale.gameObject.activeSelf);
@@ -281,6 +290,22 @@ public class TournamentTests : MachineTest
 		Engine.Send(sale, "CloseWindow", null, false);
 		Assert.DoesNotContain(cup, Manager.getTournamentList().Concat(Manager.getFinishedTourneys()));
 		Assert.Equal(credits, App.Player.credits);
+	}
+
+	[Fact]
+	public void GoingBackToTheLobbyWithTheResultSaleOpenLeavesTheTournamentToClaim()
+	{
+		BYOCTournament cup = Start("Cup", 100000, 100, "Dragon");
+		Play("Dragon");
+		Standings(cup, 1, Enumerable.Repeat(2m, 59).ToArray());
+		End(cup);
+		Engine.Run(2f);
+		Assert.True(Window<TournamentResultSale>().gameObject.activeSelf);
+		Host.Execute("load MainMenu");
+		Engine.Run(1.1f);
+		Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
+		Assert.Null(Engine.FindPath(Windows + "TournamentResultSale", true));
+		Assert.Equal("1", Label("TournamentLobby/Claim/Count"));
 	}
 
 	[Fact]
