@@ -721,6 +721,7 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 		else if(slotsEngine.machine.spinType != SlotMachine.SpinType.FREESPIN && slotsEngine.machine.NextToken() != SlotMachine.SpinType.FREESPIN) {
 			ShowSpinControls(); // show preceeds the play minigame event when the stairway to heaven trigger won during the (i think) first spin we send to the server in game
 		}
+		ShowTopBar();
 		ResumeMainGame();
 
 		// Bonus spin mode has to be restored here, because the minigame interrupted it.
@@ -752,7 +753,7 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 		{
 			Game.playing_miniGame = true;
 			
-			HideSpinControls();
+			HideAllControls();
 			NotificationCenter.DefaultCenter.PostNotification( this, "ReachDestination" );
 			
 			// Pending calls are cancelled first so no earlier schedule is left to fire alongside

@@ -115,6 +115,7 @@ public class MiniGameTests : MachineTest
 		Engine.Run(1.1f);
 		Assert.False(At("Reels/ReelsManager/symbolsPanel").activeSelf);
 		Assert.False(controls.activeSelf);
+		Assert.False(At("UI/TopBar").activeSelf);
 
 		for (int button = 0; button < 12; button++)
 			Pick("Button" + button, HuntQuarter);
@@ -132,6 +133,7 @@ public class MiniGameTests : MachineTest
 		Assert.False(ConnectionlessPopupManager.GetWindow<WaitForMiniGameComplete>().gameObject.activeSelf);
 		Assert.True(At("Reels/ReelsManager/symbolsPanel").activeSelf);
 		Assert.True(controls.activeSelf);
+		Assert.True(At("UI/TopBar").activeSelf);
 	}
 
 	[Fact]
