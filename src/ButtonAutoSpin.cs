@@ -8,6 +8,12 @@ public class ButtonAutoSpin : MonoSingleton<ButtonAutoSpin>
 		get { return MonoSingletonSelfGenerating<SlotsEngine>.Instance.HasState(SlotsEngine.State.AUTOSPIN); }
 	}
 
+	/// <summary>The button is found while the spin controls are hidden too, as the reels read whether autospin is on.</summary>
+	void Awake()
+	{
+		_Instance = this;
+	}
+
 	void OnClick()
 	{
 		if (autoSpinActive)
