@@ -169,9 +169,9 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 	/// <summary>A bet button's choice, which the non-buyers' ad score counts as a raise or a cut.</summary>
 	void ChangeBet(int level)
 	{
-		decimal bet = Economy.getBet(level);
-		if (bet != machine.spinBetLevel)
-			AdsNonBuyerScore.Instance.Call(bet > machine.spinBetLevel ? AdsNonBuyerScore.Actions.Increasing_Bet : AdsNonBuyerScore.Actions.Decreasing_Bet);
+		decimal bet = Economy.getBet(level), selected = Economy.getBet(betLevelSelection);
+		if (bet != selected)
+			AdsNonBuyerScore.Instance.Call(bet > selected ? AdsNonBuyerScore.Actions.Increasing_Bet : AdsNonBuyerScore.Actions.Decreasing_Bet);
 		SelectBet(level);
 	}
 

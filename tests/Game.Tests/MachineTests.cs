@@ -351,14 +351,14 @@ public class MachineTests : MachineTest
 	{
 		Play("Dragon");
 		Assert.True(App.Player.experience > 0);
-		Assert.Equal(new[] { "1", "100" }, new[] { Label("UI/levelLabel"), Label("UI/nextLevelLabel") });
+		Assert.Equal(new[] { "1", "100" }, new[] { Label("UI/TopBar/levelLabel"), Label("UI/TopBar/nextLevelLabel") });
 		for (int spin = 0; spin < 10; spin++)
 		{
 			Host.Execute("click UI/Spin");
 			SpinOut();
 		}
 		Assert.Equal(2, App.Player.level);
-		Assert.Equal(new[] { "2", "150" }, new[] { Label("UI/levelLabel"), Label("UI/nextLevelLabel") });
+		Assert.Equal(new[] { "2", "150" }, new[] { Label("UI/TopBar/levelLabel"), Label("UI/TopBar/nextLevelLabel") });
 		Assert.Equal(1, ChallengeTracker.Instance.Count("LevelUp"));
 		Assert.True(ConnectionlessPopupManager.GetWindow<LevelupPopup>().gameObject.activeInHierarchy || At("UI/Tutorials/MaxBetTip").activeSelf);
 		Assert.True(GameControlUI.bettingTipShownThisSession);
