@@ -174,7 +174,7 @@ public static class Scenes
 		scene.Add<CurrencyStatView>("HUD/Credits").gameObject.tag = "PlayerCreditsStatView";
 	}
 
-	/// <summary>A machine's scene, Game_levelName: the machine is the current level.</summary>
+	/// <summary>A machine's scene, Game_levelName: the machine is the current level. Its windows in the popup manager without a close of their own close on a tap.</summary>
 	static void Machine(SceneBuilder scene, string levelName)
 	{
 		scene.Add<LevelManager>("LevelManager").SetCurrentLevel(levelName, true);
@@ -192,6 +192,8 @@ public static class Scenes
 		if (LevelManager.CurrentLevel.isGameEvent)
 			Events(scene);
 		TournamentHUD(scene);
+		foreach (Component window in new Component[] { ConnectionlessPopupManager.GetWindow<FiveOfAKind>(), ConnectionlessPopupManager.GetWindow<OutOfCreditsMessage>() })
+			UIEventListener.Get(window.gameObject).onClick = go => NGUITools.SetActive(go, false);
 	}
 
 	/// <summary>The displays of the machine's special spins, by its type.</summary>
@@ -547,6 +549,7 @@ public static class Scenes
 		scene.Add<FreeSpinUI>("UI/FreeSpins");
 		scene.Add<UITutorialManager>("UI/Tutorials").maxBetTutorial = scene.Add("UI/Tutorials/MaxBetTip");
 		scene.Hide("UI/Tutorials/MaxBetTip");
+		UIEventListener.Get(scene.Add("UI/Tutorials/MaxBetTip")).onClick = go => go.SetActive(false);
 	}
 
 	/// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>The window that tells what the player was given: its title and the credits.</summary>
+/// <summary>The window that tells what the player was given: its title and the credits; a tap closes it.</summary>
 public class ItemsGrantedWindow : MonoBehaviour
 {
 	public UILabel titleLabel;
@@ -12,5 +12,10 @@ public class ItemsGrantedWindow : MonoBehaviour
 		ItemsGrantedWindow window = ConnectionlessPopupManager.EnableWindow<ItemsGrantedWindow>(priority);
 		window.titleLabel.text = title;
 		window.creditsLabel.text = credits.ToString(Game.numberFormatInt);
+	}
+
+	void OnClick()
+	{
+		NGUITools.SetActive(gameObject, false);
 	}
 }

@@ -10,11 +10,17 @@ public class OtherWindowsManager : MonoSingleton<OtherWindowsManager>
 
 	public void ShowWindow(GameObject window, int priority)
 	{
-		if ((window == current && current.activeSelf) || queue.Exists(w => w.Key == window))
+		if ((window == current && current.activeSelf) || IsQueued(window))
 			return;
 		int at = queue.FindIndex(w => w.Value > priority);
 		queue.Insert(at < 0 ? queue.Count : at, new KeyValuePair<GameObject, int>(window, priority));
 		ShowNext();
+	}
+
+	/// <summary>The window waits in the queue for the one shown to close.</summary>
+	public bool IsQueued(GameObject window)
+	{
+		return queue.Exists(w => w.Key == window);
 	}
 
 	public void ClearQueueAndDisableCurrentWindow()

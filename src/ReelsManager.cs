@@ -688,13 +688,13 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 			MonoSingleton<ReelWinCycler>.Instance.AddWinProperty( mgCoords, Color.white, false, string.Empty );
 		}
 		// The minigame runs before the free-spin highlights and waits until Game.playing_miniGame
-		// turns false.
+		// turns false, and before that while its window waits for another window to close.
 		if (slotsEngine.machine.minigameFeatureTriggered)
 		{
 			MonoSingleton<GameControlUI>.Instance.PlayMiniGame( 0, false ); // hit count is unimportant since server already sent decision
 			yield return null;
 			if ( debugLog ) D.Log( "wait for mini game to finish" );
-			while( Game.playing_miniGame )
+			while( Game.playing_miniGame || OtherWindowsManager.Instance.IsQueued( ConnectionlessPopupManager.GetWindow<WaitForMiniGameComplete>().gameObject ) )
 			{
 				yield return null;
 			}
@@ -1008,8 +1008,8 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 			WinPost();
 		}
 		
-		// turn off free spin if it's been used up.
-		if (slotsEngine.machine.spinType == SlotMachine.SpinType.FREESPIN && slotsEngine.machine.NextToken() != SlotMachine.SpinType.FREESPIN && slotsEngine.machine.NextToken() != SlotMachine.SpinType.RESPIN )
+		// turn off free spin if it's been used up, also by a respin streak that the last free spin started.
+		if ((slotsEngine.machine.spinType == SlotMachine.SpinType.FREESPIN || (slotsEngine.machine.spinType == SlotMachine.SpinType.RESPIN && MonoSingleton<FreeSpinUI>.Instance.freeSpinDisplay.activeSelf)) && slotsEngine.machine.NextToken() != SlotMachine.SpinType.FREESPIN && slotsEngine.machine.NextToken() != SlotMachine.SpinType.RESPIN )
 		{
 			MonoSingleton<FreeSpinUI>.Instance.EndFreeSpin();
 			spinStyle = LevelManager.CurrentLevel.spinStyle;

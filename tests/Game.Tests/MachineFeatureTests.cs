@@ -368,6 +368,29 @@ public class MachineFeatureTests : MachineTest
 	}
 
 	[Fact]
+	public void CasinoFreeSpinsCloseTheirWindowWhenARespinStreakOutlastsThem()
+	{
+		Play("Casino");
+		Strips(Quiet.Select(strip => S(SlotMachine.SYMBOL_FREESPIN)).ToArray());
+		Host.Execute("click UI/Spin");
+		SpinOut();
+		GameObject window = FreeSpinUI.Instance.freeSpinWindow;
+		Assert.True(window.activeSelf);
+		Machine.RemoveTokens(SlotMachine.SpinType.RESPIN);
+		Machine.RemoveTokens(SlotMachine.SpinType.FREESPIN);
+		Machine.AddTokens(SlotMachine.SpinType.FREESPIN, 1);
+		Strips(S("ten"), S("ten", "jack", "queen"), S("ten"), S("king"), S("ace"));
+		Host.Execute("click UI/Spin");
+		Assert.Equal(SlotMachine.SpinType.RESPIN, Machine.NextToken());
+		SpinOut();
+		Assert.True(window.activeSelf);
+		Strips(Quiet);
+		AwaitSpin();
+		SpinOut();
+		Assert.False(window.activeSelf);
+	}
+
+	[Fact]
 	public void MysteryStacksSymbolsFlipToTheSymbolTheMachineDrew()
 	{
 		Play("Mystery");

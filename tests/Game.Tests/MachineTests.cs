@@ -146,6 +146,24 @@ public class MachineTests : MachineTest
 	}
 
 	[Fact]
+	public void TheFiveOfAKindTheBettingTipAndTheOutOfCreditsMessageEachCloseOnATapAndTheNextWindowShows()
+	{
+		Play("Dragon", 6);
+		Host.Execute("click UI/Spin");
+		Land(MiddleRow("ten"));
+		SpinOut();
+		UITutorialManager.Instance.QueWindow(UITutorialManager.E_TYPE.MAXBET);
+		App.Player.credits = 5;
+		Host.Execute("click UI/Spin");
+		foreach (string window in new[] { "Monolith/popupManager/FiveOfAKind", "UI/Tutorials/MaxBetTip", "Monolith/popupManager/OutOfCreditsMessage" })
+		{
+			Assert.Equal("clicked " + window, Host.Execute("click " + window));
+			Engine.Frame();
+		}
+		Assert.Null(Engine.FindPath("Monolith/popupManager/OutOfCreditsMessage", true));
+	}
+
+	[Fact]
 	public void FreeSpinsAreHighlightedGrantedAndCountedDownWithoutCost()
 	{
 		Play("Dragon");

@@ -130,6 +130,28 @@ public class MiniGameTests : MachineTest
 	}
 
 	[Fact]
+	public void AMiniGameTriggeredWhileAWindowIsUpOpensOnceItClosesAndPaysWithTheSpin()
+	{
+		Open("Werewolf");
+		UITutorialManager.Instance.QueWindow(UITutorialManager.E_TYPE.MAXBET);
+		Machine.reelStrips = Machine.reelStrips.Select(strip => new[] { SlotMachine.SYMBOL_MINIGAME }).ToArray();
+		decimal credits = App.Player.credits;
+		Host.Execute("click UI/Spin");
+		decimal price = Machine.currentPlayPrice;
+		Engine.Run(5f);
+		Assert.False(Shown(Hunt));
+		Host.Execute("click UI/Tutorials/MaxBetTip");
+		for (int i = 0; i < 1000 && !Shown(Hunt); i++)
+			Engine.Frame();
+		Engine.Run(1.1f);
+		for (int button = 0; button < 12; button++)
+			Pick("Button" + button, HuntQuarter);
+		Host.Execute("click " + Hunt + "/Windows/Win/Collect");
+		Engine.Run(3f);
+		Assert.Equal(credits - price + 12 * 0.25m * price, App.Player.credits);
+	}
+
+	[Fact]
 	public void CatchTapsRevealAnEmptyCellAValueOrTheRabbitAndAfterEightMovesTheTotalIsPaid()
 	{
 		Play("Chicken");

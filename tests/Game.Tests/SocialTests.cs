@@ -121,5 +121,9 @@ public class SocialTests : SalesTest
 		Host.Execute("send SocialReceipt inviteResult {\"no_contacts\":true}");
 		Assert.Equal(credits + 30, App.Player.credits);
 		Assert.Equal("No Contacts Found!", ConnectionlessPopupManager.GetWindow<UpdateAppPrompt>().messageLabel.text);
+		// The reward window closes on a tap; the prompt queued behind it shows.
+		Assert.Equal("clicked Monolith/popupManager/ItemsGrantedWindow", Host.Execute("click Monolith/popupManager/ItemsGrantedWindow"));
+		Engine.Frame();
+		Assert.True(ConnectionlessPopupManager.GetWindow<UpdateAppPrompt>().gameObject.activeSelf);
 	}
 }
