@@ -28,6 +28,7 @@ public static class Host
 		quit = false;
 		Engine.Reset();
 		Scenes.Windows();
+		Scenes.Popups();
 		PlayerPrefs.FilePath = prefsFile;
 		Engine.SceneBuilder = Scenes.Build;
 		Engine.LoadLevel("MainMenu", false);
