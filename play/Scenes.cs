@@ -42,37 +42,6 @@ public static class Scenes
 		Resources.Load<GameObject>("prefabs/MonolithWindows/TournamentResultsPopUp").AddComponent<DestroyOnLevelWasLoaded>();
 	}
 
-	/// <summary>
-	/// The popups' prefabs, laid out as Windows() lays out its own: the buttons of the login bonus, the daily goals' banner and
-	/// window and the event victory popup send their handlers' messages; the settings window goes when another scene loads.
-	/// </summary>
-	public static void Popups()
-	{
-		const string folder = "prefabs/MonolithWindows/";
-		LoginBonusPopup login = Resources.Load<LoginBonusPopup>(folder + "LoginBonusPopup");
-		Message(login.collectButton, login, "CollectBonus");
-		Message(login.continueButton, login, "CollectBonus");
-		DailyGoalsBannerPopup banner = Resources.Load<DailyGoalsBannerPopup>(folder + "DailyGoalsBannerPopup");
-		Message(banner.gameObject, banner, "ToastClick");
-		Message(banner.transform.Find("button").gameObject, banner, "DailyGoalButtonOnClick");
-		DailyGoalsWindow goals = Resources.Load<DailyGoalsWindow>(folder + "DailyGoalsWindow");
-		Message(goals.collectButton.gameObject, goals, "collectReward");
-		EventsVictoryPopup victory = Resources.Load<EventsVictoryPopup>(folder + "EventsVictoryPopup");
-		Message(victory.transform.Find("casinoRoyaleButtonCollider").gameObject, victory, "ProceedToNextMode");
-		Message(victory.transform.Find("dollaBillzButtonCollider").gameObject, victory, "ProceedToNextMode");
-		Resources.Load<GameObject>(folder + "SettingsWindow_MULTI_SLOTS").AddComponent<DestroyOnLevelWasLoaded>();
-	}
-
-	/// <summary>A tap on the button (which a collider makes one) sends the function's message to the target's object.</summary>
-	static void Message(GameObject button, Component target, string functionName)
-	{
-		if (button.GetComponent<Collider>() == null)
-			button.AddComponent<BoxCollider>();
-		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-		message.target = target.gameObject;
-		message.functionName = functionName;
-	}
-
 	static void MainMenu(SceneBuilder scene)
 	{
 		scene.Add<App>(AppComponent.GAME_OBJECT_NAME);
@@ -119,6 +88,35 @@ public static class Scenes
 		scene.Add<UIInviteFriendsSocialViralButtonDIYURL>("InvitePopup/InviteFriends");
 		scene.Hide("InvitePopup");
 		scene.Add<SocialReceipt>("SocialReceipt");
+	}
+
+	/// <summary>
+	/// The popups' prefabs, laid out as Windows() lays out its own: the buttons of the login bonus, the daily goals' banner and
+	/// window and the event victory popup send their handlers' messages; the settings window goes when another scene loads.
+	/// </summary>
+	public static void Popups()
+	{
+		const string folder = "prefabs/MonolithWindows/";
+		LoginBonusPopup login = Resources.Load<LoginBonusPopup>(folder + "LoginBonusPopup");
+		Message(login.collectButton, login, "CollectBonus");
+		Message(login.continueButton, login, "CollectBonus");
+		DailyGoalsBannerPopup banner = Resources.Load<DailyGoalsBannerPopup>(folder + "DailyGoalsBannerPopup");
+		Message(banner.gameObject, banner, "ToastClick");
+		Message(banner.transform.Find("button").gameObject, banner, "DailyGoalButtonOnClick");
+		DailyGoalsWindow goals = Resources.Load<DailyGoalsWindow>(folder + "DailyGoalsWindow");
+		Message(goals.collectButton.gameObject, goals, "collectReward");
+		EventsVictoryPopup victory = Resources.Load<EventsVictoryPopup>(folder + "EventsVictoryPopup");
+		Message(victory.transform.Find("casinoRoyaleButtonCollider").gameObject, victory, "ProceedToNextMode");
+		Message(victory.transform.Find("dollaBillzButtonCollider").gameObject, victory, "ProceedToNextMode");
+		Resources.Load<GameObject>(folder + "SettingsWindow_MULTI_SLOTS").AddComponent<DestroyOnLevelWasLoaded>();
+	}
+
+	/// <summary>A tap on the button sends the function's message to the target's object.</summary>
+	static void Message(GameObject button, Component target, string functionName)
+	{
+		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+		message.target = target.gameObject;
+		message.functionName = functionName;
 	}
 
 	/// <summary>The tournaments' lobby: a card per running tournament, and the claim badge that opens the results to claim.</summary>

@@ -67,7 +67,7 @@ public class CurrencyTrackerTests : GameTest
 		StartGame();
 		Engine.Tap(At("Lobby/BonusButton"));
 		Engine.Frame();
-		Host.Execute("send Monolith/popupManager/LoginBonusPopup CollectBonus");
+		Host.Execute("click Monolith/popupManager/LoginBonusPopup/collectButton");
 		Host.Execute("load Game_Casino");
 		Engine.Run(10f);
 		App.Player.credits = 10;

@@ -60,11 +60,11 @@ public abstract class DailyGoalsTest : GameTest
 		}
 	}
 
-	/// <summary>Opens the login bonus popup from the lobby's button and collects.</summary>
+	/// <summary>Opens the login bonus popup from the lobby's button and taps collect.</summary>
 	protected static void CollectLoginBonus()
 	{
 		Engine.Tap(At("Lobby/BonusButton"));
 		Engine.Frame();
-		Host.Execute("send " + Windows + "LoginBonusPopup CollectBonus");
+		Host.Execute("click " + Windows + "LoginBonusPopup/collectButton");
 	}
 }

@@ -68,11 +68,11 @@ public class DailyGoalsTests : DailyGoalsTest
 		Assert.True(At(Banner + "/button").activeSelf);
 		Assert.Equal("Royal Casino", Label(Banner + "/button/label"));
 
-		Host.Execute("send " + Banner + " ToastClick");
+		Host.Execute("click " + Banner);
 		Engine.Frame();
 		Assert.False(At(Banner).activeSelf);
 		Assert.True(At(Windows + "DailyGoalsWindow").activeSelf);
-		Host.Execute("send " + Windows + "DailyGoalsWindow collectReward");
+		Host.Execute("click " + Windows + "DailyGoalsWindow/collectButton");
 
 		CollectLoginBonus();
 		Spin(25);
@@ -128,7 +128,7 @@ public class DailyGoalsTests : DailyGoalsTest
 		Assert.Equal("12,000", Label(window + "/collectButtonLabelAmount"));
 		Assert.Equal("continue", Label(window + "/collectButtonLabel"));
 		Assert.Matches(@"^([0-9]|1[0-9]|2[0-3]):[0-5]\d:[0-5]\d$", Label(window + "/timerLabel"));
-		Host.Execute("send " + window + " collectReward");
+		Host.Execute("click " + window + "/collectButton");
 		Engine.Frame();
 		Assert.False(At(window).activeSelf);
 
@@ -138,7 +138,7 @@ public class DailyGoalsTests : DailyGoalsTest
 		Engine.Frame();
 		Assert.Equal("collect", Label(window + "/collectButtonLabel"));
 		decimal credits = App.Player.credits;
-		Host.Execute("send " + window + " collectReward");
+		Host.Execute("click " + window + "/collectButton");
 		Assert.Equal(credits + 12000, App.Player.credits);
 		Assert.Equal("collected", Label(window + "/collectButtonLabel"));
 		Assert.False(At(window + "/collectButton").GetComponent<UIButton>().isEnabled);
@@ -148,8 +148,12 @@ public class DailyGoalsTests : DailyGoalsTest
 		Engine.Tap(At("Lobby/DailyGoalsButton"));
 		Engine.Frame();
 		Assert.Equal("collected", Label(window + "/collectButtonLabel"));
-		Host.Execute("send " + window + " collectReward");
+		Engine.Tap(At("Lobby/BonusButton"));
+		Host.Execute("click " + window + "/collectButton");
+		Engine.Frame();
 		Assert.Equal(credits + 12000, App.Player.credits);
+		Assert.False(At(window).activeSelf);
+		Assert.True(At(Windows + "LoginBonusPopup").activeSelf);
 	}
 
 	[Fact]
@@ -176,12 +180,14 @@ public class DailyGoalsTests : DailyGoalsTest
 		Assert.Equal(FacebookPlugin.TASK_INVITE, FacebookPlugin.AvailableTask);
 		Assert.Equal(1, ChallengeTracker.Instance.Count("FacebookAction"));
 
-		GoalInfo machine = new GoalInfo("goal_spin_num_times_on_machine", 2, parameters: new[] { "machine" });
-		machine.parameters["machine"] = "Fruit";
-		DailyGoalsUIManager.DailyGoalButtonOnClick(machine);
+		// The banner offers the next goal, spins on Royal Casino, and its button opens that machine.
+		LevelManager.Instance.SetCurrentLevel("Fruit", true);
+		Spin(25);
+		Engine.Run(6.2f);
+		Host.Execute("click " + Banner + "/button");
 		Engine.Run(1.1f);
-		Assert.Equal("Game_Fruit", Application.loadedLevelName);
-		Assert.Equal("Fruit", LevelManager.CurrentLevel.levelName);
+		Assert.Equal("Game_Casino", Application.loadedLevelName);
+		Assert.Equal("Casino", LevelManager.CurrentLevel.levelName);
 	}
 
 	[Fact]

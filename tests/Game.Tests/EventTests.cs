@@ -148,7 +148,7 @@ public class EventTests : MachineTest
 		Assert.Equal("50,000", Label(Victory + "/prizeLabel"));
 		Assert.Equal("Beat The Whale", Label(Victory + "/btnLabel"));
 		decimal credits = App.Player.credits;
-		Host.Execute("send " + Victory + " ProceedToNextMode");
+		Host.Execute("click " + Victory + "/casinoRoyaleButtonCollider");
 		Assert.Equal(credits + 50000, App.Player.credits);
 		Assert.True(At(Victory + "/fountainParticle").GetComponent<ParticleSystem>().isPlaying);
 		Engine.Run(2.4f);
@@ -165,7 +165,7 @@ public class EventTests : MachineTest
 		Spin("xp");
 		Assert.Equal("You beat The Kingpin!", Label(Victory + "/descLabel"));
 		Assert.Equal("Event Home", Label(Victory + "/btnLabel"));
-		Host.Execute("send " + Victory + " ProceedToNextMode");
+		Host.Execute("click " + Victory + "/casinoRoyaleButtonCollider");
 		Engine.Run(3f);
 		Assert.True(At("Events/Lobby").activeSelf);
 		Assert.Equal("COMPLETED", Label("Events/Lobby/Play/playLabel"));

@@ -35,7 +35,7 @@ public class LoginBonusTests : DailyGoalsTest
 		Assert.False(At(Popup + "/continueButton").activeSelf);
 
 		decimal credits = App.Player.credits;
-		Host.Execute("send " + Popup + " CollectBonus");
+		Host.Execute("click " + Popup + "/collectButton");
 		Assert.Equal(credits + 1100, App.Player.credits);
 		Assert.InRange(App.Player.last_daily_credits, DateTimeCheat.UtcNow.AddMinutes(-1), DateTimeCheat.UtcNow);
 		Assert.Equal(1, listener.collected);
@@ -53,9 +53,11 @@ public class LoginBonusTests : DailyGoalsTest
 		Assert.Matches(@"^23:5\d:\d\d$", Label(Popup + "/LoginTimerLabel"));
 		Assert.False(At(Popup + "/collectButton").activeSelf);
 		Assert.True(At(Popup + "/continueButton").activeSelf);
-		Host.Execute("send " + Popup + " CollectBonus");
+		Host.Execute("click " + Popup + "/continueButton");
 		Assert.Equal(credits + 1100, App.Player.credits);
 		Assert.Equal(1, listener.collected);
+		Engine.Run(6.2f);
+		Assert.False(At(Popup).activeSelf);
 	}
 
 	[Fact]

@@ -31,16 +31,33 @@ public class PopupTests : DailyGoalsTest
 	}
 
 	[Fact]
-	public void TheSettingsButtonsOpenTheGamesSettingsWindowQueuedOrAtOnce()
+	public void TheSettingsWindowOpensInTheLobbyAndAMachineTurnsTheSoundOffAndOnOffersRemovingAdsAndCloses()
 	{
+		const string settings = Windows + "SettingsWindow_MULTI_SLOTS";
 		Start();
 		Host.Execute("click Lobby/SettingsButton");
 		Engine.Frame();
-		Assert.True(At(Windows + "SettingsWindow_MULTI_SLOTS").activeSelf);
+		Host.Execute("click " + settings + "/soundOnButton");
+		Assert.Equal(0, PlayerPrefs.GetInt("AudioPlaybackEnabled", 1));
+		Assert.True(At(settings + "/soundOffButton").activeSelf);
+		Host.Execute("click " + settings + "/removeAdsButton");
+		Engine.Frame();
+		Assert.False(At(settings).activeSelf);
+		Host.Execute("click " + Windows + "NoAdsPopup");
+		Engine.Frame();
+		Assert.True(At(settings).activeSelf);
+
+		AudioListener.volume = 1f;
 		Host.Execute("load Game_Casino");
 		Engine.Frame();
+		Assert.Equal(0f, AudioListener.volume);
+		Assert.Null(Engine.FindPath(settings, false));
 		Host.Execute("click UI/SettingsButton");
-		Assert.True(At(Windows + "SettingsWindow_MULTI_SLOTS").activeSelf);
+		Host.Execute("click " + settings + "/soundOffButton");
+		Assert.Equal(1f, AudioListener.volume);
+		Assert.Equal(1, PlayerPrefs.GetInt("AudioPlaybackEnabled", 0));
+		Host.Execute("click " + settings + "/closeButton");
+		Assert.False(At(settings).activeSelf);
 	}
 
 	[Fact]

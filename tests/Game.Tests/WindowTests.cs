@@ -29,7 +29,7 @@ public class WindowTests : GameTest
 		Assert.Equal("TestWindow", window.name);
 		Assert.Equal(5, window.gameObject.layer);
 		Assert.Same(window, ConnectionlessPopupManager.GetWindow<TestWindow>());
-		Assert.Equal(1, manager.transform.childCount);
+		Assert.Single(manager.GetComponentsInChildren<TestWindow>(true));
 
 		Assert.Null(ConnectionlessPopupManager.GetWindow<Missing>());
 		Assert.Contains(log, l => l.StartsWith("Error: CS :: No monolith window prefab found for type WindowTests+Missing"));
