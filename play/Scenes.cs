@@ -31,15 +31,32 @@ public static class Scenes
 
 	/// <summary>
 	/// The window prefabs that the popup manager loads from prefabs/MonolithWindows, as the engine makes them, laid out: the result
-	/// sale's buy button dispatches its purchase event; the tournament's end windows, the sale and the results, go when another scene loads.
+	/// sale's buy button dispatches its purchase event and its close button closes it; the results' increase and collect buttons;
+	/// the leave popup's stay button closes it; the tournament's end windows, the sale and the results, go when another scene loads.
 	/// </summary>
 	public static void Windows()
 	{
 		GameObject sale = Resources.Load<GameObject>("prefabs/MonolithWindows/TournamentResultSale");
 		OnClickDispatchEvent buy = sale.transform.Find("buttonPackage").gameObject.AddComponent<OnClickDispatchEvent>();
 		typeof(OnClickDispatchEvent).GetField("eventName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(buy, "OnPurchaseTournamentSale");
+		WindowButton(sale, "buttonClose", "CloseWindow");
 		sale.AddComponent<DestroyOnLevelWasLoaded>();
-		Resources.Load<GameObject>("prefabs/MonolithWindows/TournamentResultsPopUp").AddComponent<DestroyOnLevelWasLoaded>();
+		GameObject results = Resources.Load<GameObject>("prefabs/MonolithWindows/TournamentResultsPopUp");
+		WindowButton(results, "btnIncrease", "Increase");
+		WindowButton(results, "btnCollect", "Collect");
+		results.AddComponent<DestroyOnLevelWasLoaded>();
+		WindowButton(Resources.Load<GameObject>("prefabs/MonolithWindows/TournamentLeavePopUp"), "stayButton", "CloseWindow");
+	}
+
+	/// <summary>The window's button of that name (made when the window has none), which sends the function to the window on a tap.</summary>
+	static void WindowButton(GameObject window, string name, string functionName)
+	{
+		Transform found = window.transform.Find(name);
+		GameObject button = found != null ? found.gameObject : NGUITools.AddChild(window);
+		button.name = name;
+		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+		message.target = window;
+		message.functionName = functionName;
 	}
 
 	static void MainMenu(SceneBuilder scene)
@@ -558,7 +575,8 @@ public static class Scenes
 
 	/// <summary>
 	/// The machine's controls: the HUD controller, the spin, autospin and bet buttons and the top bar (each hidden with its
-	/// group), the low-credits prompt and the double-up button (both hidden at first), the free spins and the last win.
+	/// group), the max bet prompt with its highest affordable bet button, the low-credits prompt and the double-up button (all
+	/// hidden at first), the free spins, the last win and the back button to the lobby.
 	/// </summary>
 	static void Controls(SceneBuilder scene)
 	{
@@ -569,9 +587,12 @@ public static class Scenes
 		ui.deactivateDuringMiniGame = new[] { scene.Add("Reels/ReelsManager/symbolsPanel") };
 		ui.notCreditsMaxBetPrompt = scene.Add("UI/NotCreditsForMaxBet");
 		scene.Hide("UI/NotCreditsForMaxBet");
+		UIEventListener.Get(scene.Add("UI/NotCreditsForMaxBet/HighestAffordableBet")).onClick = go => ui.OnHighestAffordableBetPress();
 		UIEventListener.Get(scene.Add("UI/Spin", typeof(HideSpinControlsTween))).onClick = go => ReelsManager.Instance.SpinButtonPressed();
 		UIEventListener.Get(scene.Add("UI/DoubleBet", typeof(HideSpinControlsTween))).onClick = go => ui.OnDoubleBetPress();
-		UIEventListener.Get(scene.Add("UI/MaxBet", typeof(HideSpinControlsTween))).onClick = go => ui.OnMaxBetPress();
+		ui.maxBetButton = scene.Add("UI/MaxBet", typeof(UIButton), typeof(HideSpinControlsTween)).GetComponent<UIButton>();
+		UIEventListener.Get(ui.maxBetButton.gameObject).onClick = go => ui.OnMaxBetPress();
+		UIEventListener.Get(scene.Add("UI/Back")).onClick = go => ui.OnBackToMenuPressed();
 		scene.Add("UI/AutoSpin", typeof(ButtonAutoSpin), typeof(HideSpinControlsTween));
 		scene.Add<HideSpinControlsTween>("UI/TopBar").controlsType = HideSpinControlsTween.ControlsType.TopStatusBar;
 		foreach (string label in new[] { "levelLabel", "expLabel", "nextLevelLabel" })

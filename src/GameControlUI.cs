@@ -171,6 +171,7 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 		NotificationCenter.DefaultCenter.AddObserver(this, "CancelAutoSpinButton");
 		NotificationCenter.DefaultCenter.AddObserver(this, "OnMachinesCreated");
 		NotificationCenter.DefaultCenter.AddObserver(this, "OnFreeSpinUI");
+		NotificationCenter.DefaultCenter.AddObserver(this, "LeaveGameScene");
 		
 		
 		// lets make sure the developer didn't accidentally leave too many cameras tagged and such
@@ -916,6 +917,18 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 	#region universal control
 	public void OnQuitGamePressed() {
 		Application.Quit();
+	}
+
+	/// <summary>
+	/// Back to the lobby, unless a tournament asks first; its leave popup then posts LeaveGameScene.
+	/// </summary>
+	public void OnBackToMenuPressed() {
+		if (!UIBYOCTournamentHandler.confirmBeforeBackToMenu())
+			LeaveGameScene();
+	}
+
+	void LeaveGameScene() {
+		Application.LoadLevel("MainMenu");
 	}
 	#endregion universal control
 	
