@@ -629,7 +629,8 @@ public class MachineFeatureTests : MachineTest
 		Assert.False(SlotsEngine.Instance.betSelectionLocked);
 		Assert.False(border.gameObject.activeSelf);
 		Assert.Equal("OnShowSpinControls", listener.heard.Last(h => h.Contains("SpinControls")));
-		Assert.True(GameControlUI.Instance.maxBetButton.gameObject.activeSelf);
+		Assert.Same(At("UI/MaxBet"), GameControlUI.Instance.maxBetButton.gameObject);
+		Assert.True(At("UI/MaxBet").activeSelf);
 	}
 
 	[Fact]

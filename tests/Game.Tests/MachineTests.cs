@@ -252,9 +252,8 @@ public class MachineTests : MachineTest
 		Host.Execute("click UI/MaxBet");
 		Assert.Equal(Economy.getBetCount() - 1, SlotsEngine.Instance.betLevelSelection);
 		Assert.True(prompt.activeSelf);
-		Host.Execute("click UI/MaxBet");
+		Host.Execute("click UI/NotCreditsForMaxBet/HighestAffordableBet");
 		Assert.False(prompt.activeSelf);
-		GameControlUI.Instance.OnHighestAffordableBetPress();
 		// 3,000 credits afford 100 on each of 20 lines, not 200.
 		Assert.Equal(100, Economy.getBet(SlotsEngine.Instance.betLevelSelection));
 		Host.Execute("click UI/Spin");

@@ -222,15 +222,15 @@ public class TournamentTests : MachineTest
 		Assert.Equal("30,000", results.amountLabel.text);
 		Assert.Equal("Includes 2X Tournament Winnings", results.perkLabel.text);
 
-		Engine.Send(results, "Increase", null, false);
+		Host.Execute("click " + Windows + "TournamentResultsPopUp/btnIncrease");
 		decimal multiplier = 2 * MultiplierWheelManager.LastMultiplierValue;
 		Engine.Frame();
 		Assert.True(results.gameObject.activeSelf);
 		Assert.Equal((15000 * multiplier).ToString("#,##0"), results.amountLabel.text);
 		Assert.Equal("Includes " + multiplier + "X Tournament Winnings", results.perkLabel.text);
 		decimal credits = App.Player.credits;
-		Engine.Send(results, "Collect", null, false);
-		Engine.Send(results, "Collect", null, false);
+		Host.Execute("click " + Windows + "TournamentResultsPopUp/btnCollect");
+		Host.Execute("click " + Windows + "TournamentResultsPopUp/btnCollect");
 		Assert.Equal(credits + 15000 * multiplier, App.Player.credits);
 		Assert.False(results.gameObject.activeSelf);
 		Assert.DoesNotContain(cup, Manager.getTournamentList().Concat(Manager.getFinishedTourneys()));
@@ -266,6 +266,33 @@ public class TournamentTests : MachineTest
 	}
 
 	[Fact]
+	public void TheBackButtonLoadsTheLobbyAndInAPayingPlaceAsksFirstWhereStayKeepsTheTournamentAndLeaveEndsIt()
+	{
+		BYOCTournament cup = Start("Cup", 100000, 200, "Dragon");
+		Play("Casino");
+		Host.Execute("click UI/Back");
+		Engine.Frame();
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Play("Dragon");
+		Standings(cup, 500, 3000, 2000, 1000);
+		Host.Execute("click UI/Back");
+		Engine.Frame();
+		Assert.True(Window<TournamentLeavePopUp>().gameObject.activeSelf);
+		Host.Execute("click " + Windows + "TournamentLeavePopUp/stayButton");
+		Engine.Run(1.1f);
+		Assert.False(Window<TournamentLeavePopUp>().gameObject.activeSelf);
+		Assert.Equal("Game_Dragon", Application.loadedLevelName);
+		Assert.False(cup.abandoned);
+
+		Host.Execute("click UI/Back");
+		Engine.Frame();
+		Host.Execute("click " + Windows + "TournamentLeavePopUp/leaveButton");
+		Engine.Frame();
+		Assert.True(cup.abandoned);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void WithNothingWonTheResultSaleOffersCreditsAndClosingCollectsTheTournament()
 	{
 		BYOCTournament cup = Start("Cup", 100000, 100, "Dragon");
@@ -288,7 +315,7 @@ public class TournamentTests : MachineTest
 		Assert.Equal(credits, App.Player.credits);
 		Assert.True(sale.gameObject.activeSelf);
 
-		Engine.Send(sale, "CloseWindow", null, false);
+		Host.Execute("click " + Windows + "TournamentResultSale/buttonClose");
 		Assert.DoesNotContain(cup, Manager.getTournamentList().Concat(Manager.getFinishedTourneys()));
 		Assert.Equal(credits, App.Player.credits);
 	}
