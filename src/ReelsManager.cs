@@ -1013,6 +1013,7 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 		if ((slotsEngine.machine.spinType == SlotMachine.SpinType.FREESPIN || (slotsEngine.machine.spinType == SlotMachine.SpinType.RESPIN && MonoSingleton<FreeSpinUI>.Instance.freeSpinDisplay.activeSelf)) && slotsEngine.machine.NextToken() != SlotMachine.SpinType.FREESPIN && slotsEngine.machine.NextToken() != SlotMachine.SpinType.RESPIN )
 		{
 			MonoSingleton<FreeSpinUI>.Instance.EndFreeSpin();
+			MonoSingleton<GameControlUI>.Instance.FinishSpinResults();
 			spinStyle = LevelManager.CurrentLevel.spinStyle;
 		}
 

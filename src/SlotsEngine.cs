@@ -14,7 +14,7 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 
 	/// <summary>The pause between the end of a spin and the next autospin.</summary>
 	const float AutospinDelay = 1f;
-	/// <summary>The pause between the end of a spin and the respin it earned.</summary>
+	/// <summary>The pause between the end of a spin and the respin or free spin that follows it.</summary>
 	const float RespinDelay = 2.5f;
 
 	readonly HashSet<State> states = new HashSet<State>();
@@ -154,13 +154,19 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		machine.RemoveTokens(SlotMachine.SpinType.BONUS);
 	}
 
+	/// <summary>A respin or free spin waits: a chain of spins, played on by itself at the bet of the spin that won it.</summary>
+	bool ChainQueued
+	{
+		get { return machine.NextToken() == SlotMachine.SpinType.RESPIN || machine.NextToken() == SlotMachine.SpinType.FREESPIN; }
+	}
+
 	void SelectBet(int level)
 	{
 		if (GameControlUI.Instance != null)
 			GameControlUI.Instance.bettingTipCheck(Economy.getBet(level));
 		betLevelSelection = level;
-		// The spin under way keeps its bet, experience and payout; the next spin takes the new bet.
-		if (spinning)
+		// The spin under way keeps its bet, experience and payout, and the chain it won its bet; the next normal spin takes the new bet.
+		if (spinning || ChainQueued)
 			return;
 		machine.spinBetLevel = Economy.getBet(level);
 		machine.currentPlayPrice = machine.PlayPriceForBetLevel(machine.spinBetLevel);
@@ -315,7 +321,7 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 
 	/// <summary>
 	/// Pays the spin's win (with the mini game it triggered), gives a normal spin's experience, scores a local tournament's
-	/// spin, and goes on with autospin and respins.
+	/// spin, and goes on with autospin, respins and free spins.
 	/// </summary>
 	public void PostspinFinished()
 	{
@@ -338,15 +344,15 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_SpinEnded");
 		if (HasState(State.AUTOSPIN))
 			Invoke("PlayerPressSpinButton", AutospinDelay);
-		// A feature's respins play on by themselves, once the reels have shown the win.
-		else if (machine.NextToken() == SlotMachine.SpinType.RESPIN)
+		// A feature's respins and free spins play on by themselves, once the reels have shown the win.
+		else if (ChainQueued)
 			Invoke("PlayRespin", RespinDelay);
 	}
 
-	/// <summary>The respin waiting, while the machine's scene is still the one shown.</summary>
+	/// <summary>The respin or free spin waiting, while the machine's scene is still the one shown.</summary>
 	void PlayRespin()
 	{
-		if (Game.currentScene == Game.GameScenes.game && machine.NextToken() == SlotMachine.SpinType.RESPIN)
+		if (Game.currentScene == Game.GameScenes.game && ChainQueued)
 			PlayerPressSpinButton();
 	}
 

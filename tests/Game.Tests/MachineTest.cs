@@ -65,6 +65,14 @@ public abstract class MachineTest : SalesTest
 		Engine.Run(0.2f);
 	}
 
+	/// <summary>Runs frames until the free spins and respins waiting have played out by themselves.</summary>
+	protected static void PlayOutTheChain()
+	{
+		for (int i = 0; i < 20000 && (Machine.NextToken() != SlotMachine.SpinType.NORMAL || ReelsManager.Instance.GetSpinState() != ReelsManager.SpinState.Idle); i++)
+			Engine.Frame();
+		Engine.Run(1f);
+	}
+
 	/// <summary>The pay of the line, counted here from the symbols showing and the machine's pays.</summary>
 	protected static decimal Pays(int line)
 	{

@@ -215,6 +215,23 @@ public class MachineTests : MachineTest
 	}
 
 	[Fact]
+	public void FreeSpinsPlayOnByThemselvesAtTheBetThatWonThemAndTheNextSpinTakesTheNewBet()
+	{
+		Play("Diamond");
+		Fill(SlotMachine.SYMBOL_FREESPIN);
+		Host.Execute("click UI/Spin");
+		Machine.reelStrips = LevelManager.getLevelDefinition("Diamond").reelStrips;
+		SpinOut();
+		decimal price = Machine.currentPlayPrice, credits = App.Player.credits, spent = ChallengeTracker.Instance.Total("Spin"), won = ChallengeTracker.Instance.Total("Win");
+		Host.Execute("click UI/DoubleBet");
+		PlayOutTheChain();
+		Assert.Equal(spent + 10 * price, ChallengeTracker.Instance.Total("Spin"));
+		Assert.Equal(credits + ChallengeTracker.Instance.Total("Win") - won, App.Player.credits);
+		Host.Execute("click UI/Spin");
+		Assert.Equal(2 * price, Machine.currentPlayPrice);
+	}
+
+	[Fact]
 	public void JackpotSymbolsShowingWinTheJackpot()
 	{
 		Play("Sevens");

@@ -137,6 +137,30 @@ public class MiniGameTests : MachineTest
 	}
 
 	[Fact]
+	public void AfterAMiniGameWonWithFreeSpinsTheFreeSpinsPlayOnAndThenTheSpinControlsAreBack()
+	{
+		Open("Buffalo");
+		Machine.reelStrips = Machine.reelStrips.Select(strip => new[] { SlotMachine.SYMBOL_MINIGAME, SlotMachine.SYMBOL_FREESPIN }).ToArray();
+		decimal credits = App.Player.credits;
+		Host.Execute("click UI/Spin");
+		decimal price = Machine.currentPlayPrice;
+		Machine.reelStrips = LevelManager.getLevelDefinition("Buffalo").reelStrips;
+		for (int i = 0; i < 1000 && !Shown(Hunt); i++)
+			Engine.Frame();
+		Engine.Run(1.1f);
+		Pick("Button0", HuntQuarter);
+		for (int button = 1; button <= 3; button++)
+			Pick("Button" + button, Empty);
+		Host.Execute("click " + Hunt + "/Windows/Win/Collect");
+		PlayOutTheChain();
+		Assert.Equal(0, Machine.GetTokenCount(SlotMachine.SpinType.FREESPIN));
+		Assert.Equal(credits - price + 0.25m * price + ChallengeTracker.Instance.Total("FreeSpinsWin"), App.Player.credits);
+		Assert.True(At("UI/AutoSpin").activeSelf);
+		Host.Execute("click UI/Spin");
+		Assert.Equal(credits - 2 * price + 0.25m * price + ChallengeTracker.Instance.Total("FreeSpinsWin"), App.Player.credits);
+	}
+
+	[Fact]
 	public void AMachineLoadedAfterLeavingAMiniGamePlaysItsOwnMiniGame()
 	{
 		Open("Werewolf");
