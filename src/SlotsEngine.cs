@@ -342,11 +342,11 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 			Game.playedTournamentSpin();
 		}
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_SpinEnded");
-		if (HasState(State.AUTOSPIN))
-			Invoke("PlayerPressSpinButton", AutospinDelay);
-		// A feature's respins and free spins play on by themselves, once the reels have shown the win.
-		else if (ChainQueued)
+		// A feature's respins and free spins play on by themselves, once the reels have shown the win, autospin or not.
+		if (ChainQueued)
 			Invoke("PlayRespin", RespinDelay);
+		else if (HasState(State.AUTOSPIN))
+			Invoke("PlayerPressSpinButton", AutospinDelay);
 	}
 
 	/// <summary>The respin or free spin waiting, while the machine's scene is still the one shown.</summary>

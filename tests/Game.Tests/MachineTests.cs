@@ -215,13 +215,14 @@ public class MachineTests : MachineTest
 	}
 
 	[Fact]
-	public void FreeSpinsPlayOnByThemselvesAtTheBetThatWonThemAndTheNextSpinTakesTheNewBet()
+	public void FreeSpinsPlayOnByThemselvesAutospinOrNotAtTheBetThatWonThemAndTheNextSpinTakesTheNewBet()
 	{
 		Play("Diamond");
 		Fill(SlotMachine.SYMBOL_FREESPIN);
-		Host.Execute("click UI/Spin");
+		Host.Execute("click UI/AutoSpin");
 		Machine.reelStrips = LevelManager.getLevelDefinition("Diamond").reelStrips;
 		SpinOut();
+		Host.Execute("click UI/AutoSpin");
 		decimal price = Machine.currentPlayPrice, credits = App.Player.credits, spent = ChallengeTracker.Instance.Total("Spin"), won = ChallengeTracker.Instance.Total("Win");
 		Host.Execute("click UI/DoubleBet");
 		PlayOutTheChain();
