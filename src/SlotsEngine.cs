@@ -98,11 +98,12 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		}
 	}
 
-	/// <summary>Plays the level's machine from now on; a spin cut off by leaving the last one is over.</summary>
+	/// <summary>Plays the level's machine from now on; a spin cut off by leaving the last one is over, and so is the bet lock of its streak.</summary>
 	public void LoadMachine(LevelDefinition level)
 	{
 		slotMachine = CreateMachine(level);
 		spinning = false;
+		betSelectionLocked = false;
 		currentGameEvent = level.isGameEvent ? GameEventOn(level.levelName) : null;
 		SelectBet(Mathf.Min(betLevelSelection, Economy.getBetCount() - 1));
 		if (activateBonusSpinsOnNextMachine)

@@ -634,6 +634,19 @@ public class MachineFeatureTests : MachineTest
 	}
 
 	[Fact]
+	public void AMachineEnteredByTheBackButtonFromAWerewolfHotStreakTakesANewBet()
+	{
+		Play("Werewolf");
+		Strips(S("werewolf"), S("ten"), S("werewolf"), S("jack"), S("werewolf"));
+		Host.Execute("click UI/Spin");
+		Host.Execute("click UI/Back");
+		Host.Execute("load Game_Casino");
+		int level = SlotsEngine.Instance.betLevelSelection;
+		Host.Execute("click UI/DoubleBet");
+		Assert.NotEqual(level, SlotsEngine.Instance.betLevelSelection);
+	}
+
+	[Fact]
 	public void FortunateWheelOnTheLastReelSpinsAndPaysItsSegment()
 	{
 		Play("Wheel");
