@@ -453,19 +453,14 @@ public static class Scenes
 		scene.Add<MysteryStacksReveal>("Reels/MysteryReveal").spinners = spinners;
 	}
 
-	/// <summary>The free-spin display's prize selection and birthday party choice, hidden, each with three choices.</summary>
+	/// <summary>The three choices of the free-spin display's prize selection and of its birthday party choice.</summary>
 	static void PrizeChoices(SceneBuilder scene)
 	{
-		FreeSpinUI freeSpins = scene.Add("UI/FreeSpins").GetComponent<FreeSpinUI>();
-		freeSpins.choosePrize = scene.Add("UI/FreeSpins/ChoosePrize");
-		freeSpins.birthdayPartyChoice = scene.Add("UI/FreeSpins/BirthdayChoice");
 		for (int i = 0; i < 3; i++)
 		{
 			scene.Add<PrizeChoiceButton>("UI/FreeSpins/ChoosePrize/Choice" + i).choice = i;
 			scene.Add<PrizeChoiceButton>("UI/FreeSpins/BirthdayChoice/Choice" + i).choice = i;
 		}
-		scene.Hide("UI/FreeSpins/ChoosePrize");
-		scene.Hide("UI/FreeSpins/BirthdayChoice");
 	}
 
 	/// <summary>
@@ -558,7 +553,8 @@ public static class Scenes
 
 	/// <summary>
 	/// The machine's controls: the HUD controller, the spin, autospin and bet buttons and the top bar (each hidden with its
-	/// group), the low-credits prompt and the double-up button (both hidden at first), the free spins and the last win.
+	/// group), the low-credits prompt and the double-up button (both hidden at first), the last win and the free spins (their
+	/// window, display with its spins left and winnings, and prize choices hidden at first).
 	/// </summary>
 	static void Controls(SceneBuilder scene)
 	{
@@ -583,7 +579,13 @@ public static class Scenes
 		ui.doubleUpButton = doubleUp.gameObject;
 		scene.Hide("UI/DoubleUp");
 		scene.Add<LastWinLabel>("UI/LastWin");
-		scene.Add<FreeSpinUI>("UI/FreeSpins");
+		FreeSpinUI freeSpins = scene.Add<FreeSpinUI>("UI/FreeSpins");
+		Hidden(scene, freeSpins, "freeSpinWindow", "UI/FreeSpins/freeSpinWindow");
+		Hidden(scene, freeSpins, "freeSpinDisplay", "UI/FreeSpins/freeSpinDisplay");
+		freeSpins.spinsRemainingLabel = scene.Add<UILabel>("UI/FreeSpins/freeSpinDisplay/spinsRemainingLabel");
+		freeSpins.winningsLabel = scene.Add<UILabel>("UI/FreeSpins/freeSpinDisplay/winningsLabel");
+		Hidden(scene, freeSpins, "choosePrize", "UI/FreeSpins/ChoosePrize");
+		Hidden(scene, freeSpins, "birthdayPartyChoice", "UI/FreeSpins/BirthdayChoice");
 		ConnectionlessPopupButton settings = scene.Add<ConnectionlessPopupButton>("UI/SettingsButton");
 		scene.Set(settings, "windowType", ConnectionlessWindowType.SettingsWindow);
 		scene.Set(settings, "queueTheWindow", false);

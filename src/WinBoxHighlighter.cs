@@ -353,6 +353,13 @@ public class WinBoxHighlighter : MonoBehaviour
 		
 		MonoSingleton<ReelsManager>.Instance.reels[reelPosX].GetSymbolStrip().ShowSymbol(reelPosY);
 		NGUITools.SetActive(topSymbolSprite.gameObject, false);
+
+		// A final clear also puts out the swapped and spun symbols and the value over the cell.
+		if (finalClear) {
+			NGUITools.SetActive(swapReelSymbol.sprite.gameObject, false);
+			spinReelSymbol.ClearAnimation();
+			HideLabel();
+		}
 	}
 
 	public void SwapTopSprite(string spriteName)

@@ -408,6 +408,7 @@ public class MachineFeatureTests : MachineTest
 	public void CasinoFreeSpinsCloseTheirWindowWhenARespinStreakOutlastsThem()
 	{
 		Play("Casino");
+		Assert.All(new[] { "freeSpinWindow", "freeSpinDisplay", "ChoosePrize", "BirthdayChoice" }, part => Assert.False(At("UI/FreeSpins/" + part).activeSelf));
 		Strips(Quiet.Select(strip => S(SlotMachine.SYMBOL_FREESPIN)).ToArray());
 		Host.Execute("click UI/Spin");
 		SpinOut();
@@ -549,6 +550,7 @@ public class MachineFeatureTests : MachineTest
 		Host.Execute("click UI/Spin");
 		Assert.False(message.gameObject.activeSelf);
 		Assert.Equal(0, Machine.minigameHitCreditValue);
+		Assert.All(Enumerable.Range(0, 3), reel => Assert.False(At("Reels/WinBoxes/WinBox" + reel + "_0/swapReelSymbol/sprite").activeSelf));
 	}
 
 	[Fact]
@@ -592,7 +594,7 @@ public class MachineFeatureTests : MachineTest
 		Assert.False(At("UI/FreeSpins/BirthdayChoice").activeSelf);
 		Assert.Equal(5, Machine.GetTokenCount(SlotMachine.SpinType.FREESPIN));
 		SpinOut();
-		Assert.Equal("5", Label("UI/FreeSpins/spinsRemainingLabel"));
+		Assert.Equal("5", Label("UI/FreeSpins/freeSpinDisplay/spinsRemainingLabel"));
 		Strips(S("ten"), S("ten", "jack", "queen"), S("ten"), S("king"), S("ace"));
 		Host.Execute("click UI/Spin");
 		Assert.Equal(SlotMachine.SpinType.FREESPIN, Machine.spinType);
@@ -658,6 +660,11 @@ public class MachineFeatureTests : MachineTest
 		Assert.True(spin.activeSelf);
 		Engine.Run(1f);
 		Assert.Equal(SlotMachine.SYMBOL_MINIGAME, spin.GetComponent<UISprite>().spriteName);
+		// The next spin puts out the spun symbol and its value.
+		Strips(Quiet);
+		Host.Execute("click UI/Spin");
+		Assert.False(spin.activeSelf);
+		Assert.False(At("Reels/WinBoxes/WinBox4_" + machine.wheelRow + "/label").activeSelf);
 	}
 
 	[Fact]

@@ -196,13 +196,13 @@ public class MachineTests : MachineTest
 		Host.Execute("click UI/Spin");
 		SpinOut();
 		Assert.Equal(Color.cyan, ReelWinCycler.Instance.GetReelWinPropertyByIndex(0).highlightColor);
-		Assert.Equal("10", Label("UI/FreeSpins/spinsRemainingLabel"));
+		Assert.Equal("10", Label("UI/FreeSpins/freeSpinDisplay/spinsRemainingLabel"));
 		Assert.Equal(10, ChallengeTracker.Instance.Total("FreeSpinsWon"));
 		decimal credits = App.Player.credits;
 		Machine.reelStrips = LevelManager.getLevelDefinition("Dragon").reelStrips;
 		Host.Execute("click UI/Spin");
 		Assert.Equal(SlotMachine.SpinType.FREESPIN, Machine.spinType);
-		Assert.Equal("9", Label("UI/FreeSpins/spinsRemainingLabel"));
+		Assert.Equal("9", Label("UI/FreeSpins/freeSpinDisplay/spinsRemainingLabel"));
 		SpinOut();
 		Assert.Equal(credits + Machine.finalCreditPayout, App.Player.credits);
 		Assert.Equal(Machine.finalCreditPayout, ChallengeTracker.Instance.Total("FreeSpinsWin"));

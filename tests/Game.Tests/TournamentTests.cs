@@ -300,13 +300,14 @@ public class TournamentTests : MachineTest
 		Play("Dragon");
 		Standings(cup, 1, Enumerable.Repeat(2m, 59).ToArray());
 		End(cup);
-		Engine.Run(2f);
 		Assert.True(Window<TournamentResultSale>().gameObject.activeSelf);
 		Host.Execute("load MainMenu");
 		Engine.Run(1.1f);
 		Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
 		Assert.Null(Engine.FindPath(Windows + "TournamentResultSale", true));
 		Assert.Equal("1", Label("TournamentLobby/Claim/Count"));
+		Host.Execute("click TournamentLobby/Claim");
+		Assert.Equal("Cup", At("TournamentLobby/Results/grid").GetComponentInChildren<TournamentClaimPanel>().tournamentNameLabel.text);
 	}
 
 	[Fact]
@@ -370,7 +371,7 @@ public class TournamentTests : MachineTest
 	}
 
 	[Fact]
-	public void TheBotsAdvanceEveryThirtySecondsOrEveryTwoWhileUpdatingRapidly()
+	public void TheBotsAdvanceEveryThirtySecondsOrEverySecondWhileUpdatingRapidly()
 	{
 		BYOCTournament cup = Start("Cup", 100000, 3, "Dragon");
 		Manager.UpdateTournamentsRapidly = false;
@@ -380,7 +381,7 @@ public class TournamentTests : MachineTest
 		decimal[] scores = cup.botList.Select(bot => bot.score).ToArray();
 		Assert.All(scores, score => Assert.True(score >= 30));
 		Manager.UpdateTournamentsRapidly = true;
-		Engine.Run(2.1f);
+		Engine.Run(1.1f);
 		Assert.All(cup.botList, bot => Assert.True(bot.score > scores[cup.botList.IndexOf(bot)]));
 	}
 }
