@@ -54,9 +54,7 @@ public static class Scenes
 		Transform found = window.transform.Find(name);
 		GameObject button = found != null ? found.gameObject : NGUITools.AddChild(window);
 		button.name = name;
-		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-		message.target = window;
-		message.functionName = functionName;
+		Message(button, window.transform, functionName);
 	}
 
 	static void MainMenu(SceneBuilder scene)
