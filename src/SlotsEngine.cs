@@ -245,6 +245,8 @@ public class SlotsEngine : MonoSingletonSelfGenerating<SlotsEngine>
 		}
 		Game.DubZilch.last_awarded_amount = 0;
 		spinning = true;
+		// A chain's spin tapped during its wait leaves no scheduled start behind it.
+		CancelInvoke("PlayRespin");
 		machine.Spin(bet);
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnSlotsEngine_SpinStarted");
 	}

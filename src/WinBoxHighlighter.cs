@@ -354,10 +354,11 @@ public class WinBoxHighlighter : MonoBehaviour
 		MonoSingleton<ReelsManager>.Instance.reels[reelPosX].GetSymbolStrip().ShowSymbol(reelPosY);
 		NGUITools.SetActive(topSymbolSprite.gameObject, false);
 
-		// A final clear also puts out the swapped and spun symbols and the value over the cell.
+		// A final clear also puts out the swapped and spun symbols and the value over the cell, a delayed show of it included.
 		if (finalClear) {
 			NGUITools.SetActive(swapReelSymbol.sprite.gameObject, false);
 			spinReelSymbol.ClearAnimation();
+			CancelInvoke("ShowLabel");
 			HideLabel();
 		}
 	}

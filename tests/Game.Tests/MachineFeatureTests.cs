@@ -674,10 +674,14 @@ public class MachineFeatureTests : MachineTest
 		Assert.True(spin.activeSelf);
 		Engine.Run(1f);
 		Assert.Equal(SlotMachine.SYMBOL_MINIGAME, spin.GetComponent<UISprite>().spriteName);
-		// The next spin puts out the spun symbol and its value.
+		// The next spin puts out the spun symbol and its value, even one started while the value's show waits.
+		int changes = Heard("OnWinningLineColorChange");
+		while (Heard("OnWinningLineColorChange") == changes)
+			Engine.Frame();
 		Strips(Quiet);
 		Host.Execute("click UI/Spin");
 		Assert.False(spin.activeSelf);
+		Engine.Run(0.5f);
 		Assert.False(At("Reels/WinBoxes/WinBox4_" + machine.wheelRow + "/label").activeSelf);
 	}
 

@@ -18,6 +18,7 @@ public abstract class MachineTest : SalesTest
 		void OnHideSpinControls() { heard.Add("OnHideSpinControls"); }
 		void OnShowSpinControls() { heard.Add("OnShowSpinControls"); }
 		void OnDisplayUIElement() { heard.Add("OnDisplayUIElement"); }
+		void OnWinningLineColorChange() { heard.Add("OnWinningLineColorChange"); }
 	}
 
 	protected Listener listener;
@@ -42,7 +43,7 @@ public abstract class MachineTest : SalesTest
 		App.Player.level = playerLevel;
 		listener = new GameObject("listener").AddComponent<Listener>();
 		UnityEngine.Object.DontDestroyOnLoad(listener);
-		foreach (string name in new[] { "OnReelsInitialized", "OnPlayerWin", "OnSpinStarted", "OnSpinEnded", "OnHideSpinControls", "OnShowSpinControls", "OnDisplayUIElement" })
+		foreach (string name in new[] { "OnReelsInitialized", "OnPlayerWin", "OnSpinStarted", "OnSpinEnded", "OnHideSpinControls", "OnShowSpinControls", "OnDisplayUIElement", "OnWinningLineColorChange" })
 			NotificationCenter.DefaultCenter.AddObserver(listener, name);
 		Host.Execute("load Game_" + level);
 		if (beforeFirstSpin != null)

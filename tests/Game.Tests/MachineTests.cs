@@ -233,6 +233,26 @@ public class MachineTests : MachineTest
 	}
 
 	[Fact]
+	public void AFreeSpinTappedDuringItsWaitLeavesTheNextToStartAfterItsOwnWait()
+	{
+		Play("Diamond");
+		Fill(SlotMachine.SYMBOL_FREESPIN);
+		Host.Execute("click UI/Spin");
+		Machine.reelStrips = LevelManager.getLevelDefinition("Diamond").reelStrips;
+		SpinOut();
+		Engine.Run(0.5f);
+		Host.Execute("click UI/Spin");
+		Engine.Run(0.2f);
+		Host.Execute("click UI/Spin");
+		SpinOut();
+		int started = Heard("OnSpinStarted");
+		Engine.Run(2f);
+		Assert.Equal(started, Heard("OnSpinStarted"));
+		Engine.Run(1f);
+		Assert.Equal(started + 1, Heard("OnSpinStarted"));
+	}
+
+	[Fact]
 	public void JackpotSymbolsShowingWinTheJackpot()
 	{
 		Play("Sevens");
