@@ -23,6 +23,8 @@ public class CurrencyTracker : Tracker
 	/// </summary>
 	private decimal _lastSpend = -1;
 	private Dictionary<string, Dictionary<string, object>> weightedEvents;
+	private Dictionary<string, object> sentTotals;
+	private Dictionary<string, Dictionary<string, object>> sentWeightedEvents;
 	private int _playsSinceBonusCollect = -1;
 	private int _playsSincePurchase = -1;
 	private string _lastPurchaseQuantity = string.Empty;
@@ -228,7 +230,8 @@ public class CurrencyTracker : Tracker
 		synching = true;
 		Dictionary<string, object> trackingData = new Dictionary<string, object>();
 		trackingData.Add("user_public_id", this.App.Player.id);
-		trackingData.Add("data", tracking);
+		sentTotals = new Dictionary<string, object>(tracking);
+		trackingData.Add("data", sentTotals);
 		trackingData.Add("bucket", this.App.Player.playerBucket);
 		if (ECONOMY_VERSION != "0.0") {
 			trackingData.Add("economy", ECONOMY_VERSION);	
@@ -237,6 +240,7 @@ public class CurrencyTracker : Tracker
 		if (weightedEvents != null) {
 			trackingData.Add ("weighted_data", weightedEvents);
 			// Weighted data is handed over at send time, so later events start new aggregates.
+			sentWeightedEvents = weightedEvents;
 			weightedEvents = null;
 		}
 		this.App.ApiRequester.DoPost("/api/events", trackingData, onRequestResponse, 10);
@@ -244,10 +248,13 @@ public class CurrencyTracker : Tracker
 
 	private void onRequestResponse(string method, Dictionary<string, object> response)
 	{
-		// The response is not inspected. Totals are cleared even if the post failed, and that
-		// includes events added while the request was pending.
+		// Only an answered post clears the totals, and only by what it sent, so events added while
+		// the request was pending stay for the next sync. A failed post keeps them all.
 		synching = false;		
-		cleanup();
+		if (response != null)
+			cleanup();
+		else if (weightedEvents == null)
+			weightedEvents = sentWeightedEvents;
 	}
 
 	private void cleanup()
@@ -255,7 +262,14 @@ public class CurrencyTracker : Tracker
 		count = 0;
 		lastUpdate = DateTime.UtcNow;
 		PlayerPrefs.SetString("CurrencyTrackerLastUpdate", lastUpdate.ToString());
-		tracking.Clear();
+		foreach (KeyValuePair<string, object> sent in sentTotals)
+		{
+			decimal left = decimal.Parse(tracking[sent.Key].ToString(), System.Globalization.NumberStyles.Any) - decimal.Parse(sent.Value.ToString(), System.Globalization.NumberStyles.Any);
+			if (left == 0)
+				tracking.Remove(sent.Key);
+			else
+				tracking[sent.Key] = left;
+		}
 
 		try
 		{

@@ -203,9 +203,8 @@ public class LimitedTimePerksDisplay : FrameSkipper
             // This passes currentPerk even when the slot was matched by type only, so currentPerk
             // may be null at this point.
             TimeSpan remainTime = DefaultHandler<TimedSalesHandler>.Instance.GetRemainingTimeForLTO(currentPerk);
-            // Uses Hours, not TotalHours, so any day component is dropped. For example, 1 day 2 h
-            // 3 min 4 s shows as "02:03:04".
-            timeLabel.text = string.Format("{0}:{1}:{2}",remainTime.Hours.ToString("00"),remainTime.Minutes.ToString("00"),remainTime.Seconds.ToString("00"));
+            // Whole hours, days included: 1 day 2 h 3 min 4 s shows as "26:03:04".
+            timeLabel.text = string.Format("{0}:{1}:{2}",((int)remainTime.TotalHours).ToString("00"),remainTime.Minutes.ToString("00"),remainTime.Seconds.ToString("00"));
         }
     }
 	public void ExtendTiming()

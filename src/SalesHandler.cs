@@ -734,7 +734,7 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 		else if(IsSeasonalSale(saleType))
 		{
 			// if the current sale is seasonal and it is the same as the one requested, we try to change the pricepoint
-			if (currentSale.saleType == saleType && pricePoint > 0 && (Array.IndexOf(STORE_pricePoints, pricePoint)) >= 0)
+			if (currentSale != null && currentSale.saleType == saleType && pricePoint > 0 && (Array.IndexOf(STORE_pricePoints, pricePoint)) >= 0)
 			{
 				currentSale.pricePoint = pricePoint;
 				currentSale.packageIndex = GetPackageIndexForSale(currentSale.pricePoint);
@@ -756,10 +756,13 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 			currentSale.saleType = saleType;
 			currentSale.pricePoint = MaximumPurchase;
 		}
-		// Every path ends by resetting the expiration and saving, including the seasonal path that
-		// keeps the existing sale.
-		currentSale.expirationTime = DateTimeCheat.UtcNow.AddMinutes(GetExpirationTime());
-		PersistCurrent();
+		// Every path that leaves a sale ends by resetting the expiration and saving, including the
+		// seasonal path that keeps the existing sale.
+		if (currentSale != null)
+		{
+			currentSale.expirationTime = DateTimeCheat.UtcNow.AddMinutes(GetExpirationTime());
+			PersistCurrent();
+		}
 	}
 
 	/// <summary>

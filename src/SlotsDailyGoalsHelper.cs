@@ -217,12 +217,12 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
 			// Calculate extensions for numbers ending in 1-3
 			// Will be placed between number and 'or better'
 			string theNumberEntension = "th ";
-			// 1, 2 and 3 get "st", "nd" and "rd" except for 11 to 13. Only the exact values 11, 12
-			// and 13 are excluded, so 111 becomes "111st ".
+			// 1, 2 and 3 get "st", "nd" and "rd" except when the number ends in 11 to 13, so 111
+			// becomes "111th ".
 			switch((int)goal.currentGoalValue%10) {
-			case 1: if (goal.currentGoalValue != 11) theNumberEntension = "st "; break;
-			case 2:	if (goal.currentGoalValue != 12) theNumberEntension = "nd "; break;
-			case 3:	if (goal.currentGoalValue != 13) theNumberEntension = "rd "; break;
+			case 1: if (goal.currentGoalValue % 100 != 11) theNumberEntension = "st "; break;
+			case 2:	if (goal.currentGoalValue % 100 != 12) theNumberEntension = "nd "; break;
+			case 3:	if (goal.currentGoalValue % 100 != 13) theNumberEntension = "rd "; break;
 			}
 
 			// Calculate the 'or better' localization. This may be just a single space.

@@ -79,7 +79,11 @@ public class SocialReceipt : MonoBehaviour
 	public static void EditorInviteResult(int numberInvited)
 	{
 		if (numberInvited < 1)
+		{
 			UpdateAppPrompt.Show("No Contacts Found!", Localization.Localize("OK", string.Empty), null, false);
+			Instance.RaiseInviteSucceeded();
+			return;
+		}
 
 		if (Instance.Incentivized)
 		{

@@ -44,7 +44,13 @@ public class CurrencyTrackerTests : GameTest
 		tracker.trackEvent(Events.OUT_OF_CREDITS, "Amount", "0");
 		Assert.DoesNotContain(GameServer.Received, r => r.Key == "/api/events");
 		Set(tracker, "lastUpdate", DateTime.UtcNow.AddMinutes(-3.5));
-		tracker.trackEvent("Slots Spin Spend", "Amount", "20");
+		// A post the server does not answer keeps the totals and the weighted data for the next sync.
+		string serverUrl = App.Config.serverUrl;
+		App.Config.serverUrl += "/down";
+		tracker.trackEvent("Slots Spin Spend", "Amount", "15");
+		App.Config.serverUrl = serverUrl;
+		Assert.Equal("135", Totals()["Slots Spin Win"].ToString());
+		tracker.trackEvent("Slots Spin Spend", "Amount", "5");
 
 		Dictionary<string, object> sent = GameServer.Received.FindLast(r => r.Key == "/api/events").Value;
 		Assert.Equal(new[] { "user_public_id", "data", "bucket", "economy", "purchaser", "weighted_data" }, sent.Keys);
