@@ -164,8 +164,8 @@ public class MeltyReelSymbolEffects : MonoBehaviour
 	{
 		for (int i = 0; i < effectStages.Length; i++) 
 		{
-			// particleEffect is passed without a null check, unlike PlayEffect and EndEffect.
-			effectStages[i].RecursivelySetEmission(canEmit, effectStages[i].particleEffect);
+			if(effectStages[i].particleEffect != null)
+				effectStages[i].RecursivelySetEmission(canEmit, effectStages[i].particleEffect);
 		}
 	}
 }

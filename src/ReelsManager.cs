@@ -528,7 +528,11 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 						}
 					}
 					reels[col].Scroll( slotsEngine.machine.reelNudgeSteps[col], nudgeDuration + extraDelay );
-					StartCoroutine( HighlightNudgeSymbols(extraDelay) );
+					// One highlight covers every nudging reel.
+					if (nudgingReelsCounter == 1)
+					{
+						StartCoroutine( HighlightNudgeSymbols(extraDelay) );
+					}
 					// Nudging reels never wind up, so the state goes straight to Nudging, and
 					// SpinButtonPressed ignores presses while it is set.
 					ChangeSpinState( SpinState.Nudging );
@@ -983,13 +987,17 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 			if (!ButtonAutoSpin.Instance.autoSpinActive)
 			{
 				// A normal spin followed by another normal spin waits winDelay before posting the
-				// win. A cancelled spin skips the delayed post completely.
+				// win. A cancelled spin posts it at once.
 				if(slotsEngine.machine.spinType == SlotMachine.SpinType.NORMAL && slotsEngine.machine.NextToken() == SlotMachine.SpinType.NORMAL)
 				{
 					delayWinPost = true;
 					if(!spinCancelled)
 					{
 						StartCoroutine( yieldWinPost() );
+					}
+					else
+					{
+						WinPost();
 					}
 				}
 				else
@@ -1021,9 +1029,9 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 		if (slotsEngine.machine.freespinFeatureTriggered)
 		{
 			MonoSingleton<FreeSpinUI>.Instance.ShowFreeSpinWindow();
-			// A free-spin trigger flips the spin style. It goes back to the level's style once the
-			// free spins run out, above.
-			if (spinStyle == SpinStyle.Staggered)
+			// A free-spin trigger sets the style opposite to the level's, also on a retrigger. It goes
+			// back to the level's style once the free spins run out, above.
+			if (LevelManager.CurrentLevel.spinStyle == SpinStyle.Staggered)
 			{
 				spinStyle = SpinStyle.Classic;
 			}

@@ -136,8 +136,8 @@ public class WealthGodUI : MonoBehaviour
 			num = bonusGlows.Length;
 			for (int i = 0; i < num; i++)
 			{
-				// Color the bonus if it has just been gained
-				bonusesGained[i].SetActive(true);
+				// Color the bonus if it has been gained
+				bonusesGained[i].SetActive(i < bonusSpins);
 				
 				// Determine if bonus has been gained or not
 				if (i < bonusSpins)

@@ -114,16 +114,19 @@ public class MachineTests : MachineTest
 	}
 
 	[Fact]
-	public void ATapWhileSpinningStopsAllReelsAndATapInTheWindupStopsThemOnceTheySpin()
+	public void ATapWhileSpinningStopsAllReelsAndPostsTheWinAndATapInTheWindupStopsThemOnceTheySpin()
 	{
 		Play("Dragon");
+		int posts = Heard("OnPlayerWin");
 		Host.Execute("click UI/Spin");
+		Land(MiddleRow("ten"));
 		Engine.Run(0.2f);
 		Assert.Equal(ReelsManager.SpinState.Spin, ReelsManager.Instance.GetSpinState());
 		Host.Execute("click UI/Spin");
 		Engine.Run(0.2f);
 		Assert.All(ReelsManager.Instance.reels, reel => Assert.Equal(Reel.ReelState.Idle, reel.GetReelState()));
 		SpinOut();
+		Assert.Equal(posts + 1, Heard("OnPlayerWin"));
 
 		Host.Execute("click UI/Spin");
 		Assert.Equal(ReelsManager.SpinState.Windup, ReelsManager.Instance.GetSpinState());
