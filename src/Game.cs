@@ -287,7 +287,8 @@ public class Game : MonoBehaviour
 			// holds the player at or above the minimum place.
 			if (i < tournamentMinPlace - 1 || player.score + spin < tournamentPlayer.score) {
 				player.score += spin;
-				if (player.score > tournamentPlayer.score) {
+				// Only an opponent that passes the player moves the player down.
+				if (player.score > tournamentPlayer.score && player.score - spin <= tournamentPlayer.score) {
 					i++;
 				}
 			}

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class GlobalTournamentStatsUI : FrameSkipper
 {
-	public const string timeFormat = "0:{0:00}:{1:00}";
+	public const string timeFormat = "{0}:{1:00}:{2:00}";
 	public TweenPosition hudTweenPos;
 	public UILabel prizeMetricLabel;
 	public UILabel placeLabel;
@@ -115,9 +115,9 @@ public class GlobalTournamentStatsUI : FrameSkipper
 			return;
 
 		TimeSpan timeRev = (currentTournament.timeEnd - DateTime.Now);
-		// Only minutes and seconds are shown with a fixed 0 hour, so a span of 1:05:09 displays as
-		// 0:05:09; negative parts are clamped to 0 after the end.
-		timeLabel.text = string.Format(timeFormat, Math.Max(timeRev.Minutes, 0), Math.Max(timeRev.Seconds, 0));
+		// Whole hours, days included, then minutes and seconds; negative parts are clamped to 0
+		// after the end.
+		timeLabel.text = string.Format(timeFormat, Math.Max((int)timeRev.TotalHours, 0), Math.Max(timeRev.Minutes, 0), Math.Max(timeRev.Seconds, 0));
 
 		double currentStatsTime = timeRev.TotalSeconds;
 		// Example: last refresh at 120.0s left, now 117.9s left gives a difference of 2.1, which
@@ -308,9 +308,12 @@ public class GlobalTournamentStatsUI : FrameSkipper
 				continue;			
 			
 			// Logo objects are pooled and reused; surplus ones from an earlier, longer list are
-			// left with their old machine.
+			// hidden.
 			if (j < miniLogos.Count)
+			{
 				element = miniLogos[j];
+				NGUITools.SetActive(element.gameObject, true);
+			}
 			else
 			{
 				element = NGUITools.AddChild( logoTable.gameObject, gameLogoPrefab ).GetComponent<InGameLoadLevel>();
@@ -320,6 +323,8 @@ public class GlobalTournamentStatsUI : FrameSkipper
 			element.SetLevel(machineToAdd);
 			j++;
 		}
+		for (int i = j; i < miniLogos.Count; i++)
+			NGUITools.SetActive(miniLogos[i].gameObject, false);
 		logoTable.Reposition();
 	}
 

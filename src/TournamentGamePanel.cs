@@ -110,8 +110,8 @@ public class TournamentGamePanel : FrameSkipper
 		// After expiry this posts TournamentExpired on every logic tick, not just once.
 		if (t.CompareTo(TimeSpan.Zero) >= 0)
 		{
-			// Hours exclude days, so spans of a day or more lose the day part.
-			timeLeftLabel.text = t.Hours + ":" + t.Minutes.ToString("00") + ":" + t.Seconds.ToString("00");
+			// Whole hours include the days, so a span of a day and an hour shows 25 hours.
+			timeLeftLabel.text = (int)t.TotalHours + ":" + t.Minutes.ToString("00") + ":" + t.Seconds.ToString("00");
 		}
 		else
 		{
@@ -163,13 +163,13 @@ public class TournamentGamePanel : FrameSkipper
 	
 	private void MinusButton(GameObject sender)
 	{
-		Go.killAllTweensWithTarget(goldPanel);
+		Go.killAllTweensWithTarget(this);
 		TweenFloat(goldPanel.transform.localScale.x, bgWidthLimits.x, false);
 	}
 	
 	private void PlusButton(GameObject sender)
 	{
-		Go.killAllTweensWithTarget(goldPanel);
+		Go.killAllTweensWithTarget(this);
 		TweenFloat(goldPanel.transform.localScale.x, bgWidthLimits.y, true);
 	}
 

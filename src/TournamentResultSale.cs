@@ -34,6 +34,7 @@ public class TournamentResultSale : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
+		currentPackage = null;
 		var tournament = UIBYOCTournamentHandler.Instance.currentTornament;
 
 		if(tournament == null){
@@ -102,14 +103,14 @@ public class TournamentResultSale : MonoBehaviour
 	void OnPurchaseCompleted(Notification n)
 	{
 		PurchaseModel pack = null;
-		if(n != null && n.data.Contains("purchase"))
+		if(n != null && n.data != null && n.data.Contains("purchase"))
 		{
 			pack = (PurchaseModel)n.data["purchase"];
 		}
 		
 		// Only closes for a purchase started from this window and for the same package; other
 		// purchases leave it open.
-		if(isPurchasing && pack.Id == currentPackage.Id)
+		if(isPurchasing && pack != null && pack.Id == currentPackage.Id)
 		{
 			CloseWindow();		
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -410,5 +411,39 @@ public class TournamentTests : MachineTest
 		Manager.UpdateTournamentsRapidly = true;
 		Engine.Run(1.1f);
 		Assert.All(cup.botList, bot => Assert.True(bot.score > scores[cup.botList.IndexOf(bot)]));
+	}
+
+	[Fact]
+	public void AfterCollectingOnAMachineTheHudOfItsNextTournamentShowsItsHoursLeftAndOnlyItsMachines()
+	{
+		BYOCTournament first = Start("First", 12500, 50, "Dragon", "Casino", "Fruit");
+		GameServer.Tournaments.Add(GameServer.Tournament("second", "Second", 12500, 50, DateTime.UtcNow.AddHours(2), "Dragon", "Casino"));
+		Engine.Run(2f);
+		Play("Dragon");
+		Standings(first, 500, 1000);
+		End(first);
+		Host.Execute("click " + Windows + "TournamentResultsPopUp/btnCollect");
+		Engine.Frame();
+		Assert.Equal("Second", UIBYOCTournamentHandler.Instance.currentTornament.name);
+		Assert.Matches(@"^1:59:5\d$", Label("BYOCTournament/HUD/timeLabel"));
+		Assert.Equal(new[] { "Casino" }, At("BYOCTournament/HUD/logoTable").GetComponentsInChildren<InGameLoadLevel>().Select(logo => logo.logoSprite.spriteName));
+	}
+
+	[Fact]
+	public void InALocalTournamentOpponentsAlreadyAboveThePlayerLeaveRoomForThoseBelowToPassUpToTheCappedPlace()
+	{
+		StartGame();
+		Engine.Run(2f);
+		Host.Execute("click Lobby/LocalTournament");
+		Engine.Run(3f);
+		List<Game.TourneyPlayer> players = (List<Game.TourneyPlayer>)typeof(Game).GetField("tournamentPlayers", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		// Five opponents lead far ahead, and every opponent's spin wins.
+		foreach (Game.TourneyPlayer leader in players.Where(p => p.id >= 0 && p.id < 5))
+			leader.score = 100000000;
+		SlotsEngine.Instance.machine.reelStrips = SlotsEngine.Instance.machine.reelStrips.Select(strip => new[] { "ten" }).ToArray();
+		Host.Execute("click UI/Spin");
+		SpinOut();
+		// The first tournament ever caps the player's worst place at 10: four of those below pass the player.
+		Assert.StartsWith("10. You ", Label("Tournament/HUD/placeLabel"));
 	}
 }
