@@ -10,13 +10,14 @@ public class GameBackgroundSwitcher : MonoBehaviour {
 	
 		// Destroy is deferred in play mode, so DestroyImmediate is used outside play mode, where
 		// deferred destroy does not run.
+		// Both take the child off at once, so the children are gone through from the last.
 		if(Application.isPlaying){
-			foreach (Transform child in transform) {
-			    NGUITools.Destroy(child.gameObject);
+			for (int i = transform.childCount - 1; i >= 0; i--) {
+			    NGUITools.Destroy(transform.GetChild(i).gameObject);
 			}
 		}else{
-			foreach (Transform child in transform) {
-			    NGUITools.DestroyImmediate(child.gameObject);
+			for (int i = transform.childCount - 1; i >= 0; i--) {
+			    NGUITools.DestroyImmediate(transform.GetChild(i).gameObject);
 			}
 		}
 

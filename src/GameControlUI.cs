@@ -229,17 +229,22 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 		NotificationCenter.DefaultCenter.RemoveObserver(this, "OnPlayerCreditsCountingUp");
 		NotificationCenter.DefaultCenter.RemoveObserver(this, "OnServerSync");
 		NotificationCenter.DefaultCenter.RemoveObserver(this, "ShowOutOfCredits");
+		NotificationCenter.DefaultCenter.RemoveObserver(this, "CancelAutoSpinButton");
+		NotificationCenter.DefaultCenter.RemoveObserver(this, "OnMachinesCreated");
+		NotificationCenter.DefaultCenter.RemoveObserver(this, "OnFreeSpinUI");
+		NotificationCenter.DefaultCenter.RemoveObserver(this, "LeaveGameScene");
 
 		CarouselRecycler.RegisterForCarousel -= OnCarouselRegister;
 	}
 	
 	void OnCarouselRegister(CarouselRecycler carouselInstance) {
-		// This unsubscribes after the first registration, so only that first carousel is looked
-		// at. It is kept only if its id is "default".
+		// Carousels with another id are passed over; the first "default" one is kept and ends the
+		// subscription.
+		if(carouselInstance.carouselID != "default")
+			return;
 		CarouselRecycler.RegisterForCarousel -= OnCarouselRegister;
 		
-		if(carouselInstance.carouselID == "default")
-			carouselRecycler = carouselInstance;
+		carouselRecycler = carouselInstance;
 	}
 	void InitMenu() {
 		if (Game.currentScene == Game.GameScenes.mainMenu)
@@ -715,6 +720,7 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 		// If minigame music was playing, stop it and put the free-spin music back when a free spin
 		// comes next. Spin controls stay hidden during free spins.
 		if(playingMinigameMusic) {
+			playingMinigameMusic = false;
 			SlotsSounds.Instance.music.Stop();
 			if (slotsEngine.machine.NextToken()==SlotMachine.SpinType.FREESPIN && LevelManager.CurrentLevel != null && LevelManager.CurrentLevel.soundSet != null)
 				SoundManager.Play(LevelManager.CurrentLevel.soundSet.freeSpinsMusic, true);

@@ -105,7 +105,7 @@ public class MachineDisplayRoot : MonoBehaviour
 		// Unless machine is expired, machine is a temporary or early access unlock, we have no idea what to do with this.
 		if (MachineNewTemporaryUnlock.isNewTemporaryUnlocked(this.MachineName) || MachineVIPEarlyUnlock.isVIPEarlyUnlocked(this.MachineName) )
 		{
-			if (this.MachineState.LockedState != null)
+			if (this.MachineState.LockedState != null && !this.MachineState.LockedState.IsExpired && !this.MachineState.LockedState.GenerallyLocked)
 			{
 				if (this.MachineState.LockedState.DownloadOnly)
 				{

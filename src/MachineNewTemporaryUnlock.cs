@@ -79,7 +79,7 @@ public class MachineNewTemporaryUnlock : MachineDisplay
 		{
 			// Times use the invariant-culture format that loadDataFromPrefs parses back with
 			// ParseExact.
-			result += kvp.Key + "," + kvp.Value.ToString(FMT) + ",";
+			result += kvp.Key + "," + kvp.Value.ToString(FMT, CultureInfo.InvariantCulture) + ",";
 		}
 
 		UnityEngine.PlayerPrefs.SetString(PREFS_machineNameToTemporaryTestTime_Key, result);

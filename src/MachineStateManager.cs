@@ -610,8 +610,13 @@ public class MachineStateManager : MonoSingleton<MachineStateManager>
             return;
         }
 
-        // Credits are removed whether or not the click actually launched anything. LaunchLevel is
-        // then called a second time.
+        // While a machine is loading, or launching is blocked, the tap launches nothing and takes
+        // no credits.
+        if (MonoSingleton<MachineStateManager>.Instance.levelIsLoading || !MonoSingleton<MachineStateManager>.Instance.allowMachineLaunching)
+        {
+            return;
+        }
+
         MonoSingleton<MachineStateManager>.Instance.HandleUnlockedMachineClicked(levelName, button);
 
         if (!isFree)
@@ -623,17 +628,15 @@ public class MachineStateManager : MonoSingleton<MachineStateManager>
         Game.tournamentMode = true;
         Game.tournamentBuyin = price;
         Game.wasPlayingTournamentMode = Game.tournamentMode;
-        LaunchLevel(levelName);
 
     }
 
     public static void LaunchBYOCMachine(string levelName)
     {
         var button = MonoSingleton<MachineStateManager>.Instance.GetAMachineForLevel(levelName);
-        // The button is not null-checked here. A machine without a button fails only when
-        // HandleUnlockedMachineClicked reaches clickedDisplay.
+        // The button is not null-checked here. A machine without a button is not launched, because
+        // HandleUnlockedMachineClicked checks MachineExists first.
         MonoSingleton<MachineStateManager>.Instance.HandleUnlockedMachineClicked(levelName, button);
-        LaunchLevel(levelName);
     }
 
     public void ClickAMachine(string levelName)

@@ -19,6 +19,6 @@ public class MachineTransitionTweenPushAway : MachineDisplay
 		int xDir = delta.x > 0 ? 1 : -1;
 
 		// Finishes at 85% of the level-load delay, so the slide ends before the load starts.
-		TweenPosition.Begin(gameObject, LevelManager.Instance.loadLevelDelay * .85f, new Vector3(pushAwayAmountX * xDir, delta.y, delta.z)).method = UITweener.Method.EaseIn;
+		TweenPosition.Begin(gameObject, LevelManager.Instance.loadLevelDelay * .85f, transform.localPosition + new Vector3(pushAwayAmountX * xDir, 0, 0)).method = UITweener.Method.EaseIn;
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -22,6 +23,7 @@ public class LobbyTests : SalesTest
 		Game.tournamentMode = Game.wasPlayingTournamentMode = false;
 		Game.tournamentBuyin = 0;
 		typeof(LevelManager).GetField("currentLevel", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		typeof(LevelManager).GetField("allLevels", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		base.Dispose();
 	}
 
@@ -105,14 +107,16 @@ public class LobbyTests : SalesTest
 		StartGame();
 		Host.Execute("wait 2");
 		Listener listener = Listen("OnLevelLoadingSoon");
+		Vector3 fruit = At(Machines + "Fruit").transform.localPosition;
 		Assert.Equal("clicked " + Machines + "Casino", Host.Execute("click " + Machines + "Casino"));
 		Assert.Contains("OnLevelLoadingSoon", listener.heard);
 		Host.Execute("wait 0.9");
 		Assert.Equal(At("TransitionUI/LogoTarget").transform.position, At("TransitionUI/logoPanel/Logo(Clone)").transform.position);
 		Assert.False(Shown("Casino/Logo"));
-		Assert.Equal(400f, At(Machines + "Fruit").transform.localPosition.x);
+		Assert.Equal(fruit + new Vector3(400f, 0f, 0f), At(Machines + "Fruit").transform.localPosition);
 
 		Host.Execute("click " + Machines + "Dragon");
+		MachineStateManager.LaunchBYOCMachine("Dragon");
 		Assert.Equal("Casino", Game.levelName);
 		Host.Execute("wait 0.2");
 		Assert.Equal("Game_Casino", Application.loadedLevelName);
@@ -123,6 +127,9 @@ public class LobbyTests : SalesTest
 	public void TappingALockedMachineTellsItsDisplaysOrOpensTheVipWindowAndLoadsNothing()
 	{
 		SetClock(ReleaseWeek);
+		LevelDefinition phoenix = LevelManager.getLevelDefinition("PhoenixDeluxe");
+		phoenix.isLimitedTime = true;
+		phoenix.expirationDate = "2027-04-05";
 		StartGame();
 		Host.Execute("wait 2");
 		MachineDisplayRoot fruit = At(Machines + "Fruit").GetComponent<MachineDisplayRoot>();
@@ -131,6 +138,9 @@ public class LobbyTests : SalesTest
 		Set(fruit, "childDisplayComponents", new MachineDisplay[] { logger });
 		Host.Execute("click " + Machines + "Fruit");
 		Assert.Contains(log, line => line.Contains("condition = OnClickedLocked"));
+
+		Host.Execute("click " + Machines + "PhoenixDeluxe");
+		Assert.NotEqual("PhoenixDeluxe", Game.levelName);
 
 		Host.Execute("click " + Machines + "WomanDeluxe");
 		VIPEarlyAccessInfoWindow window = ConnectionlessPopupSingleton<VIPEarlyAccessInfoWindow>.Instance;
@@ -169,8 +179,17 @@ public class LobbyTests : SalesTest
 	public void ANewLockedMachineIsPlayableForTwoDaysThenLockedAgain()
 	{
 		SetClock(ReleaseWeek);
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("th-TH");
 		StartGame();
 		Host.Execute("wait 2");
+		Host.Execute("quit");
+		MachineNewTemporaryUnlock.machineNameToTemporaryTestTime.Clear();
+		typeof(MachineNewTemporaryUnlock).GetField("dataLoaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		StartGame();
+		Host.Execute("wait 2");
+		CultureInfo.CurrentCulture = culture;
+		Assert.StartsWith("1 : 23 : 59 : ", Text("PhoenixDeluxe/Temporary/unlockedTime"));
 		Listener listener = Listen("OnDataReady");
 		Host.Execute("click " + Machines + "PhoenixDeluxe");
 		Assert.Equal("PhoenixDeluxe", Game.levelName);
@@ -240,8 +259,15 @@ public class LobbyTests : SalesTest
 		Assert.True(Game.tournamentMode);
 		Assert.Equal(500, Game.tournamentBuyin);
 		Assert.Equal("Casino", Game.levelName);
-		MachineStateManager.LaunchTournamentSlot("Casino", 500, false);
-		Assert.Equal(credits - 500, App.Player.credits);
+		Host.Execute("wait 1");
+		Assert.Equal("Game_Casino", Application.loadedLevelName);
+
+		Host.Execute("load MainMenu");
+		Host.Execute("wait 2");
+		Host.Execute("click Lobby/LocalTournament");
+		Host.Execute("click Lobby/LocalTournament");
+		Assert.Equal(credits - 100, App.Player.credits);
+		Assert.Equal(100, Game.tournamentBuyin);
 		Host.Execute("wait 1");
 		Assert.Equal("Game_Casino", Application.loadedLevelName);
 	}
