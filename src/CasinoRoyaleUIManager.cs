@@ -80,8 +80,7 @@ public class CasinoRoyaleUIManager : MonoBehaviour
 	{
 		if (targetSlider.sliderValue != newScore)
 		{
-			float num = targetSlider.sliderValue;
-			targetSlider.sliderValue += (newScore - num) * (Time.deltaTime / animationDuration);
+			targetSlider.sliderValue += (newScore - targetSlider.sliderValue) * (Time.deltaTime / animationDuration);
 		}
 		else
 		{
