@@ -113,14 +113,14 @@ public class CatchManager : MonoBehaviour
 		return false;
 	}
 	
-	static bool nIsAdjacentTo(int n, int index)
+	static bool isAdjacentTo(int position, int index)
 	{
-		int rabbitRow = n/cols;
-		int rabbitCol = n%cols;
+		int positionRow = position/cols;
+		int positionCol = position%cols;
 		int indexRow = index/cols;
 		int indexCol = index%cols;
 		
-		if (Mathf.Abs(indexCol - rabbitCol) <= 1 && Mathf.Abs(indexRow - rabbitRow) <= 1)
+		if (Mathf.Abs(indexCol - positionCol) <= 1 && Mathf.Abs(indexRow - positionRow) <= 1)
 			return true;
 		
 		return false;
@@ -130,7 +130,7 @@ public class CatchManager : MonoBehaviour
 	{
 		foreach (CatchButton b in catchButtons)
 		{
-			if (nIsAdjacentTo (buttonPos,b.position) && !b.IsRevealed)
+			if (isAdjacentTo (buttonPos,b.position) && !b.IsRevealed)
 			{
 				b.stirUp ();
 			}

@@ -53,10 +53,10 @@ public class HuntGameUI : MonoBehaviour
 	{
 	}
 	
-	public void ShowProgress(int itemsFound, int arbitraryAmount)
+	public void ShowProgress(int itemsFound, int itemsToFind)
 	{
 		progressLabel.gameObject.SetActive(true);
-		progressLabel.text = Localization.Localize("found_minigame") + ": " + itemsFound + " / " + arbitraryAmount;
+		progressLabel.text = Localization.Localize("found_minigame") + ": " + itemsFound + " / " + itemsToFind;
 	}
 	
 	public void ShowResults(decimal amount)

@@ -73,10 +73,10 @@ public class WealthGodUI : MonoBehaviour
 			stopLightShow();
 
 		// Check which multipliers apply people have gained.
-		int num = multiplierGlows.Length;
+		int count = multiplierGlows.Length;
 		// multiplierValues, multipliers, multDisabled and multUsed must be at least as long as
 		// multiplierGlows. The last two may hold null entries.
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < count; i++)
 		{
 			// Determine the current multiplier glow
 			if ((int)creditWinningsMult == multiplierValues[i])
@@ -125,16 +125,16 @@ public class WealthGodUI : MonoBehaviour
 		// Determine if we should light up individual orbs
 		if (creditWinningsMult >= maxMult)
 		{
-			num = bonusGlows.Length;
-			for (int i = 0; i < num; i++)
+			count = bonusGlows.Length;
+			for (int i = 0; i < count; i++)
 			{
 				bonusGlows[i].SetActive(true);
 			}
 		}
 		else
 		{
-			num = bonusGlows.Length;
-			for (int i = 0; i < num; i++)
+			count = bonusGlows.Length;
+			for (int i = 0; i < count; i++)
 			{
 				// Color the bonus if it has been gained
 				bonusesGained[i].SetActive(i < bonusSpins);
