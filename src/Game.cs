@@ -208,9 +208,9 @@ public class Game : MonoBehaviour
 	public class TourneyPlayer : IComparable {
 		public int			id;
 		public decimal		score;
-		public TourneyPlayer(int i, decimal s) {
-			id		= i;
-			score	= s;
+		public TourneyPlayer(int id, decimal score) {
+			this.id		= id;
+			this.score	= score;
 		}
 
 		/// <summary>
@@ -271,10 +271,10 @@ public class Game : MonoBehaviour
 		tournamentSpins--;
 		tournamentPlayers.Sort();
 
-		int i = tournamentPlayers.IndexOf(tournamentPlayer);
+		int playerIndex = tournamentPlayers.IndexOf(tournamentPlayer);
 		// When the player is already at or below the minimum place, only the opponents from the
 		// player's index down are advanced.
-		int j = i >= tournamentMinPlace ? i : 0;
+		int j = playerIndex >= tournamentMinPlace ? playerIndex : 0;
 		for (int index = j; index < tournamentTotalPlayers; index++) { // calculate some saved spins
 			TourneyPlayer player = tournamentPlayers[index];
 			if (player.id < 0)
@@ -285,11 +285,11 @@ public class Game : MonoBehaviour
 			// Opponents only score freely while the player is above tournamentMinPlace - 1.
 			// Otherwise a spin is kept only if it leaves that opponent below the player, which
 			// holds the player at or above the minimum place.
-			if (i < tournamentMinPlace - 1 || player.score + spin < tournamentPlayer.score) {
+			if (playerIndex < tournamentMinPlace - 1 || player.score + spin < tournamentPlayer.score) {
 				player.score += spin;
 				// Only an opponent that passes the player moves the player down.
 				if (player.score > tournamentPlayer.score && player.score - spin <= tournamentPlayer.score) {
-					i++;
+					playerIndex++;
 				}
 			}
 		}
@@ -298,27 +298,27 @@ public class Game : MonoBehaviour
 
 		updateTourneyTable();
 
-		// Only the last spin pays out. Rank is i + 1, so index 0 is first place.
+		// Only the last spin pays out. Rank is playerIndex + 1, so index 0 is first place.
 		if (tournamentSpins == 0) {
 			MonoSingletonSelfGenerating<SlotsEngine>.Instance.CancelAutoAndPending();
-			i = tournamentPlayers.IndexOf(tournamentPlayer);
+			playerIndex = tournamentPlayers.IndexOf(tournamentPlayer);
 			tournamentMode = false;
 			NotificationCenter.DefaultCenter.PostNotification( null, "TournamentMoveObject" );
 			TournamentManager.Instance.tournamentWin.SetIcon("Sprite_Logo");				
-			TournamentManager.Instance.tournamentWin.SetInfo((int)getTournamentPayout(i), i+1, getTournamentExp(i));
+			TournamentManager.Instance.tournamentWin.SetInfo((int)getTournamentPayout(playerIndex), playerIndex+1, getTournamentExp(playerIndex));
 			TournamentManager.Instance.ShowTournamentWinnings(true);
-			PlayerScore.Instance.AddCredits(getTournamentPayout(i));
-			App.Tracker.track(Events.TOURNAMENT_WIN+" "+Math.Truncate(tournamentBuyin).ToString(),"Amount",getTournamentPayout(i));
-			PlayerScore.Instance.AddExp(getTournamentExp(i));
-			Debug.Log("TOURNEY: complete.  Won " + getTournamentPayout(i) + " credits, and " + getTournamentExp(i) + " exp");
+			PlayerScore.Instance.AddCredits(getTournamentPayout(playerIndex));
+			App.Tracker.track(Events.TOURNAMENT_WIN+" "+Math.Truncate(tournamentBuyin).ToString(),"Amount",getTournamentPayout(playerIndex));
+			PlayerScore.Instance.AddExp(getTournamentExp(playerIndex));
+			Debug.Log("TOURNEY: complete.  Won " + getTournamentPayout(playerIndex) + " credits, and " + getTournamentExp(playerIndex) + " exp");
 
 			Dictionary<string, object> newResult = new Dictionary<string, object>();
 			newResult.Add("name", tournamentName);
 			newResult.Add("date", DateTime.Now);
-			newResult.Add("rank", (i + 1));
-			newResult.Add("exp", getTournamentExp(i));
-			Debug.LogWarning("PAYOUT value (" + getTournamentPayout(i) + ") type of " + getTournamentPayout(i).GetType());
-			decimal payout = getTournamentPayout(i);
+			newResult.Add("rank", (playerIndex + 1));
+			newResult.Add("exp", getTournamentExp(playerIndex));
+			Debug.LogWarning("PAYOUT value (" + getTournamentPayout(playerIndex) + ") type of " + getTournamentPayout(playerIndex).GetType());
+			decimal payout = getTournamentPayout(playerIndex);
 			newResult.Add("payout", payout);
 			Debug.LogWarning("PAYOUT value type of " + newResult["payout"].GetType());
 			SlotsApp.Data.tournamentHistory.Add(newResult);
@@ -329,31 +329,31 @@ public class Game : MonoBehaviour
 
 	public static decimal getTournamentPayout(int index) {
 
-		decimal twoX = SpecialsManager.IsActive(SpecialsManager.half_price_tournament) ? 2 : 1;
+		decimal multiplier = SpecialsManager.IsActive(SpecialsManager.half_price_tournament) ? 2 : 1;
 
 		// With a buy-in of 100, first place pays 25 * 100 = 2,500, or 5,000 with the tournament
 		// special active. Places past the table pay nothing.
 		if (index < tournamentPayoutMults.Length) {
-			return tournamentPayoutMults[index] * tournamentBuyin * twoX;
+			return tournamentPayoutMults[index] * tournamentBuyin * multiplier;
 		}
 
 		return 0;
 	}
 
 	public static decimal getTournamentExp(int index) {
-		decimal twoX = SpecialsManager.IsActive(SpecialsManager.double_xp_tournament) ? 2 : 1;
+		decimal multiplier = SpecialsManager.IsActive(SpecialsManager.double_xp_tournament) ? 2 : 1;
 
 		// The top-5 special replaces the doubling rather than stacking with it.
 		if (SpecialsManager.IsActive(SpecialsManager.ten_xp_top_tournament) && index < 5) {
-			twoX = 10;
+			multiplier = 10;
 		}
 
 		if (index < tournamentExpMults.Length) {
-			return tournamentExpMults[index] * tournamentBuyin * twoX;
+			return tournamentExpMults[index] * tournamentBuyin * multiplier;
 		}
 
 		// Places past the table still earn the buy-in as experience.
-		return tournamentBuyin * twoX;
+		return tournamentBuyin * multiplier;
 	}
 
 	private static void updateTourneyTable() {
@@ -365,14 +365,14 @@ public class Game : MonoBehaviour
 		int[] pos = new int[size];
 		decimal[] chips = new decimal[size];
 
-		string text = "TOURNEY: Spin #" + (40 - tournamentSpins) + "\n";
+		string table = "TOURNEY: Spin #" + (40 - tournamentSpins) + "\n";
 		for (int i = 0; i < size; i++) {
 			TourneyPlayer player = tournamentPlayers[i];
 			pos[i] = player.id + 1;
 			chips[i] = player.score;
-			text += player.id + ") " + player.score + "\n";
+			table += player.id + ") " + player.score + "\n";
 		}
-		Debug.Log(text);
+		Debug.Log(table);
 		Debug.Log(">-- Player index: " + tournamentPlayers.IndexOf(tournamentPlayer) + " --<");
 		tournamentBoard.SetEveryPositionAndChips(pos, chips, tournamentPlayers.IndexOf(tournamentPlayer) + 1, (int)tournamentPlayer.score);
 
@@ -634,7 +634,7 @@ public class Game : MonoBehaviour
 		public static void startChallenge() {
 			extendChallenge();
 			progress				= 0;
-			decimal value			= base199CreditPackSize;
+			decimal packCredits		= base199CreditPackSize;
 
 			var packs = PackagesManager.GetPackages("credits");
 			// attempt to set value based on the last pack that we know of
@@ -644,13 +644,13 @@ public class Game : MonoBehaviour
 				// price, and otherwise keeps the base pack.
 				if(PackagesManager.GetPriceByIndex("credits", i) <= App.Player.LastPurchasePrice)
 				{
-					value = PackagesManager.GetCreditsAmountByIndex("credits", i);
+					packCredits = PackagesManager.GetCreditsAmountByIndex("credits", i);
 					break;
 				}
 			}
 
 			//OPTION 1: Random 150%-300% bet5
-			goal	= RandomSet.singleInRange(1500000, 3000000) / 1000000M * value;
+			goal	= RandomSet.singleInRange(1500000, 3000000) / 1000000M * packCredits;
 			goal			= Math.Round(goal / 1000000M) * 1000000M;
 			//OPTION 2: Random 175-2500% current chips, min of previous ammount, roudned to closest million
 			decimal newGoal	= RandomSet.singleInRange(1750000, 25000000) / 1000000M * App.Player.credits;
