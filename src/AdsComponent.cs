@@ -93,7 +93,7 @@ public class AdsComponent : AppComponent {
 		if (!isComponentRequired()) return;
 
 
-		DateTime ss = DateTime.UtcNow;
+		DateTime started = DateTime.UtcNow;
 
 		AdsWrapper.Init(); // make sure the class is initialized
 
@@ -104,7 +104,7 @@ public class AdsComponent : AppComponent {
 		InitializeAppLovin();
 		
 		DateTime ss2 = DateTime.UtcNow;
-		Debug.Log("PROFILING :: AdsComponent ends in " + (ss2-ss).TotalMilliseconds);		
+		Debug.Log("PROFILING :: AdsComponent ends in " + (ss2-started).TotalMilliseconds);		
 
 		AdsWrapper.ShowPrestitial();
 	}

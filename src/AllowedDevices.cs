@@ -201,22 +201,22 @@ public class AllowedDevices
 		// The device ID is checked first. The MAC lookup runs only if the ID is not listed.
 		string val = DeviceIdPlugin.GetDeviceId();
 		if (deviceIds.Contains(val))
-			return ReturnType(true);
+			return CacheResult(true);
 
 		// The MAC is uppercased before the lookup, and List.Contains compares strings exactly, so
 		// only entries written in the same case and format can match.
 		val = DeviceIdPlugin.GetMacAddress().ToUpper();
 		if (allowedAddresses.Contains(val))
-			return ReturnType(true);
+			return CacheResult(true);
 
-		return ReturnType(false);
+		return CacheResult(false);
 	}
 
 	/// <summary>
 	/// Stores the result and marks it cached. Every exit from CompanyDevice on a device goes
 	/// through here.
 	/// </summary>
-	private static bool ReturnType(bool value)
+	private static bool CacheResult(bool value)
 	{
 		cachedValue = value;
 		cached = true;

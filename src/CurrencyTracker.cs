@@ -29,7 +29,7 @@ public class CurrencyTracker : Tracker
 	private int _playsSincePurchase = -1;
 	private string _lastPurchaseQuantity = string.Empty;
 	private string lastEconomyVersion = string.Empty;
-	private string ECONOMY_VERSION = "0.0";	
+	private string economyVersion = "0.0";	
 
 	public CurrencyTracker()
 	{
@@ -41,9 +41,9 @@ public class CurrencyTracker : Tracker
 	}
 
 	public void initEconomyVersion(string economyVersion) {
-		ECONOMY_VERSION = economyVersion;
+		this.economyVersion = economyVersion;
 		// A change in economy version discards the totals gathered under the previous version.
-		if(lastEconomyVersion != ECONOMY_VERSION) {
+		if(lastEconomyVersion != economyVersion) {
 			tracking.Clear ();
 			dataStoring.SaveData(tracking, fileName);
 			saveEconomyVersion();
@@ -87,10 +87,10 @@ public class CurrencyTracker : Tracker
 			// Example: a spend of 50 and a win of 125 gives a ratio of 2.5. A zero spend throws
 			// DivideByZeroException. A win is paired with the most recent spend, even if it was
 			// already used for an earlier win.
-			decimal theorical = win/spend;
+			decimal ratio = win/spend;
 			// The ratio is summed into f_amount with weight 1, so f_amount divided by weight gives
 			// the average return over the synced window.
-			trackWeighted(eventName.Replace("Spin Win", "Weighted Spin RTP").Replace("Hand Win", "Weighted Hand RTP"), 1, 0, theorical, false, true);
+			trackWeighted(eventName.Replace("Spin Win", "Weighted Spin RTP").Replace("Hand Win", "Weighted Hand RTP"), 1, 0, ratio, false, true);
 		}
 		// A bonus collection starts, or restarts, the count of plays until running out of credits.
 		if(eventName == Events.PERIODIC_CREDITS) {
@@ -200,8 +200,8 @@ public class CurrencyTracker : Tracker
 		return PlayerPrefs.GetString("CurrencyTrackerLastEconomyVersion", string.Empty);
 	}
 	private void saveEconomyVersion () {
-		PlayerPrefs.SetString ("CurrencyTrackerLastEconomyVersion", ECONOMY_VERSION);
-		lastEconomyVersion = ECONOMY_VERSION;
+		PlayerPrefs.SetString ("CurrencyTrackerLastEconomyVersion", economyVersion);
+		lastEconomyVersion = economyVersion;
 	}
 	
 	public override void trackCharge(string amount, Dictionary<string, object> options)
@@ -233,8 +233,8 @@ public class CurrencyTracker : Tracker
 		sentTotals = new Dictionary<string, object>(tracking);
 		trackingData.Add("data", sentTotals);
 		trackingData.Add("bucket", this.App.Player.playerBucket);
-		if (ECONOMY_VERSION != "0.0") {
-			trackingData.Add("economy", ECONOMY_VERSION);	
+		if (economyVersion != "0.0") {
+			trackingData.Add("economy", economyVersion);	
 		}
 		trackingData.Add ("purchaser", FeatureLocker.PlayerIsPurchaser);
 		if (weightedEvents != null) {

@@ -15,9 +15,9 @@ public class DebugConfirmPopup : MonoBehaviour
     private void Awake()
     {
         labelStyle.normal.textColor = Color.white;
-        Texture2D nt = new Texture2D((int)this.windowSize.x, (int)this.windowSize.y);
-        nt.name = "DebugConfirmPopup_BG";
-        backgroundStyle.normal.background = nt;
+        Texture2D background = new Texture2D((int)this.windowSize.x, (int)this.windowSize.y);
+        background.name = "DebugConfirmPopup_BG";
+        backgroundStyle.normal.background = background;
         backgroundStyle.normal.textColor = Color.black;
     }
 

@@ -10,9 +10,9 @@ public class Logger
 	//if enable or not the logs
 	private static bool Enabled = true;
 	
-	public static void Setup(bool val)
+	public static void Setup(bool enabled)
 	{		
-		Enabled = val;
+		Enabled = enabled;
 	}
 
 

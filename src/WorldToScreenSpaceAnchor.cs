@@ -160,12 +160,12 @@ public class WorldToScreenSpaceAnchor : MonoBehaviour
         }
 
         // Searches for GameObject, then any of its parents for a Component of type Camera.
-        Camera rval = t.GetComponentInParent<Camera>();
-        if (rval == null)
+        Camera found = t.GetComponentInParent<Camera>();
+        if (found == null)
         {
             Debug.LogError("Could not find camera");
         }
-        return rval;
+        return found;
     }
 
     void OnDrawGizmosSelected()
