@@ -103,8 +103,7 @@ public class AdsComponent : AppComponent {
 		InitializeChartboost();
 		InitializeAppLovin();
 		
-		DateTime ss2 = DateTime.UtcNow;
-		Debug.Log("PROFILING :: AdsComponent ends in " + (ss2-started).TotalMilliseconds);		
+		Debug.Log("PROFILING :: AdsComponent ends in " + (DateTime.UtcNow-started).TotalMilliseconds);		
 
 		AdsWrapper.ShowPrestitial();
 	}

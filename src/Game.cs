@@ -274,8 +274,7 @@ public class Game : MonoBehaviour
 		int playerIndex = tournamentPlayers.IndexOf(tournamentPlayer);
 		// When the player is already at or below the minimum place, only the opponents from the
 		// player's index down are advanced.
-		int j = playerIndex >= tournamentMinPlace ? playerIndex : 0;
-		for (int index = j; index < tournamentTotalPlayers; index++) { // calculate some saved spins
+		for (int index = playerIndex >= tournamentMinPlace ? playerIndex : 0; index < tournamentTotalPlayers; index++) { // calculate some saved spins
 			TourneyPlayer player = tournamentPlayers[index];
 			if (player.id < 0)
 				continue;
@@ -315,11 +314,10 @@ public class Game : MonoBehaviour
 			Dictionary<string, object> newResult = new Dictionary<string, object>();
 			newResult.Add("name", tournamentName);
 			newResult.Add("date", DateTime.Now);
-			newResult.Add("rank", (playerIndex + 1));
+			newResult.Add("rank", playerIndex + 1);
 			newResult.Add("exp", getTournamentExp(playerIndex));
 			Debug.LogWarning("PAYOUT value (" + getTournamentPayout(playerIndex) + ") type of " + getTournamentPayout(playerIndex).GetType());
-			decimal payout = getTournamentPayout(playerIndex);
-			newResult.Add("payout", payout);
+			newResult.Add("payout", getTournamentPayout(playerIndex));
 			Debug.LogWarning("PAYOUT value type of " + newResult["payout"].GetType());
 			SlotsApp.Data.tournamentHistory.Add(newResult);
 			SlotsApp.Data.SaveTournaments();
