@@ -31,27 +31,21 @@ public class DebugConfirmPopup : MonoBehaviour
         }
         // The area starts at one third of the screen. With the default 300x300 windowSize it is
         // 180 by 240.
-        GUILayout.BeginArea(new Rect((float)Screen.width * 0.333f, (float)Screen.height * 0.333f, this.windowSize.x * 0.6f, this.windowSize.y * 0.8f));
+        GUILayout.BeginArea(new Rect(Screen.width * 0.333f, Screen.height * 0.333f, this.windowSize.x * 0.6f, this.windowSize.y * 0.8f));
         GUI.color = Color.white;
-        GUILayout.BeginHorizontal(DebugConfirmPopup.backgroundStyle, new GUILayoutOption[0]);
-        GUILayout.Label("Do you want to reset Player Data?", new GUILayoutOption[0]);
+        GUILayout.BeginHorizontal(DebugConfirmPopup.backgroundStyle);
+        GUILayout.Label("Do you want to reset Player Data?");
         GUILayout.EndHorizontal();
-        GUILayout.BeginHorizontal(DebugConfirmPopup.backgroundStyle, new GUILayoutOption[0]);
+        GUILayout.BeginHorizontal(DebugConfirmPopup.backgroundStyle);
         GUI.color = Color.white;
-        if (GUILayout.Button("Yes", new GUILayoutOption[]
-        {
-            GUILayout.Height(44f)
-        }))
+        if (GUILayout.Button("Yes", GUILayout.Height(44f)))
         {
             // Progress is reset first, then the popup hides itself. It stays hidden until
             // something sets active to true again.
             PlayerScore.Instance.ResetToDefaultLevel();
             this.active = false;
         }
-        if (GUILayout.Button("No", new GUILayoutOption[]
-        {
-            GUILayout.Height(44f)
-        }))
+        if (GUILayout.Button("No", GUILayout.Height(44f)))
         {
             this.active = false;
         }
