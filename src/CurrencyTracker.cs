@@ -187,13 +187,13 @@ public class CurrencyTracker : Tracker
 	{
 		// On first run the current time is saved, so the first sync waits a full interval.
 		DateTime updateDate = DateTime.UtcNow;
-		string lastUpdate = PlayerPrefs.GetString("CurrencyTrackerLastUpdate", string.Empty);
-		if (lastUpdate == string.Empty)
+		string savedUpdate = PlayerPrefs.GetString("CurrencyTrackerLastUpdate", string.Empty);
+		if (savedUpdate == string.Empty)
 		{
 			PlayerPrefs.SetString("CurrencyTrackerLastUpdate", updateDate.ToString());
 			return updateDate;
 		}
-		updateDate = DateTime.Parse(lastUpdate);
+		updateDate = DateTime.Parse(savedUpdate);
 		return updateDate;		
 	}
 	private string getLastEconomyVersion() {
