@@ -93,7 +93,7 @@ public class AdsComponent : AppComponent {
 		if (!isComponentRequired()) return;
 
 
-		DateTime ss = DateTime.UtcNow;
+		DateTime started = DateTime.UtcNow;
 
 		AdsWrapper.Init(); // make sure the class is initialized
 
@@ -103,8 +103,7 @@ public class AdsComponent : AppComponent {
 		InitializeChartboost();
 		InitializeAppLovin();
 		
-		DateTime ss2 = DateTime.UtcNow;
-		Debug.Log("PROFILING :: AdsComponent ends in " + (ss2-ss).TotalMilliseconds);		
+		Debug.Log("PROFILING :: AdsComponent ends in " + (DateTime.UtcNow-started).TotalMilliseconds);		
 
 		AdsWrapper.ShowPrestitial();
 	}
