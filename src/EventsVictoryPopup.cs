@@ -102,7 +102,7 @@ public class EventsVictoryPopup : MonoBehaviour
     /// <param name="ger">Ger.</param>
     private string GetNextReward(GameEventReward ger = null)
     {
-        string s = string.Empty;
+        string nextReward = string.Empty;
 
         // Stopping one short of the end keeps i + 1 inside the array; an unmatched or top-tier
         // name leaves the empty string.
@@ -110,12 +110,12 @@ public class EventsVictoryPopup : MonoBehaviour
         {
             if (ger.name == rewardName[i])
             {
-                s = rewardName[i + 1];
+                nextReward = rewardName[i + 1];
                 break;
             }
         }
 
-        return s;
+        return nextReward;
     }
 
     private void EnableDisplay(GameEvent ge)

@@ -102,29 +102,29 @@ public class EventsWinnersPopup : MonoBehaviour
 
         this.currBtnPressed = idx;
 
-        List<string> pName = SlotsEngine.Instance.currentGameEvent.rewards[idx].winners;
+        List<string> winnerNames = SlotsEngine.Instance.currentGameEvent.rewards[idx].winners;
         // Read by the same index as winners, so avatars must have at least as many entries as
         // winners.
-        List<decimal>cName = SlotsEngine.Instance.currentGameEvent.rewards[idx].avatars;
+        List<decimal>avatars = SlotsEngine.Instance.currentGameEvent.rewards[idx].avatars;
 
         // Old plates are destroyed before the rebuild so that switching tiers never stacks lists.
         winnersListGrid.gameObject.transform.DestroyChildren();
-        for (int i = 0; i < pName.Count; ++i)
+        for (int i = 0; i < winnerNames.Count; ++i)
         {
-            GameObject obj = NGUITools.AddChild(winnersListGrid.gameObject, winnerPlatePrefab);
-            PlayerRank pr = new PlayerRank(i + 1, pName[i], AvatarAtlasLoader.Instance.GetSpriteFromIndex(cName[i]));
-            obj.name = "WinnerPlate" + i.ToString("00");
-            obj.GetComponent<PlayerPlate>().SetProfileData(pr);            
+            GameObject plate = NGUITools.AddChild(winnersListGrid.gameObject, winnerPlatePrefab);
+            PlayerRank pr = new PlayerRank(i + 1, winnerNames[i], AvatarAtlasLoader.Instance.GetSpriteFromIndex(avatars[i]));
+            plate.name = "WinnerPlate" + i.ToString("00");
+            plate.GetComponent<PlayerPlate>().SetProfileData(pr);            
         }
 
         scrollBar.scrollValue = 0;
 
         // NGUI destroys children at frame end, so repositioning waits one frame to skip the
         // removed plates.
-        StartCoroutine(yieldSomething());
+        StartCoroutine(RepositionNextFrame());
     }
 
-    IEnumerator yieldSomething()
+    IEnumerator RepositionNextFrame()
     {
         yield return null;
         winnersListGrid.Reposition();

@@ -47,10 +47,10 @@ public class GlobalTournamentLobby : MonoBehaviour
         List<BYOCTournament> tournaments = MonoSingleton<BYOCTournamentManager>.Instance.getTournamentList();
 
         // Adjust the Panel Game Lobby 
-        int childCount = tournaments.Count - grid.transform.childCount;
-        for (int i = 0; i < Mathf.Abs(childCount); ++i)
+        int panelDifference = tournaments.Count - grid.transform.childCount;
+        for (int i = 0; i < Mathf.Abs(panelDifference); ++i)
         {
-            if(childCount >0)
+            if(panelDifference >0)
                 tournamentPanelList.Add(CreatePanel());
             else
             {

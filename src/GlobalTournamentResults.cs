@@ -42,24 +42,24 @@ public class GlobalTournamentResults : MonoSingleton<GlobalTournamentResults>
 	/// </summary>
 	private void Refresh()
 	{
-		List<BYOCTournament> currentTourasFinished = BYOCTournamentManager.Instance.getFinishedTourneys();
+		List<BYOCTournament> finishedTournaments = BYOCTournamentManager.Instance.getFinishedTourneys();
 
 		// Claimed panels destroy their own GameObject, so dead entries are purged before counting;
 		// otherwise the list would count panels that no longer exist.
 		tournamentClaimList.RemoveAll( panel => panel == null );
-		while( currentTourasFinished.Count > tournamentClaimList.Count )
+		while( finishedTournaments.Count > tournamentClaimList.Count )
 		{
 			tournamentClaimList.Add( CreatePanel() );
 		}
-		while( tournamentClaimList.Count > currentTourasFinished.Count )
+		while( tournamentClaimList.Count > finishedTournaments.Count )
 		{
 			// Excess panels are destroyed as they leave the list.
 			NGUITools.Destroy( tournamentClaimList[0].gameObject );
 			tournamentClaimList.RemoveAt( 0 );
 		}
-		for( int x=0;x < tournamentClaimList.Count && x < currentTourasFinished.Count;x++)
+		for( int x=0;x < tournamentClaimList.Count && x < finishedTournaments.Count;x++)
 		{
-			tournamentClaimList[x].SetUpPrize( currentTourasFinished[x] );
+			tournamentClaimList[x].SetUpPrize( finishedTournaments[x] );
 		}
 		grid.Reposition();
 	}

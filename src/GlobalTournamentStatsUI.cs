@@ -114,12 +114,12 @@ public class GlobalTournamentStatsUI : FrameSkipper
 		if (currentTournament == null)
 			return;
 
-		TimeSpan timeRev = (currentTournament.timeEnd - DateTime.Now);
+		TimeSpan timeLeft = (currentTournament.timeEnd - DateTime.Now);
 		// Whole hours, days included, then minutes and seconds; negative parts are clamped to 0
 		// after the end.
-		timeLabel.text = string.Format(timeFormat, Math.Max((int)timeRev.TotalHours, 0), Math.Max(timeRev.Minutes, 0), Math.Max(timeRev.Seconds, 0));
+		timeLabel.text = string.Format(timeFormat, Math.Max((int)timeLeft.TotalHours, 0), Math.Max(timeLeft.Minutes, 0), Math.Max(timeLeft.Seconds, 0));
 
-		double currentStatsTime = timeRev.TotalSeconds;
+		double currentStatsTime = timeLeft.TotalSeconds;
 		// Example: last refresh at 120.0s left, now 117.9s left gives a difference of 2.1, which
 		// is at least 2.0, so stats refresh.
 		if (((updateStatsTime - currentStatsTime) >= GlobalTournamentStatsUI.GlobalTournamentStatsUIConst.STATS_UPDATE_INTERVAL) || currentStatsTime <= GlobalTournamentStatsUI.GlobalTournamentStatsUIConst.TOURNAMENT_END_TIME)

@@ -3,13 +3,13 @@ using UnityEngine;
 public class PlayerRank  {
 
     /// <summary>
-    /// aName is a sprite name in the avatar atlas.
+    /// avatarName is a sprite name in the avatar atlas.
     /// </summary>
-    public PlayerRank(int index, string pName, string aName)
+    public PlayerRank(int index, string playerName, string avatarName)
     {
         Index = index;
-        PlayerName = pName;
-        AvatarName = aName;
+        PlayerName = playerName;
+        AvatarName = avatarName;
     }
 
     public int Index { get; set; }

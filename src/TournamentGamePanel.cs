@@ -64,13 +64,13 @@ public class TournamentGamePanel : FrameSkipper
 		UIEventListener.Get(minusButton).onClick -= this.MinusButton;
 	}
 
-	public void SetUpPanel( string tourneyName, decimal prizePool, int players, DateTime timeLeft, List<string> machineList )
+	public void SetUpPanel( string tourneyName, decimal prizePool, int players, DateTime timeEnd, List<string> machineList )
 	{
 		tournamentLabel.text = tourneyName;
 		tournamentName = tourneyName;
 		prizePoolLabel.text = prizePool.ToString(Game.numberFormatInt);
 		playersLabel.text = players.ToString();
-		timeStamp = timeLeft;
+		timeStamp = timeEnd;
 		SetActiveGameList( machineList );
 		hasInitialized = true;
 	}
@@ -106,12 +106,12 @@ public class TournamentGamePanel : FrameSkipper
 
 	private void CalculateTime()
 	{
-		TimeSpan t = timeStamp - DateTime.Now;
+		TimeSpan timeLeft = timeStamp - DateTime.Now;
 		// After expiry this posts TournamentExpired on every logic tick, not just once.
-		if (t.CompareTo(TimeSpan.Zero) >= 0)
+		if (timeLeft.CompareTo(TimeSpan.Zero) >= 0)
 		{
 			// Whole hours include the days, so a span of a day and an hour shows 25 hours.
-			timeLeftLabel.text = (int)t.TotalHours + ":" + t.Minutes.ToString("00") + ":" + t.Seconds.ToString("00");
+			timeLeftLabel.text = (int)timeLeft.TotalHours + ":" + timeLeft.Minutes.ToString("00") + ":" + timeLeft.Seconds.ToString("00");
 		}
 		else
 		{
