@@ -33,8 +33,7 @@ public class GlobalTournamentLobby : MonoBehaviour
     
     TournamentGamePanel CreatePanel()
     {
-        GameObject o = NGUITools.AddChild(grid.gameObject, tournamentPrefab.gameObject);                
-        return o.GetComponent<TournamentGamePanel>();
+        return NGUITools.AddChild(grid.gameObject, tournamentPrefab.gameObject).GetComponent<TournamentGamePanel>();
     }
 
     void TournamentExpired()

@@ -186,8 +186,7 @@ public class TournamentGamePanel : FrameSkipper
 		}
 		else
 		{
-			LevelManager levelManager = LevelManager.Instance;
-			if (levelManager == null)
+			if (LevelManager.Instance == null)
 			{
 				Debug.LogError("Cannot switch machines when starting the game scene in editor, start from the main menu first");
 				return;

@@ -34,8 +34,7 @@ public class TournamentLeavePopUp : MonoBehaviour
 		
 		placeOrdinalLabel.SetOrdinalString( place );
 		
-		decimal prizeAmount = UIBYOCTournamentHandler.Instance.TotalTournamentPayment;
-		prizeAmountLabel.text = prizeAmount.ToString( "#,##0" );
+		prizeAmountLabel.text = UIBYOCTournamentHandler.Instance.TotalTournamentPayment.ToString( "#,##0" );
 
 		//Set ranking if populated for the player.
 		if( place >= 1 && place <= 3 )

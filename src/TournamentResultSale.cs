@@ -48,13 +48,12 @@ public class TournamentResultSale : MonoBehaviour
 		int numberPlayersToShowResults = tournament.totalPlayers > 100 ? 50 : 25;
 		topDetailLabel.text 	= string.Format(Localization.Localize ("top_get_prizes", "TOP {0} GET PRIZES"), numberPlayersToShowResults);
 		
-		decimal payout			= tournament.prize;
-		tournamentPayoutLabel.text = string.Format(Localization.Localize("tournament_sale_description", string.Empty), payout.ToString(Game.numberFormatInt));
+		tournamentPayoutLabel.text = string.Format(Localization.Localize("tournament_sale_description", string.Empty), tournament.prize.ToString(Game.numberFormatInt));
 		
 		placeLabel.text 		= tournament.getPlayerPlace().ToString();
 		ordinalLabel.text 		= UIClub.GetOrdinal(tournament.getPlayerPlace());
 		
-		float pricePoint		= (SalesHandler.ChoosePriceForTimedSale(0));
+		float pricePoint		= SalesHandler.ChoosePriceForTimedSale(0);
 		pricePackageLabel.text 	= Localization.Localize("for_lower", string.Empty) + " $" + pricePoint.ToString("##,##.##");
 		
 		List<PurchaseModel> listPackages = StoreController.GetNearestPackagesToPrice(Consumable.credits, pricePoint);

@@ -285,7 +285,7 @@ public class UIBYOCTournamentHandler : MonoSingleton<UIBYOCTournamentHandler>
 		// A confirmation is only asked for when a live tournament would lose a payout above zero.
 		if(_Instance != null && Instance.currentTornament != null && Instance.status == TournamentStatus.enabled && Instance.TotalTournamentPayment > 0)
 		{
-			TournamentLeavePopUp popUp = ConnectionlessPopupManager.EnableWindow<TournamentLeavePopUp>();
+			ConnectionlessPopupManager.EnableWindow<TournamentLeavePopUp>();
 			Instance.backToMenuOnLeaving = true;
 			return true;
 		}
