@@ -68,7 +68,7 @@ public class TournamentResultSale : MonoBehaviour
 		currentPackage				= listPackages[0];
 		// The package is shown with 30% extra credits, e.g. 10,000 credits displays as 13,000
 		// before the VIP bonus is added on top.
-		decimal creditsInPackage 	= currentPackage.Credits + (currentPackage.Credits * (decimal)0.3f);
+		decimal creditsInPackage 	= currentPackage.Credits + (currentPackage.Credits * 0.3m);
 		creditsInPackage 			+= DefaultHandler<VipHandler>.Instance.GetAdditionalAmountByAmount(creditsInPackage);
 		
 		creditsAmountLabel.text 	= creditsInPackage.ToString("##,##0");

@@ -26,7 +26,7 @@ public class TournamentResultsPopUp : MonoBehaviour
 
 	[SerializeField] private GameObject emergencyEscapeButton = null;
 
-	private decimal currentMultiplier = (decimal)1.0f;
+	private decimal currentMultiplier = 1m;
 
 	void OnEnable()
 	{
@@ -123,7 +123,7 @@ public class TournamentResultsPopUp : MonoBehaviour
 		// Credits are paid in clearAndCollect, so the payout must be read before this call, which
 		// resets the wheel multiplier.
 		UIBYOCTournamentHandler.Instance.clearAndCollect();
-		currentMultiplier = (decimal)1.0f;
+		currentMultiplier = 1m;
 		MonoSingleton<SlotsSounds>.Instance.PlaySound(MonoSingleton<SlotsSounds>.Instance.wins.collectWinSound);
 		CloseWindow();
 	}

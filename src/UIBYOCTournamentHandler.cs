@@ -169,7 +169,7 @@ public class UIBYOCTournamentHandler : MonoSingleton<UIBYOCTournamentHandler>
 		}
 
 		// The wheel multiplier is reset before clearing, so the next tournament starts at 1x.
-		totalWedgeMultiplier = (decimal)1.0f;
+		totalWedgeMultiplier = 1m;
 
 		// We give tournament entry manager the finish tournament to handle the UI popup etc, and eventually call back to clear the data
 		if (MonoSingleton<BYOCTournamentManager>.Instance != null) {
@@ -192,7 +192,7 @@ public class UIBYOCTournamentHandler : MonoSingleton<UIBYOCTournamentHandler>
 		}
 	}
 
-	private decimal totalWedgeMultiplier = (decimal)1.0f;
+	private decimal totalWedgeMultiplier = 1m;
 
 	#region TournamentResult MultiplierWheel
 
@@ -209,7 +209,7 @@ public class UIBYOCTournamentHandler : MonoSingleton<UIBYOCTournamentHandler>
 	{
 		decimal lastMultiplierValue = MultiplierWheelManager.LastMultiplierValue;
 		// The first spin replaces the neutral 1; later spins multiply, e.g. 2 then 3 gives 6.
-		if(totalWedgeMultiplier == (decimal)1) totalWedgeMultiplier = lastMultiplierValue;
+		if(totalWedgeMultiplier == 1m) totalWedgeMultiplier = lastMultiplierValue;
 		else totalWedgeMultiplier *= lastMultiplierValue;
 	}
 
