@@ -70,7 +70,7 @@ public class GlobalTournamentStatsUI : FrameSkipper
 			return;
 		if (UIBYOCTournamentHandler.Instance.status != UIBYOCTournamentHandler.TournamentStatus.enabled)
 			return;
-		currentTournament = UIBYOCTournamentHandler.Instance.currentTornament;
+		currentTournament = UIBYOCTournamentHandler.Instance.currentTournament;
 		if (currentTournament == null)
 			return;
 		

@@ -18,7 +18,7 @@ public class GlobalTournamentUIPlayer : MonoBehaviour
 	{
 		if (UIBYOCTournamentHandler.Instance == null)
 			return;
-		BYOCTournament tournament = UIBYOCTournamentHandler.Instance.currentTornament;
+		BYOCTournament tournament = UIBYOCTournamentHandler.Instance.currentTournament;
 		if (tournament == null)
 			return;
 

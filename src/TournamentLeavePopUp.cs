@@ -22,7 +22,7 @@ public class TournamentLeavePopUp : MonoBehaviour
 	{
 		// The popup reads the live tournament each time it opens, so the figures match the moment
 		// the player tries to leave.
-		BYOCTournament byocTournament = UIBYOCTournamentHandler.Instance.currentTornament;
+		BYOCTournament byocTournament = UIBYOCTournamentHandler.Instance.currentTournament;
 		if (byocTournament == null)
 		{
 			Debug.LogError( "[TournamentResultsPopup (BYOCTournament)] - A tournament just completed while the player is in the game scene, but the currentTournament reference is null." );

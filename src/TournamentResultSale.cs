@@ -35,7 +35,7 @@ public class TournamentResultSale : MonoBehaviour
 	private void OnEnable()
 	{
 		currentPackage = null;
-		var tournament = UIBYOCTournamentHandler.Instance.currentTornament;
+		var tournament = UIBYOCTournamentHandler.Instance.currentTournament;
 
 		if(tournament == null){
 			Debug.LogError("[TournamentResultsPopup (BYOCTournament)] - A tournament just completed while the player is in the game scene, but the currentTournament reference is null.");

@@ -60,7 +60,7 @@ public class TournamentResultsPopUp : MonoBehaviour
 			return;
 		}
 
-		byocTournament =  UIBYOCTournamentHandler.Instance.currentTornament;
+		byocTournament =  UIBYOCTournamentHandler.Instance.currentTournament;
 		
 		if(byocTournament == null)
 		{

@@ -283,7 +283,7 @@ public class UIBYOCTournamentHandler : MonoSingleton<UIBYOCTournamentHandler>
 	public static bool confirmBeforeBackToMenu()
 	{
 		// A confirmation is only asked for when a live tournament would lose a payout above zero.
-		if(_Instance != null && Instance.currentTornament != null && Instance.status == TournamentStatus.enabled && Instance.TotalTournamentPayment > 0)
+		if(_Instance != null && Instance.currentTournament != null && Instance.status == TournamentStatus.enabled && Instance.TotalTournamentPayment > 0)
 		{
 			ConnectionlessPopupManager.EnableWindow<TournamentLeavePopUp>();
 			Instance.backToMenuOnLeaving = true;
@@ -295,7 +295,7 @@ public class UIBYOCTournamentHandler : MonoSingleton<UIBYOCTournamentHandler>
 		}
 	}
 
-	public BYOCTournament currentTornament 
+	public BYOCTournament currentTournament 
 	{
 		get{return _currentTournament;}
 	}

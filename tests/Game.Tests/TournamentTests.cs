@@ -424,7 +424,7 @@ public class TournamentTests : MachineTest
 		End(first);
 		Host.Execute("click " + Windows + "TournamentResultsPopUp/btnCollect");
 		Engine.Frame();
-		Assert.Equal("Second", UIBYOCTournamentHandler.Instance.currentTornament.name);
+		Assert.Equal("Second", UIBYOCTournamentHandler.Instance.currentTournament.name);
 		Assert.Matches(@"^1:59:5\d$", Label("BYOCTournament/HUD/timeLabel"));
 		Assert.Equal(new[] { "Casino" }, At("BYOCTournament/HUD/logoTable").GetComponentsInChildren<InGameLoadLevel>().Select(logo => logo.logoSprite.spriteName));
 	}
