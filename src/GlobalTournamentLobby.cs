@@ -33,8 +33,7 @@ public class GlobalTournamentLobby : MonoBehaviour
     
     TournamentGamePanel CreatePanel()
     {
-        GameObject o = NGUITools.AddChild(grid.gameObject, tournamentPrefab.gameObject);                
-        return o.GetComponent<TournamentGamePanel>();
+        return NGUITools.AddChild(grid.gameObject, tournamentPrefab.gameObject).GetComponent<TournamentGamePanel>();
     }
 
     void TournamentExpired()
@@ -47,10 +46,10 @@ public class GlobalTournamentLobby : MonoBehaviour
         List<BYOCTournament> tournaments = MonoSingleton<BYOCTournamentManager>.Instance.getTournamentList();
 
         // Adjust the Panel Game Lobby 
-        int childCount = tournaments.Count - grid.transform.childCount;
-        for (int i = 0; i < Mathf.Abs(childCount); ++i)
+        int panelDifference = tournaments.Count - grid.transform.childCount;
+        for (int i = 0; i < Mathf.Abs(panelDifference); ++i)
         {
-            if(childCount >0)
+            if(panelDifference >0)
                 tournamentPanelList.Add(CreatePanel());
             else
             {

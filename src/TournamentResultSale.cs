@@ -35,7 +35,7 @@ public class TournamentResultSale : MonoBehaviour
 	private void OnEnable()
 	{
 		currentPackage = null;
-		var tournament = UIBYOCTournamentHandler.Instance.currentTornament;
+		var tournament = UIBYOCTournamentHandler.Instance.currentTournament;
 
 		if(tournament == null){
 			Debug.LogError("[TournamentResultsPopup (BYOCTournament)] - A tournament just completed while the player is in the game scene, but the currentTournament reference is null.");
@@ -48,13 +48,12 @@ public class TournamentResultSale : MonoBehaviour
 		int numberPlayersToShowResults = tournament.totalPlayers > 100 ? 50 : 25;
 		topDetailLabel.text 	= string.Format(Localization.Localize ("top_get_prizes", "TOP {0} GET PRIZES"), numberPlayersToShowResults);
 		
-		decimal payout			= tournament.prize;
-		tournamentPayoutLabel.text = string.Format(Localization.Localize("tournament_sale_description", string.Empty), payout.ToString(Game.numberFormatInt));
+		tournamentPayoutLabel.text = string.Format(Localization.Localize("tournament_sale_description", string.Empty), tournament.prize.ToString(Game.numberFormatInt));
 		
 		placeLabel.text 		= tournament.getPlayerPlace().ToString();
 		ordinalLabel.text 		= UIClub.GetOrdinal(tournament.getPlayerPlace());
 		
-		float pricePoint		= (SalesHandler.ChoosePriceForTimedSale(0));
+		float pricePoint		= SalesHandler.ChoosePriceForTimedSale(0);
 		pricePackageLabel.text 	= Localization.Localize("for_lower", string.Empty) + " $" + pricePoint.ToString("##,##.##");
 		
 		List<PurchaseModel> listPackages = StoreController.GetNearestPackagesToPrice(Consumable.credits, pricePoint);
@@ -69,7 +68,7 @@ public class TournamentResultSale : MonoBehaviour
 		currentPackage				= listPackages[0];
 		// The package is shown with 30% extra credits, e.g. 10,000 credits displays as 13,000
 		// before the VIP bonus is added on top.
-		decimal creditsInPackage 	= currentPackage.Credits + (currentPackage.Credits * (decimal)0.3f);
+		decimal creditsInPackage 	= currentPackage.Credits + (currentPackage.Credits * 0.3m);
 		creditsInPackage 			+= DefaultHandler<VipHandler>.Instance.GetAdditionalAmountByAmount(creditsInPackage);
 		
 		creditsAmountLabel.text 	= creditsInPackage.ToString("##,##0");
