@@ -27,6 +27,6 @@ public class GameBackgroundSwitcher : MonoBehaviour {
 			Debug.LogWarning ("No background found (game/"+gameName+"/Background_"+gameName);
 			return;
 		}
-		GameObject item = NGUITools.AddChild(gameObject, prefab);
+		NGUITools.AddChild(gameObject, prefab);
 	}
 }

@@ -804,9 +804,8 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 	public void OnDataReady( Notification notification ) {
 		PlayerScore.Instance.SetExp(App.Player.experience);
 		StartCoroutine(PlayerScore.Instance.UpdateExperienceUI());
-		int pc_level = App.Player.level;
 		
-		levelLabel.text = pc_level.ToString();
+		levelLabel.text = App.Player.level.ToString();
 
 		if (nextLevelLabel)
 		{

@@ -33,7 +33,6 @@ public class MachineSprite : MachineDisplay
 	{
 		NGUITools.SetActive(machineSprite.gameObject, true);
 
-		string latestAsset = SlotsApp.getGame().ToString();
 		UIAtlas atlas = machineSprite.atlas;
 		if (isTitle)
 		{

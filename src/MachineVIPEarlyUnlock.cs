@@ -78,7 +78,7 @@ public class MachineVIPEarlyUnlock : MachineDisplay
 
 	public static bool isVIPEarlyUnlocked(string machineName)
 	{
-		return vipEarlyUnlocked.ContainsKey(machineName) ? true : false;
+		return vipEarlyUnlocked.ContainsKey(machineName);
 	}
 
 }

@@ -48,8 +48,8 @@ public class UITableFillArea : MonoBehaviour {
 		spaceX = Mathf.Max(0f, spaceX);
 		float spaceY = Area.y - childsizeY;
 		spaceY = Mathf.Max(0f, spaceY);
-		float xoffset = spaceX / (float)table.children.Count;
-		float yoffset = spaceY / (float)table.children.Count;
+		float xoffset = spaceX / table.children.Count;
+		float yoffset = spaceY / table.children.Count;
 
 		// Use of padding calculated to make a table fill an area
 		table.padding = new Vector2(xoffset, yoffset);
