@@ -517,33 +517,33 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 		if ( hideSpinControlsTweens == null ) {
 			return;
 		}
-		foreach (HideSpinControlsTween go in hideSpinControlsTweens)
+		foreach (HideSpinControlsTween tween in hideSpinControlsTweens)
 		{
-			if (go != null)
+			if (tween != null)
 			{
-				go.Show(false, HideSpinControlsTween.ControlsType.SpinControls);
+				tween.Show(false, HideSpinControlsTween.ControlsType.SpinControls);
 			}
 		}
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnHideSpinControls");
 	}
 
 	public void ShowSpinControls() {
-		foreach (HideSpinControlsTween go in hideSpinControlsTweens) {
-			go.Show(true, HideSpinControlsTween.ControlsType.SpinControls);
+		foreach (HideSpinControlsTween tween in hideSpinControlsTweens) {
+			tween.Show(true, HideSpinControlsTween.ControlsType.SpinControls);
 		}
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnShowSpinControls");
 	}
 	
 	public void HideTopBar() {
-		foreach (HideSpinControlsTween go in hideSpinControlsTweens) {
-			go.Show(false, HideSpinControlsTween.ControlsType.TopStatusBar);
+		foreach (HideSpinControlsTween tween in hideSpinControlsTweens) {
+			tween.Show(false, HideSpinControlsTween.ControlsType.TopStatusBar);
 		}
 		NotificationCenter.DefaultCenter.PostNotification( this, "OnDisplayUIElement" );
 	}
 	
 	public void ShowTopBar() {
-		foreach (HideSpinControlsTween go in hideSpinControlsTweens) {
-			go.Show(true, HideSpinControlsTween.ControlsType.TopStatusBar);
+		foreach (HideSpinControlsTween tween in hideSpinControlsTweens) {
+			tween.Show(true, HideSpinControlsTween.ControlsType.TopStatusBar);
 		}
 	}
 	
@@ -884,16 +884,16 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 	{
 		// The low-bet line is the third bet tier when more than two exist, otherwise the lowest
 		// bet. Choosing a bet above it resets the count.
-		decimal betValue = Economy.getBetCount() > 2 ? Economy.getBet(2) : Economy.getBet(0);
+		decimal lowBetLine = Economy.getBetCount() > 2 ? Economy.getBet(2) : Economy.getBet(0);
 
-		if (selection > betValue)
+		if (selection > lowBetLine)
 			lowBetCount = 0;
 	}
 	public void bettingTipSpinTracker(decimal betValue)
 	{
 		// This uses the same line as bettingTipCheck. Spins at or below it count as low.
-		decimal checkVal = Economy.getBetCount() > 2 ? Economy.getBet(2) : Economy.getBet(0);
-		if (betValue <= checkVal )
+		decimal lowBetLine = Economy.getBetCount() > 2 ? Economy.getBet(2) : Economy.getBet(0);
+		if (betValue <= lowBetLine )
 			lowBetCount++;
 	}
 
@@ -1057,10 +1057,10 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 		}
 	}
 
-	public void ToggleGiftIndicator(bool b)
+	public void ToggleGiftIndicator(bool show)
 	{
 		if(SecretGiftIndicator.Instance)
-			NGUITools.SetActive(SecretGiftIndicator.Instance.gameObject, b);
+			NGUITools.SetActive(SecretGiftIndicator.Instance.gameObject, show);
 	}
 
 	private void CancelAutoSpinButton()
