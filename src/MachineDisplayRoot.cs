@@ -154,14 +154,14 @@ public class MachineDisplayRoot : MonoBehaviour
 			// Intercept unlocked clicks on VIP machines and redirect them to VIP info screen first
 			if (MachineVIPEarlyUnlock.isVIPEarlyUnlocked(this.MachineName) && (DefaultHandler<VipHandler>.Instance.GetVIPLevel() < MachineVIPEarlyUnlock.vipLevelRequired))
 			{
-				LevelDefinition ld = LevelManager.getLevelDefinition(this.MachineName);
-				if (ld == null)
+				LevelDefinition levelDef = LevelManager.getLevelDefinition(this.MachineName);
+				if (levelDef == null)
 				{
 					D.LogClientError("NA", "default", null, "Somehow ", this.MachineName, " (MachineName) was clicked and LevelManager couldn't find a LevelDefinition. Ignoring click.");
 					return;
 				}
 
-				ConnectionlessPopupSingleton<VIPEarlyAccessInfoWindow>.Instance.borderColor.color = new Color(ld.reelsBG.r, ld.reelsBG.g, ld.reelsBG.b, 1);
+				ConnectionlessPopupSingleton<VIPEarlyAccessInfoWindow>.Instance.borderColor.color = new Color(levelDef.reelsBG.r, levelDef.reelsBG.g, levelDef.reelsBG.b, 1);
 				ConnectionlessPopupSingleton<VIPEarlyAccessInfoWindow>.Instance.machineSprite.spriteName = this.MachineName;
 				if (null != ConnectionlessPopupSingleton<VIPEarlyAccessInfoWindow>.Instance.logoSprite)
 				{

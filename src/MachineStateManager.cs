@@ -286,11 +286,11 @@ public class MachineStateManager : MonoSingleton<MachineStateManager>
         }
 
         // Only EasyMachines get buttons. Any name outside that set has no entry in machineButtons.
-        foreach (KeyValuePair<string, LevelDefinition> levelDef in LevelManager.Instance.EasyMachines)
+        foreach (KeyValuePair<string, LevelDefinition> easyMachine in LevelManager.Instance.EasyMachines)
         {
-            MachineStatePayload payload = GeneratePayload(levelDef.Value);
+            MachineStatePayload payload = GeneratePayload(easyMachine.Value);
             // Add throws on a duplicate key, so every key in EasyMachines has to be unique.
-            payloads.Add(levelDef.Key, payload);
+            payloads.Add(easyMachine.Key, payload);
         }
 
         return payloads;
@@ -326,15 +326,15 @@ public class MachineStateManager : MonoSingleton<MachineStateManager>
         lockedStateData.VipEarlyUnlocked = MachineVIPEarlyUnlock.isVIPEarlyUnlocked(levelDef.levelName);
 
         bool isNew = LevelManager.isMachineNew(levelDef);
-        MachineStatePayload toReturn = new MachineStatePayload(lockedStateData, isNew);
+        MachineStatePayload payload = new MachineStatePayload(lockedStateData, isNew);
 
         // If the level has no display name, machineDisplayName stays null.
         if (!string.IsNullOrEmpty(levelDef.displayName))
         {
-            toReturn.machineDisplayName = levelDef.displayName;
+            payload.machineDisplayName = levelDef.displayName;
         }
 
-        return toReturn;
+        return payload;
     }
 
     private MachineStatePayload QueryState(string machineName)

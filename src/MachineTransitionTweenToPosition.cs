@@ -51,13 +51,13 @@ public class MachineTransitionTweenToPosition : MachineDisplayUpdateSpecific
 		clone.AddComponent<DestroyOnLevelWasLoaded>();
 
 		// Kick off the tween
-		TweenTransform ttc = clone.transform.GetOrAddComponent<TweenTransform>();
-		ttc.delay = 0;
-		ttc.duration = 0.6f;
-		ttc.method = UITweener.Method.EaseIn;
-		ttc.from = logoScreenScaleSupport.transform;
-		ttc.to = MonoSingleton<TransitionUI>.Instance.logoTweenTo;
-		ttc.Play(true);
+		TweenTransform cloneTween = clone.transform.GetOrAddComponent<TweenTransform>();
+		cloneTween.delay = 0;
+		cloneTween.duration = 0.6f;
+		cloneTween.method = UITweener.Method.EaseIn;
+		cloneTween.from = logoScreenScaleSupport.transform;
+		cloneTween.to = MonoSingleton<TransitionUI>.Instance.logoTweenTo;
+		cloneTween.Play(true);
 
 		// The clone plays its own copies of the extra tweens, since the original is now inactive.
 		clone.GetComponent<MachineTransitionTweenToPosition>().PlayAdditionalTweens();
