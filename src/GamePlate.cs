@@ -50,16 +50,16 @@ public class GamePlate : MonoBehaviour
         // Reset Lobby
         ResetLobby();
 
-        string s = string.Empty;
+        string description = string.Empty;
 
         switch (type)
         {
             // Every type other than BigWins uses the "Beat The" text, KOTH included.
             default:
-				s = string.Format(Localization.Localize("beat_the_mode_and_win", "Beat The {0}\nand win"), Localization.Localize(string.Format(levelKey, type, currReward.name), string.Empty));
+				description = string.Format(Localization.Localize("beat_the_mode_and_win", "Beat The {0}\nand win"), Localization.Localize(string.Format(levelKey, type, currReward.name), string.Empty));
                 break;
             case GameEvent.Type.BigWins:
-				s = string.Format(Localization.Localize("collect_all_bills_and_win", "Collect all the {0}\nbills and win"), ((currReward.extraParam/1000).ToString() + "K"));
+				description = string.Format(Localization.Localize("collect_all_bills_and_win", "Collect all the {0}\nbills and win"), ((currReward.extraParam/1000).ToString() + "K"));
 
                 if (progressionLabel != null)
                 {
@@ -75,7 +75,7 @@ public class GamePlate : MonoBehaviour
         }
 
 		// Single-line layouts swap the break in the localized text for a space.
-		string removeEnd = removeEndLine ? s.Replace("\n", " ") : s;
+		string progressText = removeEndLine ? description.Replace("\n", " ") : description;
 
         // Exactly one of tick, play or locked button is shown for each completion state.
         switch (currReward.completion)
@@ -90,13 +90,13 @@ public class GamePlate : MonoBehaviour
                     pattern.SetActive(false);
                 break;
             case GameEventReward.Completion.InProgress:
-                progressLabel.text = removeEnd;
+                progressLabel.text = progressText;
 
                 if(playButton != null)
                     playButton.SetActive(true);
                 break;
             case GameEventReward.Completion.NotCompleted:
-                progressLabel.text = removeEnd;
+                progressLabel.text = progressText;
 
                 if (lockedPlayButton != null)
                     lockedPlayButton.SetActive(true);

@@ -55,34 +55,34 @@ public class MachineNewTemporaryUnlock : MachineDisplay
 
 		dataLoaded = true;
 
-		string result = UnityEngine.PlayerPrefs.GetString(PREFS_machineNameToTemporaryTestTime_Key, string.Empty);
-		if (result == string.Empty)
+		string saved = UnityEngine.PlayerPrefs.GetString(PREFS_machineNameToTemporaryTestTime_Key, string.Empty);
+		if (saved == string.Empty)
 		{
 			return;
 		}
 
-		DateTime dataTime;
-		string[] splitresult = result.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+		DateTime startTime;
+		string[] fields = saved.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 		// Entries come in name/time pairs. A trailing unpaired name would index past the array
 		// end.
-		for (int i = 0; i < splitresult.Length; i += 2)
+		for (int i = 0; i < fields.Length; i += 2)
 		{
-			dataTime = DateTime.ParseExact(splitresult[i + 1], FMT, System.Globalization.CultureInfo.InvariantCulture);
-			machineNameToTemporaryTestTime.Add(splitresult[i], dataTime);
+			startTime = DateTime.ParseExact(fields[i + 1], FMT, System.Globalization.CultureInfo.InvariantCulture);
+			machineNameToTemporaryTestTime.Add(fields[i], startTime);
 		}
 	}
 
 	private void saveDataToPrefs()
 	{
-		string result = string.Empty;
+		string saved = string.Empty;
 		foreach (KeyValuePair<string, DateTime> kvp in machineNameToTemporaryTestTime)
 		{
 			// Times use the invariant-culture format that loadDataFromPrefs parses back with
 			// ParseExact.
-			result += kvp.Key + "," + kvp.Value.ToString(FMT, CultureInfo.InvariantCulture) + ",";
+			saved += kvp.Key + "," + kvp.Value.ToString(FMT, CultureInfo.InvariantCulture) + ",";
 		}
 
-		UnityEngine.PlayerPrefs.SetString(PREFS_machineNameToTemporaryTestTime_Key, result);
+		UnityEngine.PlayerPrefs.SetString(PREFS_machineNameToTemporaryTestTime_Key, saved);
 		UnityEngine.PlayerPrefs.Save();
 	}
 

@@ -22,23 +22,23 @@ public class MachineSprite : MachineDisplay
 	{
 		if (UpdateCondition.FullUpdate == condition)
 		{
-			loadTexture(displayRoot.MachineName);
+			loadSprite(displayRoot.MachineName);
 		}
 	}
 
 	/// <summary>
 	/// Uses the sprite named after the machine, or the machine name plus "_title" for titles.
 	/// </summary>
-	private void loadTexture(string unlockedGame)
+	private void loadSprite(string machineName)
 	{
 		NGUITools.SetActive(machineSprite.gameObject, true);
 
 		UIAtlas atlas = machineSprite.atlas;
 		if (isTitle)
 		{
-			if (atlas.GetSprite(unlockedGame + "_title") != null)
+			if (atlas.GetSprite(machineName + "_title") != null)
 			{
-				machineSprite.spriteName = unlockedGame + "_title";
+				machineSprite.spriteName = machineName + "_title";
 				// Raises the title's draw order each time a title sprite is set.
 				machineSprite.depth++;
 			}
@@ -49,9 +49,9 @@ public class MachineSprite : MachineDisplay
 		}
 		else
 		{
-			if (atlas.GetSprite(unlockedGame) != null)
+			if (atlas.GetSprite(machineName) != null)
 			{
-				machineSprite.spriteName = unlockedGame;
+				machineSprite.spriteName = machineName;
 			}
 			else if (disableIfEmpty && Application.isPlaying)
 			{

@@ -19,9 +19,9 @@ public class MachineTexture : MachineDisplay
 		}
 	}
 
-	private void loadTexture(string unlockedGame)
+	private void loadTexture(string machineName)
 	{
-		LevelDefinition levelDef = LevelManager.getLevelDefinition(unlockedGame);
+		LevelDefinition levelDef = LevelManager.getLevelDefinition(machineName);
 		Texture logo = null;
 		// With no level definition the logo stays null, so the texture is cleared.
 		if (levelDef)
@@ -40,7 +40,7 @@ public class MachineTexture : MachineDisplay
 			gameTexture = GetComponent<UITexture>();
 			if (gameTexture == null)
 			{
-				Debug.LogError("No UITexture assigned to MachineTexture, and one wasn't found on the object. Can't assign a texture on " + unlockedGame + "." + gameObject.name);
+				Debug.LogError("No UITexture assigned to MachineTexture, and one wasn't found on the object. Can't assign a texture on " + machineName + "." + gameObject.name);
 				return;
 			}
 		}

@@ -18,23 +18,23 @@ public class MachineTotalWinnings : MachineDisplay
 			{
 				LevelDefinition levelDef = LevelManager.getLevelDefinition(displayRoot.MachineName);
 				string levelTotalKey = "totalWon_" + levelDef.levelName;
-				decimal defaultWinnings = 0;
+				decimal totalWon = 0;
 				// An old float PlayerPrefs total is moved to the player properties and its key
 				// deleted, so it is added only once.
 				if (PlayerPrefs.HasKey(levelTotalKey))
 				{
-					defaultWinnings = decimal.Parse(PlayerPrefs.GetFloat(levelTotalKey).ToString(), System.Globalization.NumberStyles.Any);
+					totalWon = decimal.Parse(PlayerPrefs.GetFloat(levelTotalKey).ToString(), System.Globalization.NumberStyles.Any);
 					PlayerPrefs.DeleteKey(levelTotalKey);
 
 					// Try the new way!
-					App.Player.Properties.AddWinningToMachine(levelDef.levelName, defaultWinnings);
+					App.Player.Properties.AddWinningToMachine(levelDef.levelName, totalWon);
 				}
 				if (App.Player.Properties.MachineTotals.ContainsKey(levelDef.levelName))
 				{
-					defaultWinnings = App.Player.Properties.MachineTotals[levelDef.levelName];
+					totalWon = App.Player.Properties.MachineTotals[levelDef.levelName];
 				}
 
-				totalWinnings.text = defaultWinnings.ToString(Game.numberFormatInt);
+				totalWinnings.text = totalWon.ToString(Game.numberFormatInt);
 			}
 			catch (Exception e)
 			{

@@ -34,11 +34,11 @@ public class MachineVIPEarlyUnlock : MachineDisplay
 			// DateTime.Parse throws on a malformed non-empty date.
 			DateTime releaseDateTime = DateTime.Parse(releaseDate);
 
-			TimeSpan tSpan = releaseDateTime.Date.Subtract(DateTimeCheat.GetSimulatedUTCDateTime().Date);
+			TimeSpan untilRelease = releaseDateTime.Date.Subtract(DateTimeCheat.GetSimulatedUTCDateTime().Date);
 
 			// Whole calendar days are compared. A release ten days away is excluded and removed;
 			// nine days away is added.
-			if (tSpan.Days <= vipEarlyAccessTime)
+			if (untilRelease.Days <= vipEarlyAccessTime)
 			{
 				// Keeps the first release date recorded and ignores later changes while the
 				// machine stays in range.

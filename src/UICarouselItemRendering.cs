@@ -65,10 +65,10 @@ public class UICarouselItemRendering : MonoBehaviour
 				// widget at depth 10 ranges from 8 to 12.
 				for (int i = 0; i < depths.Length; i++)
 				{
-					int lastDepth = targets[i].depth;
-					depths[i] = lastDepth;
-					minDepth[i] = lastDepth - 2;
-					maxDepth[i] = lastDepth + 2;
+					int authoredDepth = targets[i].depth;
+					depths[i] = authoredDepth;
+					minDepth[i] = authoredDepth - 2;
+					maxDepth[i] = authoredDepth + 2;
 				}
 			}
 		}
