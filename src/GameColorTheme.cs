@@ -16,7 +16,7 @@ public class GameColorTheme
 		Dictionary<string, float[]> theme;
 		if (!themes.TryGetValue(gameName, out theme))
 			theme = themes["default"];
-		float[] c = theme["buttonSecondary"];
-		currentGameColorTheme = new GameColorTheme { buttonSecondary = new Color(c[0], c[1], c[2], c[3]) };
+		float[] rgba = theme["buttonSecondary"];
+		currentGameColorTheme = new GameColorTheme { buttonSecondary = new Color(rgba[0], rgba[1], rgba[2], rgba[3]) };
 	}
 }

@@ -1037,17 +1037,17 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 
 	private void CheckGameUISetup()
 	{
-		GameObject[] cameraTagTest = GameObject.FindGameObjectsWithTag("MainCamera");
-		if (cameraTagTest.Length == 0)
+		GameObject[] mainCameras = GameObject.FindGameObjectsWithTag("MainCamera");
+		if (mainCameras.Length == 0)
 		{
 			D.LogClientError("NA", "default", this, "No camera tagged 'MainCamera' in scene? There should be at least one.");
 		}
-		else if (cameraTagTest.Length > 1)
+		else if (mainCameras.Length > 1)
 		{
-			D.LogClientError("NA", "default", this, cameraTagTest.Length, " GameObjects tagged 'MainCamera'. There should only be one in the scene.");
-			for (int i = 0; i < cameraTagTest.Length; i++)
+			D.LogClientError("NA", "default", this, mainCameras.Length, " GameObjects tagged 'MainCamera'. There should only be one in the scene.");
+			for (int i = 0; i < mainCameras.Length; i++)
 			{
-				D.LogClientError("NA", "default", this, "'MainCamera' #", i+1, ": ", NGUITools.GetHierarchy(cameraTagTest[i].gameObject));
+				D.LogClientError("NA", "default", this, "'MainCamera' #", i+1, ": ", NGUITools.GetHierarchy(mainCameras[i].gameObject));
 			}
 		}
 
