@@ -339,8 +339,7 @@ public class MachineStateManager : MonoSingleton<MachineStateManager>
 
     private MachineStatePayload QueryState(string machineName)
     {
-        LevelDefinition levelDef = LevelManager.getLevelDefinition(machineName);
-        return GeneratePayload(levelDef);
+        return GeneratePayload(LevelManager.getLevelDefinition(machineName));
     }
 
     private void DownloadMachines()
@@ -581,8 +580,7 @@ public class MachineStateManager : MonoSingleton<MachineStateManager>
 
     public bool MachineExists(string levelName)
     {
-        MachineDisplayRoot machineRoot = GetAMachineForLevel(levelName);
-        return null != machineRoot;
+        return null != GetAMachineForLevel(levelName);
     }
 
     private MachineDisplayRoot GetAMachineForLevel(string levelName)
