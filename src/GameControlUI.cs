@@ -517,33 +517,33 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 		if ( hideSpinControlsTweens == null ) {
 			return;
 		}
-		foreach (HideSpinControlsTween go in hideSpinControlsTweens)
+		foreach (HideSpinControlsTween tween in hideSpinControlsTweens)
 		{
-			if (go != null)
+			if (tween != null)
 			{
-				go.Show(false, HideSpinControlsTween.ControlsType.SpinControls);
+				tween.Show(false, HideSpinControlsTween.ControlsType.SpinControls);
 			}
 		}
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnHideSpinControls");
 	}
 
 	public void ShowSpinControls() {
-		foreach (HideSpinControlsTween go in hideSpinControlsTweens) {
-			go.Show(true, HideSpinControlsTween.ControlsType.SpinControls);
+		foreach (HideSpinControlsTween tween in hideSpinControlsTweens) {
+			tween.Show(true, HideSpinControlsTween.ControlsType.SpinControls);
 		}
 		NotificationCenter.DefaultCenter.PostNotification(this, "OnShowSpinControls");
 	}
 	
 	public void HideTopBar() {
-		foreach (HideSpinControlsTween go in hideSpinControlsTweens) {
-			go.Show(false, HideSpinControlsTween.ControlsType.TopStatusBar);
+		foreach (HideSpinControlsTween tween in hideSpinControlsTweens) {
+			tween.Show(false, HideSpinControlsTween.ControlsType.TopStatusBar);
 		}
 		NotificationCenter.DefaultCenter.PostNotification( this, "OnDisplayUIElement" );
 	}
 	
 	public void ShowTopBar() {
-		foreach (HideSpinControlsTween go in hideSpinControlsTweens) {
-			go.Show(true, HideSpinControlsTween.ControlsType.TopStatusBar);
+		foreach (HideSpinControlsTween tween in hideSpinControlsTweens) {
+			tween.Show(true, HideSpinControlsTween.ControlsType.TopStatusBar);
 		}
 	}
 	
@@ -804,9 +804,8 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 	public void OnDataReady( Notification notification ) {
 		PlayerScore.Instance.SetExp(App.Player.experience);
 		StartCoroutine(PlayerScore.Instance.UpdateExperienceUI());
-		int pc_level = App.Player.level;
 		
-		levelLabel.text = pc_level.ToString();
+		levelLabel.text = App.Player.level.ToString();
 
 		if (nextLevelLabel)
 		{
@@ -885,16 +884,16 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 	{
 		// The low-bet line is the third bet tier when more than two exist, otherwise the lowest
 		// bet. Choosing a bet above it resets the count.
-		decimal betValue = Economy.getBetCount() > 2 ? Economy.getBet(2) : Economy.getBet(0);
+		decimal lowBetLine = Economy.getBetCount() > 2 ? Economy.getBet(2) : Economy.getBet(0);
 
-		if (selection > betValue)
+		if (selection > lowBetLine)
 			lowBetCount = 0;
 	}
 	public void bettingTipSpinTracker(decimal betValue)
 	{
 		// This uses the same line as bettingTipCheck. Spins at or below it count as low.
-		decimal checkVal = Economy.getBetCount() > 2 ? Economy.getBet(2) : Economy.getBet(0);
-		if (betValue <= checkVal )
+		decimal lowBetLine = Economy.getBetCount() > 2 ? Economy.getBet(2) : Economy.getBet(0);
+		if (betValue <= lowBetLine )
 			lowBetCount++;
 	}
 
@@ -1038,17 +1037,17 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 
 	private void CheckGameUISetup()
 	{
-		GameObject[] cameraTagTest = GameObject.FindGameObjectsWithTag("MainCamera");
-		if (cameraTagTest.Length == 0)
+		GameObject[] mainCameras = GameObject.FindGameObjectsWithTag("MainCamera");
+		if (mainCameras.Length == 0)
 		{
 			D.LogClientError("NA", "default", this, "No camera tagged 'MainCamera' in scene? There should be at least one.");
 		}
-		else if (cameraTagTest.Length > 1)
+		else if (mainCameras.Length > 1)
 		{
-			D.LogClientError("NA", "default", this, cameraTagTest.Length, " GameObjects tagged 'MainCamera'. There should only be one in the scene.");
-			for (int i = 0; i < cameraTagTest.Length; i++)
+			D.LogClientError("NA", "default", this, mainCameras.Length, " GameObjects tagged 'MainCamera'. There should only be one in the scene.");
+			for (int i = 0; i < mainCameras.Length; i++)
 			{
-				D.LogClientError("NA", "default", this, "'MainCamera' #", i+1, ": ", NGUITools.GetHierarchy(cameraTagTest[i].gameObject));
+				D.LogClientError("NA", "default", this, "'MainCamera' #", i+1, ": ", NGUITools.GetHierarchy(mainCameras[i].gameObject));
 			}
 		}
 
@@ -1058,10 +1057,10 @@ public class GameControlUI : MonoSingleton<GameControlUI> // <------------------
 		}
 	}
 
-	public void ToggleGiftIndicator(bool b)
+	public void ToggleGiftIndicator(bool show)
 	{
 		if(SecretGiftIndicator.Instance)
-			NGUITools.SetActive(SecretGiftIndicator.Instance.gameObject, b);
+			NGUITools.SetActive(SecretGiftIndicator.Instance.gameObject, show);
 	}
 
 	private void CancelAutoSpinButton()
