@@ -1423,14 +1423,14 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 			index = 0;
 		}
 
-		for (int row = 0; row < slotsEngine.machine.waysWinningSymbols[index].GetLength(0); row++)
+		for (int reel = 0; reel < slotsEngine.machine.waysWinningSymbols[index].GetLength(0); reel++)
 		{
-			for (int pos = 0; pos < slotsEngine.machine.waysWinningSymbols[index].GetLength(1); pos++)
+			for (int row = 0; row < slotsEngine.machine.waysWinningSymbols[index].GetLength(1); row++)
 			{
-				if (slotsEngine.machine.waysWinningSymbols[index][row, pos])
+				if (slotsEngine.machine.waysWinningSymbols[index][reel, row])
 				{
 					skipDelay = false;
-					GetSymbolObject( row, pos ).BlinkSymbol();
+					GetSymbolObject( reel, row ).BlinkSymbol();
 				}
 			}
 		}
@@ -1452,11 +1452,11 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 
 		for (int set = 0; set < slotsEngine.machine.waysWinningSymbols.Count; set++ )
 		{
-			for (int row = 0; row < slotsEngine.machine.waysWinningSymbols[set].GetLength(0); row++)
+			for (int reel = 0; reel < slotsEngine.machine.waysWinningSymbols[set].GetLength(0); reel++)
 			{
-				for (int pos = 0; pos < slotsEngine.machine.waysWinningSymbols[set].GetLength(1); pos++)
+				for (int row = 0; row < slotsEngine.machine.waysWinningSymbols[set].GetLength(1); row++)
 				{
-					GetSymbolObject(row, pos).StopBlinkingSymbols();
+					GetSymbolObject(reel, row).StopBlinkingSymbols();
 				}
 			}
 		}
