@@ -751,12 +751,12 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 
 			bool hasBonus = false;
 
-			for (int k = 0; k < fruitMachine.bonusSymbols.Length; k++)
+			for (int reel = 0; reel < fruitMachine.bonusSymbols.Length; reel++)
 			{
-				if (fruitMachine.bonusSymbols[k])
+				if (fruitMachine.bonusSymbols[reel])
 				{
 					hasBonus = true;
-                    MonoSingleton<WinBoxes>.Instance.GetWinBoxHighlighter(k,0).DoSwapAnimation(fruitMachine.GetSymbol(k, 0));
+                    MonoSingleton<WinBoxes>.Instance.GetWinBoxHighlighter(reel,0).DoSwapAnimation(fruitMachine.GetSymbol(reel, 0));
 				}
 			}
 
@@ -1238,11 +1238,11 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 	/// <param name="symbol name">Symbol.</param>
 	public int GetPositionOfSymbolInReel(int reel, string symbolName)
 	{
-		for (int j = 0; j < slotsEngine.machine.numberOfRows; j++)
+		for (int row = 0; row < slotsEngine.machine.numberOfRows; row++)
 		{
-			if (slotsEngine.machine.GetSymbol(reel,j) == symbolName)
+			if (slotsEngine.machine.GetSymbol(reel,row) == symbolName)
 			{
-				return j;
+				return row;
 			}
 		}
 
