@@ -946,7 +946,7 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 
 		if (slotsEngine.currentGameEvent == null )
 		{
-			if( (UnityEngine.Object)LastWinLabel.Instance != (UnityEngine.Object)null )
+			if( LastWinLabel.Instance != null )
 			{
 				LastWinLabel.Instance.UpdateLastWin(slotsEngine.machine.finalCreditPayout);
 			}
