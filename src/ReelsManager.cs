@@ -1286,8 +1286,7 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 
 			for (int i = 0; i < slotsEngine.machine.numberOfReels; i++)
 			{
-				int direction = spinDirectionsNormal[currentPattern].pattern[i];
-				reels[i].SetSpinDirection(direction);
+				reels[i].SetSpinDirection(spinDirectionsNormal[currentPattern].pattern[i]);
 			}
 		}
 	}
