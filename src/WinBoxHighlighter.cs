@@ -131,7 +131,7 @@ public class WinBoxHighlighter : MonoBehaviour
 	void Start()
 	{
 		SetupReelPos();
-		CheckHightlightSprite();
+		SetupHighlight();
 	}
 
 	
@@ -378,7 +378,7 @@ public class WinBoxHighlighter : MonoBehaviour
 		}
 	}
 
-	private void CheckHightlightSprite()
+	private void SetupHighlight()
 	{
 		if (MonoSingletonSelfGenerating<SlotsEngine>.Instance.machine.type == SlotMachine.MachineType.TheFruit) {
 			highlightSprite.spriteName = "WinHighlightCircle_noGlow";
