@@ -751,12 +751,12 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 
 			bool hasBonus = false;
 
-			for (int k = 0; k < fruitMachine.bonusSymbols.Length; k++)
+			for (int reel = 0; reel < fruitMachine.bonusSymbols.Length; reel++)
 			{
-				if (fruitMachine.bonusSymbols[k])
+				if (fruitMachine.bonusSymbols[reel])
 				{
 					hasBonus = true;
-                    MonoSingleton<WinBoxes>.Instance.GetWinBoxHighlighter(k,0).DoSwapAnimation(fruitMachine.GetSymbol(k, 0));
+                    MonoSingleton<WinBoxes>.Instance.GetWinBoxHighlighter(reel,0).DoSwapAnimation(fruitMachine.GetSymbol(reel, 0));
 				}
 			}
 
@@ -946,7 +946,7 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 
 		if (slotsEngine.currentGameEvent == null )
 		{
-			if( (UnityEngine.Object)LastWinLabel.Instance != (UnityEngine.Object)null )
+			if( LastWinLabel.Instance != null )
 			{
 				LastWinLabel.Instance.UpdateLastWin(slotsEngine.machine.finalCreditPayout);
 			}
@@ -1238,11 +1238,11 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 	/// <param name="symbol name">Symbol.</param>
 	public int GetPositionOfSymbolInReel(int reel, string symbolName)
 	{
-		for (int j = 0; j < slotsEngine.machine.numberOfRows; j++)
+		for (int row = 0; row < slotsEngine.machine.numberOfRows; row++)
 		{
-			if (slotsEngine.machine.GetSymbol(reel,j) == symbolName)
+			if (slotsEngine.machine.GetSymbol(reel,row) == symbolName)
 			{
-				return j;
+				return row;
 			}
 		}
 
@@ -1286,8 +1286,7 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 
 			for (int i = 0; i < slotsEngine.machine.numberOfReels; i++)
 			{
-				int direction = spinDirectionsNormal[currentPattern].pattern[i];
-				reels[i].SetSpinDirection(direction);
+				reels[i].SetSpinDirection(spinDirectionsNormal[currentPattern].pattern[i]);
 			}
 		}
 	}
@@ -1423,14 +1422,14 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 			index = 0;
 		}
 
-		for (int row = 0; row < slotsEngine.machine.waysWinningSymbols[index].GetLength(0); row++)
+		for (int reel = 0; reel < slotsEngine.machine.waysWinningSymbols[index].GetLength(0); reel++)
 		{
-			for (int pos = 0; pos < slotsEngine.machine.waysWinningSymbols[index].GetLength(1); pos++)
+			for (int row = 0; row < slotsEngine.machine.waysWinningSymbols[index].GetLength(1); row++)
 			{
-				if (slotsEngine.machine.waysWinningSymbols[index][row, pos])
+				if (slotsEngine.machine.waysWinningSymbols[index][reel, row])
 				{
 					skipDelay = false;
-					GetSymbolObject( row, pos ).BlinkSymbol();
+					GetSymbolObject( reel, row ).BlinkSymbol();
 				}
 			}
 		}
@@ -1452,11 +1451,11 @@ public class ReelsManager : MonoSingleton<ReelsManager>
 
 		for (int set = 0; set < slotsEngine.machine.waysWinningSymbols.Count; set++ )
 		{
-			for (int row = 0; row < slotsEngine.machine.waysWinningSymbols[set].GetLength(0); row++)
+			for (int reel = 0; reel < slotsEngine.machine.waysWinningSymbols[set].GetLength(0); reel++)
 			{
-				for (int pos = 0; pos < slotsEngine.machine.waysWinningSymbols[set].GetLength(1); pos++)
+				for (int row = 0; row < slotsEngine.machine.waysWinningSymbols[set].GetLength(1); row++)
 				{
-					GetSymbolObject(row, pos).StopBlinkingSymbols();
+					GetSymbolObject(reel, row).StopBlinkingSymbols();
 				}
 			}
 		}
