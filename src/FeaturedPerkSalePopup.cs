@@ -34,56 +34,56 @@ public class FeaturedPerkSalePopup : MonoBehaviour
 				return;
 			}
 
-			string logoKey = string.Empty;
+			string textKey = string.Empty;
 			string descString = string.Empty;
 
 			switch (latestSale.saleType)
 			{
 				case SaleType.TimedSale1_Jackpot:
 				{
-					logoKey = "featured_perk_jackpot";
+					textKey = "featured_perk_jackpot";
 					descString = "Chasing the Jackpot? Get the 5x Jackpot Perk!";
 				}
 				break;
 				case SaleType.TimedSale2_Tournament:
 				{
-					logoKey = "featured_perk_tournament";
+					textKey = "featured_perk_tournament";
 					descString = "Ready to enter a Tournament? Make sure you get 50% off Tournament Entry Perk!";
 				}
 				break;
 				case SaleType.TimedSale3_DoubleUp:
 				{
-					logoKey = "featured_perk_doubleup";
+					textKey = "featured_perk_doubleup";
 					descString = "Need another Double Up Chance? Get it and DOUBLE your winnings!";
 				}
 				break;
 				case SaleType.TimedSale4_Respin:
 				{
-					logoKey = "featured_perk_respin";
+					textKey = "featured_perk_respin";
 					descString = "Want to win MORE on Free Spins? Get the Respin Perk!";
 				}
 				break;
 				case SaleType.TimedSale5_UnlockMachines:
 				{
-					logoKey = "featured_perk_unlockmachine";
+					textKey = "featured_perk_unlockmachine";
 					descString = "Want to see what the NEW machines are like? Get the Unlock Machines Perk!";
 				}
 				break;
 				case SaleType.TimedSale6_VipFastTrack:
 				{
-					logoKey = "featured_perk_vipfasttrack";
+					textKey = "featured_perk_vipfasttrack";
 					descString = "Close to the next VIP level? Get the VIP Fast track Perk and get there faster!";
 				}
 				break;
 				case SaleType.TimedSale7_2xChanceToWinJackpot:
 				{
-					logoKey = "featured_perk_2xchancetowinjackpot";
+					textKey = "featured_perk_2xchancetowinjackpot";
 					descString = "Chasing the Jackpot? Get the Perk for a 2X change of winning!";
 				}
 				break;
 				case SaleType.TimedSale8_2xXP:
 				{
-					logoKey = "featured_perk_2xxp";
+					textKey = "featured_perk_2xxp";
 					descString = "Trying to level up? Get the 2x XP points Perk to level up fast!";
 				}
 				break;
@@ -98,7 +98,7 @@ public class FeaturedPerkSalePopup : MonoBehaviour
 			}
 
 			// The English text is the fallback when the key is missing.
-			limitedTimedSaleLabel.text = Localization.Localize(logoKey, descString);
+			limitedTimedSaleLabel.text = Localization.Localize(textKey, descString);
 		}
 	}
 }

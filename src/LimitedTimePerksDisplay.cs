@@ -185,16 +185,15 @@ public class LimitedTimePerksDisplay : FrameSkipper
     /// </summary>
     protected override void UpdateLogic()
     {
-        // This local hides the public isActive field, which is not touched here.
-        bool isActive = false;
+        bool perkActive = false;
         if(currentPerk != null)
-            isActive = DefaultHandler<TimedSalesHandler>.Instance.IsTimedSaleActive(currentPerk) && !isNonVipDuplicate;
+            perkActive = DefaultHandler<TimedSalesHandler>.Instance.IsTimedSaleActive(currentPerk) && !isNonVipDuplicate;
         else
-            isActive = DefaultHandler<TimedSalesHandler>.Instance.IsTimedSaleActive(currentPerkType) && !isNonVipDuplicate;
+            perkActive = DefaultHandler<TimedSalesHandler>.Instance.IsTimedSaleActive(currentPerkType) && !isNonVipDuplicate;
 
-        if (isTimedSaleActive != isActive)
+        if (isTimedSaleActive != perkActive)
         {
-            isTimedSaleActive = isActive;
+            isTimedSaleActive = perkActive;
             UpdateUITimedSale();
         }
 

@@ -21,10 +21,10 @@ public class LimitedTimePerksManager : FrameSkipper
     protected override void UpdateLogic()
     {
             bool isVipActivePerk = false;
-            TimedSale[] tsArr = DefaultHandler<TimedSalesHandler>.Instance.GetActiveTimedSalesOrderByRemainTime();
+            TimedSale[] activeSales = DefaultHandler<TimedSalesHandler>.Instance.GetActiveTimedSalesOrderByRemainTime();
             // The button group is hidden when the only active perk is a VIP perk and high-roller
             // mode is off.
-            if (tsArr.Length == 1 && tsArr[0].isVipPerk)
+            if (activeSales.Length == 1 && activeSales[0].isVipPerk)
                 isVipActivePerk = true;
             
             if (!DefaultHandler<TimedSalesHandler>.Instance.IsAnyTimedSaleActive())

@@ -13,20 +13,20 @@ public class LimitedTimePerksWindow : MonoBehaviour
 	[SerializeField]
 	private UIGrid gridContiner;
 	
-	List<LimitedTimePerksDisplay> LTODisplayObject = new List<LimitedTimePerksDisplay>();
+	List<LimitedTimePerksDisplay> displays = new List<LimitedTimePerksDisplay>();
 
 
 	private void OnEnable()
 	{
 
-		int count = LTODisplayObject.Count;
+		int count = displays.Count;
 
 		// Destroys the previous rows back to front so the removals keep the remaining indices
 		// valid.
 		for (int i = count - 1; i >= 0; i--)
 		{
-			UnityEngine.Object.Destroy(LTODisplayObject[i].gameObject);
-			LTODisplayObject.Remove(LTODisplayObject[i]);
+			UnityEngine.Object.Destroy(displays[i].gameObject);
+			displays.Remove(displays[i]);
 		}
 		///first we add the timed sales that are active
 
@@ -42,8 +42,8 @@ public class LimitedTimePerksWindow : MonoBehaviour
 			addLTODisplayObject();
             // isActive must be set before currentPerk, because assigning currentPerk reads it when
             // pulling the title.
-            LTODisplayObject[LTODisplayObject.Count - 1].isActive = true; //do this before retrievesaletype, so the title can be correctly pulled from the localizations.
-            LTODisplayObject[LTODisplayObject.Count - 1].currentPerk = sales[i];
+            displays[displays.Count - 1].isActive = true; //do this before retrievesaletype, so the title can be correctly pulled from the localizations.
+            displays[displays.Count - 1].currentPerk = sales[i];
 		}
 		
 		///then the sale types which are not in an active timed sales
@@ -53,15 +53,15 @@ public class LimitedTimePerksWindow : MonoBehaviour
 		for (int i = 0; i < saleTypeList.Length; i++)
 		{
 			addLTODisplayObject();
-			LTODisplayObject[LTODisplayObject.Count-1].currentPerk = null;
-			LTODisplayObject[LTODisplayObject.Count-1].isActive = false;
-			LTODisplayObject[LTODisplayObject.Count-1].nonActiveSaleType = saleTypeList[i];
-            LTODisplayObject[LTODisplayObject.Count - 1].isNonVipDuplicate = true;
+			displays[displays.Count-1].currentPerk = null;
+			displays[displays.Count-1].isActive = false;
+			displays[displays.Count-1].nonActiveSaleType = saleTypeList[i];
+            displays[displays.Count - 1].isNonVipDuplicate = true;
 		}
 
-		foreach (LimitedTimePerksDisplay package in LTODisplayObject)
+		foreach (LimitedTimePerksDisplay display in displays)
 		{
-			package.refresh();
+			display.refresh();
 		}
 
 		// Tells the grid to lay out the newly added rows.
@@ -70,10 +70,10 @@ public class LimitedTimePerksWindow : MonoBehaviour
 
 	private void addLTODisplayObject()
 	{
-		LimitedTimePerksDisplay LTODisplay = NGUITools.AddChild(gridContiner.gameObject, LTPPrefab.gameObject).GetComponent<LimitedTimePerksDisplay>();
-		LTODisplayObject.Add(LTODisplay);
+		LimitedTimePerksDisplay display = NGUITools.AddChild(gridContiner.gameObject, LTPPrefab.gameObject).GetComponent<LimitedTimePerksDisplay>();
+		displays.Add(display);
 		// Each row is a new instance, so the handler is attached once per row.
-		UIEventListener.Get(LTODisplay.saleButton).onClick += OnExtendLTOClick;
+		UIEventListener.Get(display.saleButton).onClick += OnExtendLTOClick;
 	}
 
 	private void OnExtendLTOClick(GameObject sender)

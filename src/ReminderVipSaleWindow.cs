@@ -39,10 +39,10 @@ public class ReminderVipSaleWindow : SaleWindow
 
         if (this.creditsQuantityLabel)
         {
-            decimal additional = salePackage.Credits + DefaultHandler<VipHandler>.Instance.GetAdditionalAmountByAmount(salePackage.Credits, false);
+            decimal creditsWithBonus = salePackage.Credits + DefaultHandler<VipHandler>.Instance.GetAdditionalAmountByAmount(salePackage.Credits, false);
             // In "##,##0", the "0" forces at least one digit, so zero shows as "0". For example,
             // 1234567 shows as "1,234,567".
-            this.creditsQuantityLabel.text = additional.ToString("##,##0");
+            this.creditsQuantityLabel.text = creditsWithBonus.ToString("##,##0");
         }
 
         if (this.otherCreditsQuantityLabel)

@@ -18,7 +18,7 @@ public class SaleWindow : MonoBehaviour
     /// text.
     /// </summary>
     private const string daysformat = "{0:00}:{1:00}:{2:00}:{3:00}[-]";
-    private const string format = "{0:00}:{1:00}[-]";
+    private const string minutesFormat = "{0:00}:{1:00}[-]";
 
     [SerializeField]
     protected Sale currentSale;
@@ -148,7 +148,7 @@ public class SaleWindow : MonoBehaviour
                 }
                 else
                 {
-                    this.countDownLabel.text = string.Format(format,
+                    this.countDownLabel.text = string.Format(minutesFormat,
                         timeLeft.Minutes, timeLeft.Seconds);
                 }
 

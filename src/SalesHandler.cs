@@ -117,11 +117,11 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 		max += EPIC_SALE_pricePoints.Length;
 		if (hackedSale >= min && hackedSale < max)
 		{
-			int iSale = hackedSale - min;
-			int priceIndex = Mathf.Clamp(iSale % EPIC_SALE_pricePoints.Length, 0, EPIC_SALE_pricePoints.Length - 1);
+			int epicIndex = hackedSale - min;
+			int priceIndex = Mathf.Clamp(epicIndex % EPIC_SALE_pricePoints.Length, 0, EPIC_SALE_pricePoints.Length - 1);
 			Sale normalSale = createRandomSale(EPIC_SALE_pricePoints[priceIndex]);
 			// The window style cycles through the SALE_WINDOWS styles as the epic index advances.
-			normalSale.saleWindowType = (SaleWindowType)Mathf.Clamp((iSale % SALE_WINDOWS), 0, SALE_WINDOWS - 1);
+			normalSale.saleWindowType = (SaleWindowType)Mathf.Clamp((epicIndex % SALE_WINDOWS), 0, SALE_WINDOWS - 1);
 			return normalSale;
 		}
 		// Reached only when no block returned a sale. The call advances the index again and
@@ -306,10 +306,10 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 	{
 		if (sale.saleType == SaleType.vip_reminder || sale.saleType == SaleType.non_purchasers_reminder || sale.IsTimedSale || sale.IsSeasonalSale)
 		{
-			List<PurchaseModel> price = StoreController.GetNearestPackagesToPrice(Consumable.credits, sale.pricePoint);
-			if (price.Count > 0)
+			List<PurchaseModel> packages = StoreController.GetNearestPackagesToPrice(Consumable.credits, sale.pricePoint);
+			if (packages.Count > 0)
 			{
-				return price[0];
+				return packages[0];
 			}
 		}
 		return null;
@@ -440,13 +440,13 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 			return allowedTimeSales;
 		}
 	}
-	public static bool GameAllowsSale(SaleType sale)
+	public static bool GameAllowsSale(SaleType saleType)
 	{
 		UpdateAllowedSalesForCurrentGame();
-		int saleType = (int)sale;
+		int saleTypeValue = (int)saleType;
 		foreach (int t in allowedTimeSales)
 		{
-			if (t == saleType)
+			if (t == saleTypeValue)
 			{
 				return true;
 			}
@@ -591,13 +591,13 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 
 	Sale GenerateActiveSeasonalSale(SeasonalSaleDefinition seasonal)
 	{
-		Sale sale2 = new Sale();
-		sale2.saleType = seasonal.type;
-		sale2.pricePoint = ChoosePriceForTimedSale();
-		sale2.packageIndex = GetPackageIndexForSale(sale2.pricePoint);
+		Sale sale = new Sale();
+		sale.saleType = seasonal.type;
+		sale.pricePoint = ChoosePriceForTimedSale();
+		sale.packageIndex = GetPackageIndexForSale(sale.pricePoint);
 		// A seasonal sale lasts until the season ends instead of using GetExpirationTime.
-		sale2.expirationTime = seasonal.endDate.ToUniversalTime();
-		return sale2;
+		sale.expirationTime = seasonal.endDate.ToUniversalTime();
+		return sale;
 	}
 
 	public SeasonalSaleHandler seasonalHandler { get; set; }
