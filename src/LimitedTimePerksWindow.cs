@@ -19,11 +19,9 @@ public class LimitedTimePerksWindow : MonoBehaviour
 	private void OnEnable()
 	{
 
-		int count = displays.Count;
-
 		// Destroys the previous rows back to front so the removals keep the remaining indices
 		// valid.
-		for (int i = count - 1; i >= 0; i--)
+		for (int i = displays.Count - 1; i >= 0; i--)
 		{
 			UnityEngine.Object.Destroy(displays[i].gameObject);
 			displays.Remove(displays[i]);

@@ -130,9 +130,7 @@ public class Sale
 
     public virtual string Encode()
     {
-        Dictionary<string, string> encoded = this.EncodeBaseAttributes();
-
-        return Json.Serialize(encoded);
+        return Json.Serialize(this.EncodeBaseAttributes());
     }
 
     protected Dictionary<string, string> EncodeBaseAttributes()

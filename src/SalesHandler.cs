@@ -332,8 +332,7 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 		// sale gives 6.99 × 10020 × 1.4 ≈ 98056, which rounds to 100000 with 10000 blocks.
 		decimal baseQuantityCredits = creditsMultiplier * (decimal)(salePricePoint) * 1.4m;
 		decimal creditsRoundBlocksModifier = getBonusRoundModifier();
-		decimal amount = (Math.Round(baseQuantityCredits / creditsRoundBlocksModifier, MidpointRounding.AwayFromZero) * creditsRoundBlocksModifier);
-		return amount;
+		return Math.Round(baseQuantityCredits / creditsRoundBlocksModifier, MidpointRounding.AwayFromZero) * creditsRoundBlocksModifier;
 	}
 	
 	/// <summary>
