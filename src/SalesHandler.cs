@@ -918,7 +918,7 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 		// A forced price missing from the list gives IndexOf −1, which the clamp turns into index
 		// 0.
 		sale.packageIndex = Mathf.Clamp(Array.IndexOf(EPIC_SALE_pricePoints, sale.pricePoint), 0, EPIC_SALE_pricePoints.Length - 1);
-		sale.saleWindowType = (SaleWindowType)UnityEngine.Random.Range(0, 5);
+		sale.saleWindowType = (SaleWindowType)UnityEngine.Random.Range(0, SALE_WINDOWS);
 		return sale;
 	}
 
