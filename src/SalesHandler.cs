@@ -331,7 +331,7 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 		// whole block. For example, a 50000-credit pack at 4.99 is about 10020 per unit. A 6.99
 		// sale gives 6.99 × 10020 × 1.4 ≈ 98056, which rounds to 100000 with 10000 blocks.
 		decimal baseQuantityCredits = creditsMultiplier * (decimal)(salePricePoint) * 1.4m;
-		decimal creditsRoundBlocksModifier = getBonusRoundModifier();
+		decimal creditsRoundBlocksModifier = getCreditsRoundBlocksModifier();
 		return Math.Round(baseQuantityCredits / creditsRoundBlocksModifier, MidpointRounding.AwayFromZero) * creditsRoundBlocksModifier;
 	}
 	
@@ -339,7 +339,7 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 	/// Rounding block size for sale credit amounts, chosen per game so the amounts fit each game's
 	/// coin scale.
 	/// </summary>
-	private static decimal getBonusRoundModifier()
+	private static decimal getCreditsRoundBlocksModifier()
 	{
 		if (SlotsApp.getGame() == GlobalGameNames.GameNames.Game_028_IP | 
 			SlotsApp.getGame() == GlobalGameNames.GameNames.Game_030_HP | 
