@@ -818,10 +818,10 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 			PersistCurrent();
 			return;
 		}
-		Sale rollSeasonal = GetActiveSeasonalSale();
-		if (rollSeasonal != null)
+		Sale seasonalSale = GetActiveSeasonalSale();
+		if (seasonalSale != null)
 		{
-			currentSale = rollSeasonal;
+			currentSale = seasonalSale;
 			PersistCurrent();
 			return;
 		}
