@@ -117,11 +117,11 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 		max += EPIC_SALE_pricePoints.Length;
 		if (hackedSale >= min && hackedSale < max)
 		{
-			int iSale = hackedSale - min;
-			int priceIndex = Mathf.Clamp(iSale % EPIC_SALE_pricePoints.Length, 0, EPIC_SALE_pricePoints.Length - 1);
+			int epicIndex = hackedSale - min;
+			int priceIndex = Mathf.Clamp(epicIndex % EPIC_SALE_pricePoints.Length, 0, EPIC_SALE_pricePoints.Length - 1);
 			Sale normalSale = createRandomSale(EPIC_SALE_pricePoints[priceIndex]);
 			// The window style cycles through the SALE_WINDOWS styles as the epic index advances.
-			normalSale.saleWindowType = (SaleWindowType)Mathf.Clamp((iSale % SALE_WINDOWS), 0, SALE_WINDOWS - 1);
+			normalSale.saleWindowType = (SaleWindowType)Mathf.Clamp((epicIndex % SALE_WINDOWS), 0, SALE_WINDOWS - 1);
 			return normalSale;
 		}
 		// Reached only when no block returned a sale. The call advances the index again and
@@ -306,10 +306,10 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 	{
 		if (sale.saleType == SaleType.vip_reminder || sale.saleType == SaleType.non_purchasers_reminder || sale.IsTimedSale || sale.IsSeasonalSale)
 		{
-			List<PurchaseModel> price = StoreController.GetNearestPackagesToPrice(Consumable.credits, sale.pricePoint);
-			if (price.Count > 0)
+			List<PurchaseModel> packages = StoreController.GetNearestPackagesToPrice(Consumable.credits, sale.pricePoint);
+			if (packages.Count > 0)
 			{
-				return price[0];
+				return packages[0];
 			}
 		}
 		return null;
@@ -331,16 +331,15 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 		// whole block. For example, a 50000-credit pack at 4.99 is about 10020 per unit. A 6.99
 		// sale gives 6.99 × 10020 × 1.4 ≈ 98056, which rounds to 100000 with 10000 blocks.
 		decimal baseQuantityCredits = creditsMultiplier * (decimal)(salePricePoint) * 1.4m;
-		decimal creditsRoundBlocksModifier = getBonusRoundModifier();
-		decimal amount = (Math.Round(baseQuantityCredits / creditsRoundBlocksModifier, MidpointRounding.AwayFromZero) * creditsRoundBlocksModifier);
-		return amount;
+		decimal creditsRoundBlocksModifier = getCreditsRoundBlocksModifier();
+		return Math.Round(baseQuantityCredits / creditsRoundBlocksModifier, MidpointRounding.AwayFromZero) * creditsRoundBlocksModifier;
 	}
 	
 	/// <summary>
 	/// Rounding block size for sale credit amounts, chosen per game so the amounts fit each game's
 	/// coin scale.
 	/// </summary>
-	private static decimal getBonusRoundModifier()
+	private static decimal getCreditsRoundBlocksModifier()
 	{
 		if (SlotsApp.getGame() == GlobalGameNames.GameNames.Game_028_IP | 
 			SlotsApp.getGame() == GlobalGameNames.GameNames.Game_030_HP | 
@@ -440,13 +439,13 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 			return allowedTimeSales;
 		}
 	}
-	public static bool GameAllowsSale(SaleType sale)
+	public static bool GameAllowsSale(SaleType saleType)
 	{
 		UpdateAllowedSalesForCurrentGame();
-		int saleType = (int)sale;
+		int saleTypeValue = (int)saleType;
 		foreach (int t in allowedTimeSales)
 		{
-			if (t == saleType)
+			if (t == saleTypeValue)
 			{
 				return true;
 			}
@@ -591,13 +590,13 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 
 	Sale GenerateActiveSeasonalSale(SeasonalSaleDefinition seasonal)
 	{
-		Sale sale2 = new Sale();
-		sale2.saleType = seasonal.type;
-		sale2.pricePoint = ChoosePriceForTimedSale();
-		sale2.packageIndex = GetPackageIndexForSale(sale2.pricePoint);
+		Sale sale = new Sale();
+		sale.saleType = seasonal.type;
+		sale.pricePoint = ChoosePriceForTimedSale();
+		sale.packageIndex = GetPackageIndexForSale(sale.pricePoint);
 		// A seasonal sale lasts until the season ends instead of using GetExpirationTime.
-		sale2.expirationTime = seasonal.endDate.ToUniversalTime();
-		return sale2;
+		sale.expirationTime = seasonal.endDate.ToUniversalTime();
+		return sale;
 	}
 
 	public SeasonalSaleHandler seasonalHandler { get; set; }
@@ -819,10 +818,10 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 			PersistCurrent();
 			return;
 		}
-		Sale rollSeasonal = GetActiveSeasonalSale();
-		if (rollSeasonal != null)
+		Sale seasonalSale = GetActiveSeasonalSale();
+		if (seasonalSale != null)
 		{
-			currentSale = rollSeasonal;
+			currentSale = seasonalSale;
 			PersistCurrent();
 			return;
 		}
@@ -919,7 +918,7 @@ public class SalesHandler : DefaultHandler<SalesHandler>
 		// A forced price missing from the list gives IndexOf −1, which the clamp turns into index
 		// 0.
 		sale.packageIndex = Mathf.Clamp(Array.IndexOf(EPIC_SALE_pricePoints, sale.pricePoint), 0, EPIC_SALE_pricePoints.Length - 1);
-		sale.saleWindowType = (SaleWindowType)UnityEngine.Random.Range(0, 5);
+		sale.saleWindowType = (SaleWindowType)UnityEngine.Random.Range(0, SALE_WINDOWS);
 		return sale;
 	}
 
