@@ -70,15 +70,15 @@ public class ConnectionlessPopupButton : MonoBehaviour
 	private void DoPopup<T>() where T : Component
 	{
 		// Queued windows go through the manager's priority order. The direct path bypasses it and
-		// assumes GetWindow finds a window, since obj is not null-checked.
+		// assumes GetWindow finds a window, since window is not null-checked.
 		if (queueTheWindow)
 		{
 			ConnectionlessPopupManager.EnableWindow<T>();
 		}
 		else
 		{
-			Component obj = ConnectionlessPopupManager.GetWindow<T>() as Component;
-			NGUITools.SetActive(obj.gameObject, true);
+			Component window = ConnectionlessPopupManager.GetWindow<T>() as Component;
+			NGUITools.SetActive(window.gameObject, true);
 		}
 	}
 }

@@ -93,28 +93,28 @@ public class DailyGoalsUIManager : MonoSingletonSelfGenerating<DailyGoalsUIManag
 	}
 
 	/// <summary>
-	/// Walks goals 0 to 8. num is the tier (0, 1, 2) and num2 counts completed goals within that
-	/// tier; a tier counts when all three of its goals are done.
+	/// Walks goals 0 to 8. tierIndex is the tier (0, 1, 2) and completedInTier counts completed
+	/// goals within that tier; a tier counts when all three of its goals are done.
 	/// </summary>
 	private void SetCompletedGoalsAndTiers()
 	{
-		int num = -1;
-		int num2 = 0;
+		int tierIndex = -1;
+		int completedInTier = 0;
 		for (int i = 0; i < 9; i++)
 		{
 			if (i % 3 == 0)
 			{
-				num++;
-				num2 = 0;
+				tierIndex++;
+				completedInTier = 0;
 			}
 			GoalInfo currentGoalInfo = MonoSingletonSelfGenerating<DailyGoalsManager>.Instance.getCurrentGoalInfo(i);
 			if (currentGoalInfo.completed)
 			{
 				AddCompletedGoal(currentGoalInfo);
-				num2++;
-				if (num2 % 3 == 0)
+				completedInTier++;
+				if (completedInTier % 3 == 0)
 				{
-					DailyGoalTierManager.DailyGoalTier tier = (DailyGoalTierManager.DailyGoalTier)num;
+					DailyGoalTierManager.DailyGoalTier tier = (DailyGoalTierManager.DailyGoalTier)tierIndex;
 					AddCompleteGroup(tier);
 				}
 			}
@@ -128,21 +128,21 @@ public class DailyGoalsUIManager : MonoSingletonSelfGenerating<DailyGoalsUIManag
 	/// </summary>
 	private void SendJustCompleted(GoalInfo goalInfo, int index)
 	{
-		int num = index / 3;
-		DailyGoalTierManager.DailyGoalTier tier = (DailyGoalTierManager.DailyGoalTier)num;
+		int tierIndex = index / 3;
+		DailyGoalTierManager.DailyGoalTier tier = (DailyGoalTierManager.DailyGoalTier)tierIndex;
 		AddCompletedGoal(goalInfo);
 		if (!completedTiers.Contains(tier))
 		{
-			int num2 = 0;
-			int num3 = num * 3;
-			for (int i = num3; i < num3 + 3; i++)
+			int completedInTier = 0;
+			int firstIndex = tierIndex * 3;
+			for (int i = firstIndex; i < firstIndex + 3; i++)
 			{
 				if (MonoSingletonSelfGenerating<DailyGoalsManager>.Instance.getCurrentGoalInfo(i).completed)
 				{
-					num2++;
+					completedInTier++;
 				}
 			}
-			if (num2 == 3)
+			if (completedInTier == 3)
 			{
 				GoalBanner.SetupBanner(tier);
 			}
@@ -200,40 +200,40 @@ public class DailyGoalsUIManager : MonoSingletonSelfGenerating<DailyGoalsUIManag
 	}
 
 	/// <summary>
-	/// The button stays hidden while it is being restyled. Types not in the switch keep flag false,
+	/// The button stays hidden while it is being restyled. Types not in the switch keep showButton false,
 	/// so the button stays hidden.
 	/// </summary>
 	public static void SetupButton(ref NiceButton button, ref UISprite buttonBG, GoalInfo info)
 	{
-		bool flag = false;
-		button.gameObject.SetActive(flag);
+		bool showButton = false;
+		button.gameObject.SetActive(showButton);
 		switch (info.uiType)
 		{
 		case GoalUIType.TwitterButton:
 		case GoalUIType.FacebookButton:
-			flag = true;
+			showButton = true;
 			button.label.text = info.buttonDescription;
 			button.buttonStyle = NiceButton.ButtonStyle.None;
 			buttonBG.color = fbTwitBGColor;
 			break;
 		case GoalUIType.Text:
-			flag = false;
+			showButton = false;
 			break;
 		case GoalUIType.DefaultButton:
-			flag = true;
+			showButton = true;
 			button.buttonStyle = NiceButton.ButtonStyle.Secondary;
 			break;
 		case GoalUIType.MachineButton:
-			flag = true;
+			showButton = true;
 			button.buttonStyle = NiceButton.ButtonStyle.Default;
 			break;
 		case GoalUIType.StoreButton:
-			flag = true;
+			showButton = true;
 			button.buttonStyle = NiceButton.ButtonStyle.Important;
 			break;
 		}
 		button.label.text = info.buttonDescription;
 		button.UpdateColorTheme();
-		button.gameObject.SetActive(flag);
+		button.gameObject.SetActive(showButton);
 	}
 }

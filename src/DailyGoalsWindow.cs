@@ -62,20 +62,20 @@ public class DailyGoalsWindow : MonoBehaviour
 	/// </summary>
 	private bool collectButtonCheck()
 	{
-        int CountGoals    = DGManager.completedGoals(0);
-        bool CountCheck   = (CountGoals == 9);
+        int completedCount = DGManager.completedGoals(0);
+        bool allComplete  = (completedCount == 9);
 		
         if (collected)
         {
             collectButtonLabel.text = Localization.Localize("collected", string.Empty);
             collectButton.isEnabled = false;
         }
-        else if (!collected && CountCheck)
+        else if (!collected && allComplete)
         {
             collectButtonLabel.text = Localization.Localize("collect_lower", string.Empty);
             collectButton.isEnabled = true;
         }
-		else if (!collected && !CountCheck)
+		else if (!collected && !allComplete)
 		{
 			collectButtonLabel.text = Localization.Localize("continue", string.Empty);
 			collectButton.isEnabled = true;
@@ -83,13 +83,13 @@ public class DailyGoalsWindow : MonoBehaviour
 
 		// The invoke is cancelled first so repeated checks leave a single pending sound; the sound
 		// plays 1.4 seconds later, and only when at least one goal is complete.
-		if(CountGoals > 0)
+		if(completedCount > 0)
 		{
 			CancelInvoke("PlayGoalCompleteSound");
         	Invoke("PlayGoalCompleteSound", 1.4f);
 		}
 		
-        return CountCheck;		
+        return allComplete;		
 	}
 	
 	void OnDisable()
@@ -172,13 +172,13 @@ public class DailyGoalsWindow : MonoBehaviour
 
     void UpdateTimer()
     {
-        TimeSpan x = DGManager.remainTime();
+        TimeSpan remaining = DGManager.remainTime();
         // Hours are not padded and days are dropped, so a span of 1 day 2 h 5 min 9 s shows as
         // "2:05:09".
-        timerLabel.text = x.Hours.ToString() + 
+        timerLabel.text = remaining.Hours.ToString() + 
                           ":" + 
-                          x.Minutes.ToString("00") + 
+                          remaining.Minutes.ToString("00") + 
                           ":" +
-                          x.Seconds.ToString("00");
+                          remaining.Seconds.ToString("00");
     }
 }

@@ -39,8 +39,8 @@ public class FacebookPlugin {
         FacebookPlugin.gameObjectName = gameObjectName;
         FacebookPlugin.gameName = gameName;
 
-		AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.pririto.plugins.FacebookPlugin");
-		plugin = unityPlayerClass.CallStatic<AndroidJavaObject>("instance");
+		AndroidJavaClass pluginClass = new AndroidJavaClass("com.pririto.plugins.FacebookPlugin");
+		plugin = pluginClass.CallStatic<AndroidJavaObject>("instance");
 		if (plugin == null) return;
 		
 		// initComplete runs later, once the SDK is ready; until then AvailableTask stays TASK_NONE
@@ -224,23 +224,23 @@ public class FacebookPlugin {
 			// id.
 			idList = idList.Substring(0, idList.Length - 1);
 			
-			string[] okArray = idList.Split(new char[] {','});
+			string[] allFriendIds = idList.Split(new char[] {','});
 			
-			// Invites target at most 50 friends. Above that, 50 entries of okArray are chosen by
+			// Invites target at most 50 friends. Above that, 50 entries of allFriendIds are chosen by
 			// index through set.roll().
-			if(okArray.Length <= 50) {
+			if(allFriendIds.Length <= 50) {
 				// there were less than 50 friends... just copy them all into the array
-				friendsIdsArray = new string[okArray.Length];
-				Array.Copy(okArray, friendsIdsArray, okArray.Length);
+				friendsIdsArray = new string[allFriendIds.Length];
+				Array.Copy(allFriendIds, friendsIdsArray, allFriendIds.Length);
 			} else {
 				friendsIdsArray = new string[50];
 				RandomSet set = new RandomSet();
-				for(int i = 0; i < okArray.Length; i++) {
+				for(int i = 0; i < allFriendIds.Length; i++) {
 					set.add(i, 1);
 				}
 				
 				for(int i = 0; i < friendsIdsArray.Length; i++) {
-					friendsIdsArray[i] = okArray[set.roll()];
+					friendsIdsArray[i] = allFriendIds[set.roll()];
 				}
 			}
 		}, null);

@@ -108,10 +108,10 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 			NGUITools.SetActive(LoginTimerLabel.gameObject, false);
 			// Login bonus and wheel winnings both set bonus, so when both exist the VIP extra
 			// applies only to the wheel amount.
-			int cBonus = BonusCollect.CalculateBonus(false);
-			LoginBonusLabel.text = cBonus.ToString(Game.numberFormatInt);
-			total += (decimal)cBonus;
-			bonus = (decimal)cBonus;
+			int loginBonus = BonusCollect.CalculateBonus(false);
+			LoginBonusLabel.text = loginBonus.ToString(Game.numberFormatInt);
+			total += (decimal)loginBonus;
+			bonus = (decimal)loginBonus;
 		}
 		else
 		{
@@ -177,9 +177,9 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 
 		// The VIP extra is a fraction of the base bonus. For example, a percent of 0.1 on 1,000
 		// adds 100.
-		decimal vipBounus = (decimal)DefaultHandler<VipHandler>.Instance.GetLoginBonusPercentByLevel() * bonus;
-		VIPLabel.text = vipBounus.ToString(Game.numberFormatInt);
-		total += vipBounus;
+		decimal vipBonus = (decimal)DefaultHandler<VipHandler>.Instance.GetLoginBonusPercentByLevel() * bonus;
+		VIPLabel.text = vipBonus.ToString(Game.numberFormatInt);
+		total += vipBonus;
 
 		if(alternativeDisplay != null)
 		{
@@ -250,9 +250,9 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 			
 			// Pending bonus spins route the player to a machine chooser and hold back normal
 			// machine launching.
-			bool blockWin = Game.numberOfBonusSpins > 0;
+			bool hasBonusSpins = Game.numberOfBonusSpins > 0;
 			
-			if (blockWin)
+			if (hasBonusSpins)
 			{
                 MonoSingleton<GameControlUI>.Instance.HideMainMenuUI();
 				// Thus the message is sent to this machine when it loads

@@ -116,9 +116,9 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
 		// connect entry, depending on the plugin's next or last task.
 		if (goal.identifier == "goal_do_facebook_action")
 		{
-			string NextTask = goal.completed ? FacebookPlugin.LastCompletedTask : FacebookPlugin.AvailableTask;
+			string nextTask = goal.completed ? FacebookPlugin.LastCompletedTask : FacebookPlugin.AvailableTask;
 
-			if (NextTask == "task_invite")
+			if (nextTask == "task_invite")
 			{
 				defaultButtonString = _defaultButtonDescriptions["goal_invite_on_facebook"];
 				localizeKey = _buttonLocalizeKeys["goal_invite_on_facebook"];
@@ -156,12 +156,12 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
 		{
 			if (goal.identifier == "goal_do_facebook_action")
 			{
-				string NextTask = goal.completed ? FacebookPlugin.LastCompletedTask : FacebookPlugin.AvailableTask;
-				if (NextTask == "task_invite")
+				string nextTask = goal.completed ? FacebookPlugin.LastCompletedTask : FacebookPlugin.AvailableTask;
+				if (nextTask == "task_invite")
 				{
 					return Localization.Localize("goal_facebook_invite",defaultString);
 				}
-				if (NextTask == "task_login")
+				if (nextTask == "task_login")
 				{
 					return Localization.Localize("goal_facebook_connect",defaultString);
 				}
@@ -216,18 +216,18 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
 		{
 			// Calculate extensions for numbers ending in 1-3
 			// Will be placed between number and 'or better'
-			string theNumberEntension = "th ";
+			string ordinalSuffix = "th ";
 			// 1, 2 and 3 get "st", "nd" and "rd" except when the number ends in 11 to 13, so 111
 			// becomes "111th ".
 			switch((int)goal.currentGoalValue%10) {
-			case 1: if (goal.currentGoalValue % 100 != 11) theNumberEntension = "st "; break;
-			case 2:	if (goal.currentGoalValue % 100 != 12) theNumberEntension = "nd "; break;
-			case 3:	if (goal.currentGoalValue % 100 != 13) theNumberEntension = "rd "; break;
+			case 1: if (goal.currentGoalValue % 100 != 11) ordinalSuffix = "st "; break;
+			case 2:	if (goal.currentGoalValue % 100 != 12) ordinalSuffix = "nd "; break;
+			case 3:	if (goal.currentGoalValue % 100 != 13) ordinalSuffix = "rd "; break;
 			}
 
 			// Calculate the 'or better' localization. This may be just a single space.
 			string theOrBetterStr = goal.currentGoalValue==1?string.Empty:Localization.Localize("or_better_lower", "or better");
-			string theNumberStr = string.Format( "{0}{1}{2}", goal.currentGoalValue.ToString(Game.numberFormatInt), theNumberEntension, theOrBetterStr);
+			string theNumberStr = string.Format( "{0}{1}{2}", goal.currentGoalValue.ToString(Game.numberFormatInt), ordinalSuffix, theOrBetterStr);
 
 			return string.Format(Localization.Localize(goal.identifier, defaultString), theNumberStr);
 		}
@@ -335,12 +335,12 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
 		// Update goal state
 		if (goal.identifier == "goal_do_facebook_action" && !goal.completed)
 		{
-			string NextTask = goal.completed ? FacebookPlugin.LastCompletedTask : FacebookPlugin.AvailableTask;
+			string nextTask = goal.completed ? FacebookPlugin.LastCompletedTask : FacebookPlugin.AvailableTask;
 			
-			if (NextTask == "task_invite")
+			if (nextTask == "task_invite")
 			{
 				goal.description = Localization.Localize("goal_facebook_invite",defaultString);
-			} else if (NextTask == "task_login") {
+			} else if (nextTask == "task_login") {
 				goal.description = Localization.Localize("goal_facebook_connect",defaultString);
 			} else {
 				goal.description = Localization.Localize("goal_facebook_loading",defaultString);
