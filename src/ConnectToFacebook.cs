@@ -22,7 +22,7 @@ public class ConnectToFacebook : MonoSingleton<ConnectToFacebook>
 	/// </summary>
 	private void OnClick()
 	{
-		if (FacebookPlugin.AvailableTask == "task_login")
+		if (FacebookPlugin.AvailableTask == FacebookPlugin.TASK_LOGIN)
 		{
 			TrackingComponent.CurrentIntent = TrackingComponent.AppPauseIntent.Facebook;
 			FacebookPlugin.PerformTask();
@@ -31,7 +31,7 @@ public class ConnectToFacebook : MonoSingleton<ConnectToFacebook>
 
 	public void DisableButton()
 	{
-		if (FacebookPlugin.AvailableTask != "task_login")
+		if (FacebookPlugin.AvailableTask != FacebookPlugin.TASK_LOGIN)
 		{
 			NGUITools.SetActive(gameObject, false);
 		}

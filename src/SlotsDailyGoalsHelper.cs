@@ -118,7 +118,7 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
 		{
 			string nextTask = goal.completed ? FacebookPlugin.LastCompletedTask : FacebookPlugin.AvailableTask;
 
-			if (nextTask == "task_invite")
+			if (nextTask == FacebookPlugin.TASK_INVITE)
 			{
 				defaultButtonString = _defaultButtonDescriptions["goal_invite_on_facebook"];
 				localizeKey = _buttonLocalizeKeys["goal_invite_on_facebook"];
@@ -157,11 +157,11 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
 			if (goal.identifier == "goal_do_facebook_action")
 			{
 				string nextTask = goal.completed ? FacebookPlugin.LastCompletedTask : FacebookPlugin.AvailableTask;
-				if (nextTask == "task_invite")
+				if (nextTask == FacebookPlugin.TASK_INVITE)
 				{
 					return Localization.Localize("goal_facebook_invite",defaultString);
 				}
-				if (nextTask == "task_login")
+				if (nextTask == FacebookPlugin.TASK_LOGIN)
 				{
 					return Localization.Localize("goal_facebook_connect",defaultString);
 				}
@@ -337,10 +337,10 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
 		{
 			string nextTask = goal.completed ? FacebookPlugin.LastCompletedTask : FacebookPlugin.AvailableTask;
 			
-			if (nextTask == "task_invite")
+			if (nextTask == FacebookPlugin.TASK_INVITE)
 			{
 				goal.description = Localization.Localize("goal_facebook_invite",defaultString);
-			} else if (nextTask == "task_login") {
+			} else if (nextTask == FacebookPlugin.TASK_LOGIN) {
 				goal.description = Localization.Localize("goal_facebook_connect",defaultString);
 			} else {
 				goal.description = Localization.Localize("goal_facebook_loading",defaultString);

@@ -55,7 +55,7 @@ public class SocialReceipt : MonoBehaviour
 		App.Tracker.track(ContactsPlugin.INVITER_EMAIL_SENT_EVENT, "Count", email);
 		if (sms + email > 0)
 		{
-			FacebookPlugin.LastCompletedTask = "task_invite";
+			FacebookPlugin.LastCompletedTask = FacebookPlugin.TASK_INVITE;
 			MonoSingletonSelfGenerating<ChallengeTracker>.Instance.FacebookAction();
 		}
 		if (sms > 0)
