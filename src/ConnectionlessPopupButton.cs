@@ -77,7 +77,7 @@ public class ConnectionlessPopupButton : MonoBehaviour
 		}
 		else
 		{
-			Component window = ConnectionlessPopupManager.GetWindow<T>() as Component;
+			Component window = ConnectionlessPopupManager.GetWindow<T>();
 			NGUITools.SetActive(window.gameObject, true);
 		}
 	}

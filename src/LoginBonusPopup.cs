@@ -110,8 +110,8 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 			// applies only to the wheel amount.
 			int loginBonus = BonusCollect.CalculateBonus(false);
 			LoginBonusLabel.text = loginBonus.ToString(Game.numberFormatInt);
-			total += (decimal)loginBonus;
-			bonus = (decimal)loginBonus;
+			total += loginBonus;
+			bonus = loginBonus;
 		}
 		else
 		{
