@@ -114,8 +114,7 @@ public class DailyGoalsUIManager : MonoSingletonSelfGenerating<DailyGoalsUIManag
 				completedInTier++;
 				if (completedInTier % 3 == 0)
 				{
-					DailyGoalTierManager.DailyGoalTier tier = (DailyGoalTierManager.DailyGoalTier)tierIndex;
-					AddCompleteGroup(tier);
+					AddCompleteGroup((DailyGoalTierManager.DailyGoalTier)tierIndex);
 				}
 			}
 		}

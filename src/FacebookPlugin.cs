@@ -123,12 +123,11 @@ public class FacebookPlugin {
             int random = UnityEngine.Random.Range(0, creativeMessageList.Count);
             string message = creativeMessageList[random];
 
-            Facebook.FacebookDelegate fnCallback;
 			// Without a loaded friend list the request is sent with a null recipient array.
 			if(friendsIdsArray != null && friendsIdsArray.Length > 0) {
-				fnCallback = appRequestComplete; FB.AppRequest(message, friendsIdsArray, null, null, null, String.Empty, String.Empty, fnCallback);
+				FB.AppRequest(message, friendsIdsArray, null, null, null, String.Empty, String.Empty, appRequestComplete);
 			} else {
-				fnCallback = appRequestComplete; FB.AppRequest(message, (string[])null, null, null, null, String.Empty, String.Empty, fnCallback);
+				FB.AppRequest(message, (string[])null, null, null, null, String.Empty, String.Empty, appRequestComplete);
 			}
         }
     }
@@ -348,11 +347,10 @@ public class FacebookPlugin {
         // avatarTexturesByFbid.
         string fbid = filename.Substring(FB_PROFILE_PIC_FILENAME_PREFIX.Length);
         var list = avatarTexturesByFbid[fbid];
-        int loopCount = list.Count;
         
         // Walks backwards so removing a destroyed texture does not shift entries not yet visited.
         // Destroyed Unity objects compare equal to null here.
-        for (int i = loopCount - 1; i >= 0; i--) {
+        for (int i = list.Count - 1; i >= 0; i--) {
             if (list[i] == null) {
                 list.Remove(list[i]);
                 continue;

@@ -407,9 +407,7 @@ public class SlotsDailyGoalsHelper : DailyGoalHelper
 		}
 		
 		int rand = UnityEngine.Random.Range(0,levels.Count);
-		var key = levels[rand].levelName;
-		
-		return key;
+		return levels[rand].levelName;
 	}
 	
 	/// <summary>

@@ -103,8 +103,7 @@ public class SocialReceipt : MonoBehaviour
 		if (viralsSent == String.Empty)
 			return now.AddDays(-30);
 		
-		now = DateTime.Parse(viralsSent);
-		return now;
+		return DateTime.Parse(viralsSent);
 	}
 
 	public TimeSpan GetTimeSinceLastViral()
