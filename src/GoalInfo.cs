@@ -67,7 +67,6 @@ public class GoalInfo : System.Object {
 		}
 		this.forceTest = forceTest;
 		_buttonDescription = buttonDesc;
-		return;
 	}
 	
 	public string identifier {
@@ -159,7 +158,7 @@ public class GoalInfo : System.Object {
 		
 		// Rolling always restarts progress and clears completion, so calling setUp on a restored
 		// goal discards its saved state.
-		_currentValue = new decimal(0);
+		_currentValue = 0m;
 		this.completed = false;
 		// One reward is drawn per roll, independently of the goal value drawn above.
 		this._currentReward = this.rewards[UnityEngine.Random.Range(0, this.rewards.Length)];

@@ -53,7 +53,7 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
     public AudioClip windowPopUpSound;
 	public AudioClip collectButtonClickSound;
 
-	private decimal total = new decimal(0);
+	private decimal total = 0m;
 	private bool readyToCollect = false;
 	private int internalTimer = 0;
 	private StatViewReplicator statViewDisplay;
@@ -71,7 +71,7 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 	void OnEnable()
 	{
 		// The total must reset before UpdateLabels, which only adds to it.
-		total = new decimal(0);
+		total = 0m;
 		UpdateLabels();
         readyToCollect = BonusCollect.CanCollect() || MoreGamesBonusManager.CanCollect;
 
@@ -101,7 +101,7 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 			LoginManager.firstSession = false;
 		}
 
-		decimal bonus = new decimal(0);
+		decimal bonus = 0m;
 		if(BonusCollect.CanCollect())
 		{
 			NGUITools.SetActive(LoginGroup, true);
@@ -123,7 +123,7 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 		if (App.Config.bonusCollectType == ApplicationConfig.BonusCollectType.BonusWheel)
 		{
 			// if the player has any bonus wheel winnings, add to display
-			if(tempBonusWheelAmount > new decimal(0))
+			if(tempBonusWheelAmount > 0m)
 			{
 				total += tempBonusWheelAmount;
 
@@ -291,14 +291,14 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 		// DelayCloseWindow.
 		if (closeAnimator)
 		{
-			closeAnimator.DoCloseAnimation(total > new decimal(0));
+			closeAnimator.DoCloseAnimation(total > 0m);
 		}
 		else
 		{
 			DeactivateWindow();
 		}
 
-		if (total > new decimal(0))
+		if (total > 0m)
 		{
 			MonoSingleton<SlotsSounds>.Instance.PlaySound(MonoSingleton<SlotsSounds>.Instance.wins.collectWinSound, "UI", false);
 			BonusCollect.SchedulePushNotifications();
