@@ -137,7 +137,7 @@ public class DailyGoalsBannerPopup : MonoBehaviour
 			currencyStatView = null;
 			worldToScreenSpaceAnchor.worldCamera = null;
 		}
-		if (!(CurrentSceneStatView == null))
+		if (CurrentSceneStatView != null)
 		{
 			worldToScreenSpaceAnchor.anchorTo = CurrentSceneStatView.spritePosition;
 			worldToScreenSpaceAnchor.Anchor();
@@ -195,7 +195,7 @@ public class DailyGoalsBannerPopup : MonoBehaviour
 	{
 		uncompleteTierUI.SetActive(!showTierComplete);
 		completeTierUI.SetActive(showTierComplete);
-		allTiersCompleteTick.SetActive(value: false);
+		allTiersCompleteTick.SetActive(false);
 		if (showTierComplete)
 		{
 			tierIcon.spriteName = string.Format(tabIconName, completedTier.ToString().ToLower());
@@ -204,7 +204,7 @@ public class DailyGoalsBannerPopup : MonoBehaviour
 
 	private void OnEnable()
 	{
-		allTiersCompleteTick.SetActive(value: false);
+		allTiersCompleteTick.SetActive(false);
 		ShowRecursiveBanner();
 	}
 
@@ -212,10 +212,10 @@ public class DailyGoalsBannerPopup : MonoBehaviour
 	{
 		DequeueFromBanner(dequeueAll: true);
 		tweenings.Reset();
-		allTiersCompleteTick.SetActive(value: false);
-		uncompleteTierUI.SetActive(value: false);
-		completeTierUI.SetActive(value: false);
-		tierIcon.gameObject.SetActive(value: true);
+		allTiersCompleteTick.SetActive(false);
+		uncompleteTierUI.SetActive(false);
+		completeTierUI.SetActive(false);
+		tierIcon.gameObject.SetActive(true);
 	}
 
 	/// <summary>
@@ -411,24 +411,24 @@ public class DailyGoalsBannerPopup : MonoBehaviour
 		}
 		else
 		{
-			NGUITools.SetActive(base.gameObject, active: false);
+			NGUITools.SetActive(gameObject, false);
 		}
 	}
 
 	public void KillBanner()
 	{
-		NGUITools.SetActive(base.gameObject, active: false);
+		NGUITools.SetActive(gameObject, false);
 	}
 
 	public void ForceCloseBanner()
 	{
 		// When the banner is already inactive, OnDisable will not run, so the queues are flushed
 		// here instead.
-		if (!base.gameObject.activeInHierarchy || !base.gameObject.activeSelf)
+		if (!gameObject.activeInHierarchy || !gameObject.activeSelf)
 		{
 			DequeueFromBanner(dequeueAll: true);
 		}
-		NGUITools.SetActive(base.gameObject, active: false);
+		NGUITools.SetActive(gameObject, false);
 	}
 
 	private void ActivateBanner()
@@ -437,9 +437,9 @@ public class DailyGoalsBannerPopup : MonoBehaviour
 		{
 			ForceCloseBanner();
 		}
-		else if (!base.gameObject.activeInHierarchy)
+		else if (!gameObject.activeInHierarchy)
 		{
-			NGUITools.SetActive(base.gameObject, active: true);
+			NGUITools.SetActive(gameObject, true);
 		}
 	}
 

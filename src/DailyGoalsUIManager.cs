@@ -49,7 +49,7 @@ public class DailyGoalsUIManager : MonoSingletonSelfGenerating<DailyGoalsUIManag
 		{
 			if (dailyGoalBanner == null)
 			{
-				dailyGoalBanner = NGUITools.AddChild(base.gameObject, dailyGoalsBannerPrefab).GetComponent<DailyGoalsBannerPopup>();
+				dailyGoalBanner = NGUITools.AddChild(gameObject, dailyGoalsBannerPrefab).GetComponent<DailyGoalsBannerPopup>();
 			}
 			return dailyGoalBanner;
 		}

@@ -321,7 +321,7 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 
 	private void DeactivateWindow()
 	{
-		NGUITools.SetActive(base.gameObject, false);
+		NGUITools.SetActive(gameObject, false);
 		// Posts false on close, the counterpart to the true posted shortly after opening.
 		NotificationCenter.DefaultCenter.PostNotification(this, "BonusCollectShownPreviously", new Hashtable { { "ShownPopup", false } });
 	}
