@@ -39,8 +39,8 @@ public class FacebookPlugin {
         FacebookPlugin.gameObjectName = gameObjectName;
         FacebookPlugin.gameName = gameName;
 
-		AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.pririto.plugins.FacebookPlugin");
-		plugin = unityPlayerClass.CallStatic<AndroidJavaObject>("instance");
+		AndroidJavaClass pluginClass = new AndroidJavaClass("com.pririto.plugins.FacebookPlugin");
+		plugin = pluginClass.CallStatic<AndroidJavaObject>("instance");
 		if (plugin == null) return;
 		
 		// initComplete runs later, once the SDK is ready; until then AvailableTask stays TASK_NONE
@@ -123,12 +123,11 @@ public class FacebookPlugin {
             int random = UnityEngine.Random.Range(0, creativeMessageList.Count);
             string message = creativeMessageList[random];
 
-            Facebook.FacebookDelegate fnCallback;
 			// Without a loaded friend list the request is sent with a null recipient array.
 			if(friendsIdsArray != null && friendsIdsArray.Length > 0) {
-				fnCallback = appRequestComplete; FB.AppRequest(message, friendsIdsArray, null, null, null, String.Empty, String.Empty, fnCallback);
+				FB.AppRequest(message, friendsIdsArray, null, null, null, String.Empty, String.Empty, appRequestComplete);
 			} else {
-				fnCallback = appRequestComplete; FB.AppRequest(message, (string[])null, null, null, null, String.Empty, String.Empty, fnCallback);
+				FB.AppRequest(message, (string[])null, null, null, null, String.Empty, String.Empty, appRequestComplete);
 			}
         }
     }
@@ -224,23 +223,23 @@ public class FacebookPlugin {
 			// id.
 			idList = idList.Substring(0, idList.Length - 1);
 			
-			string[] okArray = idList.Split(new char[] {','});
+			string[] allFriendIds = idList.Split(new char[] {','});
 			
-			// Invites target at most 50 friends. Above that, 50 entries of okArray are chosen by
+			// Invites target at most 50 friends. Above that, 50 entries of allFriendIds are chosen by
 			// index through set.roll().
-			if(okArray.Length <= 50) {
+			if(allFriendIds.Length <= 50) {
 				// there were less than 50 friends... just copy them all into the array
-				friendsIdsArray = new string[okArray.Length];
-				Array.Copy(okArray, friendsIdsArray, okArray.Length);
+				friendsIdsArray = new string[allFriendIds.Length];
+				Array.Copy(allFriendIds, friendsIdsArray, allFriendIds.Length);
 			} else {
 				friendsIdsArray = new string[50];
 				RandomSet set = new RandomSet();
-				for(int i = 0; i < okArray.Length; i++) {
+				for(int i = 0; i < allFriendIds.Length; i++) {
 					set.add(i, 1);
 				}
 				
 				for(int i = 0; i < friendsIdsArray.Length; i++) {
-					friendsIdsArray[i] = okArray[set.roll()];
+					friendsIdsArray[i] = allFriendIds[set.roll()];
 				}
 			}
 		}, null);
@@ -348,11 +347,10 @@ public class FacebookPlugin {
         // avatarTexturesByFbid.
         string fbid = filename.Substring(FB_PROFILE_PIC_FILENAME_PREFIX.Length);
         var list = avatarTexturesByFbid[fbid];
-        int loopCount = list.Count;
         
         // Walks backwards so removing a destroyed texture does not shift entries not yet visited.
         // Destroyed Unity objects compare equal to null here.
-        for (int i = loopCount - 1; i >= 0; i--) {
+        for (int i = list.Count - 1; i >= 0; i--) {
             if (list[i] == null) {
                 list.Remove(list[i]);
                 continue;

@@ -53,7 +53,7 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
     public AudioClip windowPopUpSound;
 	public AudioClip collectButtonClickSound;
 
-	private decimal total = new decimal(0);
+	private decimal total = 0m;
 	private bool readyToCollect = false;
 	private int internalTimer = 0;
 	private StatViewReplicator statViewDisplay;
@@ -71,7 +71,7 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 	void OnEnable()
 	{
 		// The total must reset before UpdateLabels, which only adds to it.
-		total = new decimal(0);
+		total = 0m;
 		UpdateLabels();
         readyToCollect = BonusCollect.CanCollect() || MoreGamesBonusManager.CanCollect;
 
@@ -101,17 +101,17 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 			LoginManager.firstSession = false;
 		}
 
-		decimal bonus = new decimal(0);
+		decimal bonus = 0m;
 		if(BonusCollect.CanCollect())
 		{
 			NGUITools.SetActive(LoginGroup, true);
 			NGUITools.SetActive(LoginTimerLabel.gameObject, false);
 			// Login bonus and wheel winnings both set bonus, so when both exist the VIP extra
 			// applies only to the wheel amount.
-			int cBonus = BonusCollect.CalculateBonus(false);
-			LoginBonusLabel.text = cBonus.ToString(Game.numberFormatInt);
-			total += (decimal)cBonus;
-			bonus = (decimal)cBonus;
+			int loginBonus = BonusCollect.CalculateBonus(false);
+			LoginBonusLabel.text = loginBonus.ToString(Game.numberFormatInt);
+			total += loginBonus;
+			bonus = loginBonus;
 		}
 		else
 		{
@@ -123,7 +123,7 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 		if (App.Config.bonusCollectType == ApplicationConfig.BonusCollectType.BonusWheel)
 		{
 			// if the player has any bonus wheel winnings, add to display
-			if(tempBonusWheelAmount > new decimal(0))
+			if(tempBonusWheelAmount > 0m)
 			{
 				total += tempBonusWheelAmount;
 
@@ -177,9 +177,9 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 
 		// The VIP extra is a fraction of the base bonus. For example, a percent of 0.1 on 1,000
 		// adds 100.
-		decimal vipBounus = (decimal)DefaultHandler<VipHandler>.Instance.GetLoginBonusPercentByLevel() * bonus;
-		VIPLabel.text = vipBounus.ToString(Game.numberFormatInt);
-		total += vipBounus;
+		decimal vipBonus = (decimal)DefaultHandler<VipHandler>.Instance.GetLoginBonusPercentByLevel() * bonus;
+		VIPLabel.text = vipBonus.ToString(Game.numberFormatInt);
+		total += vipBonus;
 
 		if(alternativeDisplay != null)
 		{
@@ -250,9 +250,9 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 			
 			// Pending bonus spins route the player to a machine chooser and hold back normal
 			// machine launching.
-			bool blockWin = Game.numberOfBonusSpins > 0;
+			bool hasBonusSpins = Game.numberOfBonusSpins > 0;
 			
-			if (blockWin)
+			if (hasBonusSpins)
 			{
                 MonoSingleton<GameControlUI>.Instance.HideMainMenuUI();
 				// Thus the message is sent to this machine when it loads
@@ -291,14 +291,14 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 		// DelayCloseWindow.
 		if (closeAnimator)
 		{
-			closeAnimator.DoCloseAnimation(total > new decimal(0));
+			closeAnimator.DoCloseAnimation(total > 0m);
 		}
 		else
 		{
 			DeactivateWindow();
 		}
 
-		if (total > new decimal(0))
+		if (total > 0m)
 		{
 			MonoSingleton<SlotsSounds>.Instance.PlaySound(MonoSingleton<SlotsSounds>.Instance.wins.collectWinSound, "UI", false);
 			BonusCollect.SchedulePushNotifications();
@@ -321,7 +321,7 @@ public class LoginBonusPopup : ConnectionlessPopupSingleton<LoginBonusPopup>
 
 	private void DeactivateWindow()
 	{
-		NGUITools.SetActive(base.gameObject, false);
+		NGUITools.SetActive(gameObject, false);
 		// Posts false on close, the counterpart to the true posted shortly after opening.
 		NotificationCenter.DefaultCenter.PostNotification(this, "BonusCollectShownPreviously", new Hashtable { { "ShownPopup", false } });
 	}

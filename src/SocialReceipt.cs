@@ -55,7 +55,7 @@ public class SocialReceipt : MonoBehaviour
 		App.Tracker.track(ContactsPlugin.INVITER_EMAIL_SENT_EVENT, "Count", email);
 		if (sms + email > 0)
 		{
-			FacebookPlugin.LastCompletedTask = "task_invite";
+			FacebookPlugin.LastCompletedTask = FacebookPlugin.TASK_INVITE;
 			MonoSingletonSelfGenerating<ChallengeTracker>.Instance.FacebookAction();
 		}
 		if (sms > 0)
@@ -103,8 +103,7 @@ public class SocialReceipt : MonoBehaviour
 		if (viralsSent == String.Empty)
 			return now.AddDays(-30);
 		
-		now = DateTime.Parse(viralsSent);
-		return now;
+		return DateTime.Parse(viralsSent);
 	}
 
 	public TimeSpan GetTimeSinceLastViral()
