@@ -114,7 +114,7 @@ public class CasinoRoyaleUIManager : MonoBehaviour
 	{
 		if (!tooltipTween.gameObject.activeSelf)
 		{
-			tooltipTween.gameObject.SetActive(value: true);
+			tooltipTween.gameObject.SetActive(true);
 			tooltipTween.enabled = true;
 			ResetTooltipTween(1f, 0f, 1f, 1f, 1f, 1f, 0f, "ExchangeSpinTooltipTweenEnded");
 		}
@@ -131,6 +131,6 @@ public class CasinoRoyaleUIManager : MonoBehaviour
 		// Puts the tween back to its opening setup before hiding, so the next ShowEventTooltip
 		// starts from a collapsed state.
 		ResetTooltipTween(1f, 0f, 1f, 1f, 1f, 1f, 0f, "ExchangeSpinTooltipTweenEnded");
-		tooltipTween.gameObject.SetActive(value: false);
+		tooltipTween.gameObject.SetActive(false);
 	}
 }
